@@ -1,0 +1,23 @@
+using System.Runtime.CompilerServices;
+using System.CodeDom.Compiler;
+using System.Configuration;
+
+
+namespace ObnoBex.Properties
+{
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Editors.SettingsDesigner.SettingsSingleFileGenerator", "10.0.0.0")]
+    internal sealed class Settings : global::System.Configuration.ApplicationSettingsBase
+    {
+        
+        private static Settings defaultInstance = ((Settings)(global::System.Configuration.ApplicationSettingsBase.Synchronized(new Settings())));
+
+        public static Settings Default
+        {
+            [MethodImpl(MethodImplOptions.NoInlining)]
+            get
+            {
+                return defaultInstance;
+            }
+        }
+    }
+}

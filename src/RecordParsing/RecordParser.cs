@@ -1,0 +1,3595 @@
+using System;
+using System.IO;
+using System.Text;
+using System.Security.Cryptography;
+using System.Text.RegularExpressions;
+
+namespace RecordParsing
+{
+	class RecordParser
+	{
+		public static byte NullByte = 0;
+		
+		public static string
+		OptionalData,
+		MachineReadableLine,
+		BirthDate,
+		IssueDate,
+		ValidUntil,
+		Gender,
+		SerialNumberText,
+		PlaceOfBirth,
+		CountryCode,
+		PersonalNumber,
+		OccupationCode,
+		ReferenceCode,
+		CheckValue,
+		YearText,
+		FirstLine,
+		SecondLine,
+		DocumentClass,
+		AddressLine;
+		public static byte[] 
+		DecodedBuffer = new byte[2000],//Входной буфер 2000
+		LineBuffer = new byte[40],
+		MrzLineOne = new byte[15],
+		MrzLineTwo = new byte[15],
+		CheckBufferOne = new byte[5],
+		CheckBufferTwo = new byte[5];
+		public static char 
+		Delimiter;
+		public static int 
+		ResultFlags = 0;
+		public static string
+		RawText = "",
+		RecordType,
+		DocumentNumber,
+		GivenNames,
+		PrimarySurname,
+		SecondarySurname,
+		Nationality,
+		ExpiryDate;
+		public static bool
+		IsInvalid;
+		private static int 
+		fieldLength = 0;
+		private static string 
+		fieldText;
+		
+		//Анализ сообщения
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ParseRecord(byte[] data)
+		{
+			RecordType="";DocumentNumber="";GivenNames="";PrimarySurname="";SecondarySurname="";Nationality="";
+			ExpiryDate="";OptionalData="";MachineReadableLine="";FirstLine="";SecondLine="";BirthDate="";
+			IssueDate="";ValidUntil="";Gender="";SerialNumberText="";PlaceOfBirth="";CheckValue="";
+			ReferenceCode="";CountryCode="";PersonalNumber="";OccupationCode="";YearText="";DocumentClass="";AddressLine="";
+			
+			Array.Clear(DecodedBuffer, 0, DecodedBuffer.Length);
+			Array.Clear(LineBuffer, 0, LineBuffer.Length);
+			Array.Clear(MrzLineOne, 0, MrzLineOne.Length);
+			Array.Clear(MrzLineTwo, 0, MrzLineTwo.Length);
+			Array.Clear(CheckBufferTwo, 0, CheckBufferTwo.Length);
+			Array.Clear(CheckBufferOne, 0, CheckBufferOne.Length);
+			int i =0;
+			RawText="";
+			ResultFlags=0;
+			IsInvalid=true;
+			RawText =new ASCIIEncoding().GetString(data, 0, data.Length);
+			byte[] encryptedMarker = new byte[]{0xE7, 0x4A, 0x6C, 0x57, 0x1F, 0x55, 0x65, 0xDE};
+			string encryptedPrefix = new ASCIIEncoding().GetString(encryptedMarker, 0, encryptedMarker.Length);
+			byte[] encodedMarker = new byte[]{0x40, 0x0A, 0x1C, 0x0D, 0x41, 0x4E, 0x53, 0x49, 0x20, 0x36, 0x33, 0x36, 0x30, 0x33, 0x35};
+			string encodedPrefix= new ASCIIEncoding().GetString(encodedMarker, 0, encodedMarker.Length);
+			
+			bool isEncrypted = RawText.StartsWith(encryptedPrefix);
+			bool isEncoded = RawText.StartsWith(encodedPrefix);
+			
+			if(isEncoded && RawText.IndexOf(Localization.StringTable.Get(1030)) == -1)
+			{
+				isEncoded = false;
+			}
+			
+			if(isEncoded)
+			{
+				DecodedBuffer = DecodeSubstitution(data);
+				RawText = BytesToString(DecodedBuffer, data.Length);
+			}
+			
+			if(isEncrypted)
+			{
+				DecodedBuffer = DecryptDes(data);
+				RawText = BytesToString(DecodedBuffer, data.Length);
+			}
+			
+			if (!isEncrypted && !isEncoded)
+			{
+				for (i = 0; i < (data.Length); i++)
+					{
+						DecodedBuffer[i] = data[i];
+						if(DecodedBuffer[i] == NullByte)
+						{
+							DecodedBuffer[i] = 0x20;
+						}
+					}
+			}
+					
+					if (RawText.StartsWith(Localization.StringTable.Get(1040))
+						|| RawText.StartsWith(Localization.StringTable.Get(1052)))
+					{
+						IsInvalid=false;
+						ResultFlags = ParseTypeC(DecodedBuffer);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1064))
+						|| RawText.StartsWith(Localization.StringTable.Get(1070)))
+					{
+						IsInvalid=false;
+						ResultFlags = ParseTypeE(DecodedBuffer);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1076)))
+					{
+						IsInvalid = false;
+						ResultFlags = ParseTypeB(DecodedBuffer, RawText);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1090)))
+					{
+						IsInvalid=false;
+						ResultFlags = ParseTypeD(DecodedBuffer, RawText);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1098)))
+					{
+						IsInvalid=false;
+						ResultFlags = ParseTypeG(DecodedBuffer, RawText);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1108)))
+					{
+						IsInvalid=false;
+						ResultFlags=ParseTypeA(DecodedBuffer, RawText);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1114)))
+					{
+						IsInvalid=false;
+						ResultFlags=ParseTypeH(DecodedBuffer, RawText);
+					}
+					if (RawText.StartsWith(Localization.StringTable.Get(1124)))
+					{
+						IsInvalid=false;
+						ResultFlags=ParseTypeF(DecodedBuffer, RawText);
+					}
+					
+					if (IsInvalid == true)
+					{
+						ResultFlags=2048;
+						Array.Clear(DecodedBuffer, 0, DecodedBuffer.Length);
+						RawText="";
+						return ResultFlags;
+					}
+					
+					if (MrzLineOne[0] != NullByte)
+					{
+						fieldText= CleanText(MrzLineOne);
+						fieldLength=fieldText.Length;
+						
+						if(RecordType.Equals(Localization.StringTable.Get(1158)) && MrzLineOne[2] == '-')
+						{
+							if (CheckYearPrefixA(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 1024);
+							}
+						}
+						else if (RecordType.Equals(Localization.StringTable.Get(1166)) && MrzLineOne[2] == '-')
+						{
+							if (CheckYearPrefixA(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 1024);
+							}
+						}
+						else if(RecordType.Equals(Localization.StringTable.Get(1174)))
+						{
+							if(MrzLineOne[0] == '1' && MrzLineOne[1] == '9')
+							{
+								if (CheckYearPrefix19(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+								{
+									ResultFlags = (ResultFlags | 1024);
+								}
+							}
+							else if (CheckYearPrefixB(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 1024);
+							}
+						}
+						else if(RecordType.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
+						{
+							if (ValidateDateBlock(MrzLineOne, CheckBufferOne, CheckBufferTwo, 3, 0, 7) != 0)
+							{
+								ResultFlags = (ResultFlags | 1024);
+							}
+						}
+						else if (MrzLineOne[0] == '1' && MrzLineOne[1] == '9')
+						{
+							if (CheckYearPrefix19(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 1024);
+							}
+						}
+						else if (CheckYearPrefixB(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+						{
+							ResultFlags = (ResultFlags | 1024);
+						}
+					}
+					FirstLine = CleanText(CheckBufferOne);
+					SecondLine = CleanText(CheckBufferTwo);
+				
+				
+					if (MrzLineTwo[0] != NullByte)
+					{
+						fieldText= CleanText(MrzLineTwo);
+						fieldLength=fieldText.Length;
+						
+						if(RecordType.Equals(Localization.StringTable.Get(1158)) && MrzLineTwo[2] == '-')
+						{
+							if (ConvertDateFormat1(MrzLineTwo, MrzLineTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 512);
+							}
+						}
+						else if (RecordType.Equals(Localization.StringTable.Get(1166)) && MrzLineTwo[2] == '-')
+						{
+							if (ConvertDateFormat1(MrzLineTwo, MrzLineTwo) != 0)
+							{
+								ResultFlags = (ResultFlags | 512);
+							}
+						}
+						else if (RecordType.Equals(Localization.StringTable.Get(1174)))
+						{
+							if(MrzLineOne[0] != '1' || MrzLineOne[1] != '9')
+							{
+								if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+								{
+									ResultFlags = (ResultFlags | 512);
+								}
+							}
+						}
+						else if (RecordType.Equals(Localization.StringTable.Get(1190)))
+						{
+							if(MrzLineTwo[0] != '1' || MrzLineTwo[1] != '9')
+							{
+								if(MrzLineTwo[0] != '2' || MrzLineTwo[1] != '0')
+								{
+									if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+									{
+										ResultFlags = (ResultFlags | 512);
+									}
+								}
+							}
+						}
+						else if(RecordType.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
+						{
+							if (ValidateDateBlock2(MrzLineTwo, MrzLineTwo, 3, 0, 7) != 0)
+							{
+								ResultFlags = (ResultFlags | 512);
+							}
+						}
+						else if (MrzLineTwo[0] != '1' || MrzLineTwo[1] != '9')
+						{
+							if (MrzLineTwo[0] != '2' || MrzLineTwo[1] != '0')
+							{
+								if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+								{
+									ResultFlags = (ResultFlags | 512);
+								}
+							}
+						}
+					}
+					MachineReadableLine= CleanText(MrzLineTwo);
+					if(!Regex.Match(MachineReadableLine,Localization.StringTable.Get(1198)).Success)
+					{
+						MachineReadableLine="";
+					}
+					if (RecordType.Equals(Localization.StringTable.Get(1182)) && OptionalData.Length == 0)
+					{
+						OptionalData = MachineReadableLine + FirstLine + SecondLine;
+					}
+				
+				if (LineBuffer[0] != 0 && RecordType.Length != 0)
+				{
+						int splitResult = 0;
+						Delimiter =DetectDelimiter(LineBuffer);
+						splitResult = SplitFields(LineBuffer, 0, Delimiter);
+						if (splitResult == 1)
+						{
+							ResultFlags = (ResultFlags | 2);
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1218)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if (splitResult == 1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1166)))
+						{
+						    if(Delimiter == ',')
+						    {
+							    splitResult = SplitFields(LineBuffer, 3, Delimiter);
+							    if (splitResult == 1)
+							    {
+								    ResultFlags = (ResultFlags | 2);
+							    }
+							}
+							else
+							{
+							    splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							    if (splitResult == 1)
+							    {
+								    ResultFlags = (ResultFlags | 2);
+							    }
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1226)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if (splitResult == 1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1234)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1242)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1250)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1190)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1258)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1266)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1274)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1282)))
+						{
+							string lineText=CleanText(LineBuffer);
+							int delimiterPos=lineText.IndexOf(Delimiter);
+							if(delimiterPos > 2)
+							{
+								int searchStart=delimiterPos + 2;
+								int spacePos=lineText.IndexOf(' ',searchStart);
+								if(spacePos != -1)
+								{
+									LineBuffer.SetValue((byte)Delimiter,spacePos);
+								}
+							}
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1290)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1298)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1306)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1314)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1322)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1330)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1338)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1346)))
+						{
+							string monthLineText=CleanText(LineBuffer);
+							int monthDelimiterPos=monthLineText.IndexOf(Delimiter);
+							if(monthDelimiterPos > 2 )
+							{
+								int firstSpace=monthLineText.IndexOf(' ');
+								if(firstSpace == monthDelimiterPos + 1)
+								{
+									firstSpace+=2;
+									int nextSpace=monthLineText.IndexOf(' ',firstSpace);
+									if(nextSpace != -1)
+									{
+										LineBuffer.SetValue((byte)Delimiter,nextSpace);
+									}
+								}
+							}
+							splitResult = SplitFields(LineBuffer, 0, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1354)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1362)))
+						{
+							splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1370)))
+						{
+							splitResult = SplitFields(LineBuffer, 0, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1378)))
+						{
+							string spacedLineText=CleanText(LineBuffer);
+							int spacedDelimiterPos=spacedLineText.IndexOf(Delimiter);
+							if(spacedDelimiterPos > 2 )
+							{
+								int spaceStart=spacedLineText.IndexOf(' ');
+								if(spaceStart == spacedDelimiterPos + 1)
+								{
+									spaceStart+=2;
+									int spaceEnd=spacedLineText.IndexOf(' ',spaceStart);
+									if(spaceEnd  != -1)
+									{
+										LineBuffer.SetValue((byte)Delimiter,spaceEnd );
+									}
+								}
+							}
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1174)))
+						{
+							splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+						
+						if (RecordType.Equals(Localization.StringTable.Get(1386)))
+						{
+							if(Delimiter == ' ')
+							{
+								splitResult = SplitFields(LineBuffer, 1, Delimiter);
+							}
+							else
+							{
+								splitResult = SplitFields(LineBuffer, 2, Delimiter);
+							}
+							if(splitResult==1)
+							{
+								ResultFlags = (ResultFlags | 2);
+							}
+						}
+				}
+				if (LineBuffer[0] != 0 && RecordType.Length == 0)
+				{
+						int splitResult = 0;
+						Delimiter =DetectDelimiter(LineBuffer);
+						splitResult = SplitFields(LineBuffer, 1, Delimiter);
+						if (splitResult == 1)
+						{
+							ResultFlags = (ResultFlags | 2);
+						}
+				}
+			
+			ReplaceCommas();
+			return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static void ReplaceCommas()
+		{
+					RecordType=RecordType.Replace(',', ' ');
+					DocumentNumber=DocumentNumber.Replace(',', ' ');
+					GivenNames=GivenNames.Replace(',', ' ');
+					PrimarySurname=PrimarySurname.Replace(',', ' ');
+					SecondarySurname=SecondarySurname.Replace(',', ' ');
+					OptionalData = OptionalData.Replace(',', ' ');
+					MachineReadableLine = MachineReadableLine.Replace(',', ' ');
+					FirstLine = FirstLine.Replace(',', ' ');
+					SecondLine = SecondLine.Replace(',', ' ');
+					BirthDate = BirthDate.Replace(',', ' ');
+					Nationality=Nationality.Replace(',', ' ');
+					ExpiryDate=ExpiryDate.Replace(',', ' ');
+					CountryCode = CountryCode.Replace(',', ' ');
+					CheckValue = CheckValue.Replace(',', ' ');
+					ReferenceCode = ReferenceCode.Replace(',', ' ');
+					Gender = Gender.Replace(',', ' ');
+					IssueDate = IssueDate.Replace(',', ' ');
+					OccupationCode = OccupationCode.Replace(',', ' ');
+					PersonalNumber = PersonalNumber.Replace(',', ' ');
+					ValidUntil = ValidUntil.Replace(',', ' ');
+					AddressLine = AddressLine.Replace(',', ' ');
+					YearText = YearText.Replace(',', ' ');
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static int ParseTypeA(byte[] data, string text)
+		{
+			ResultFlags = 0;
+			int i = 0;
+					int n, q, w;
+					char separator = (char)data[1];
+					string[] standardTypes = new string[] { Localization.StringTable.Get(1182), 
+					Localization.StringTable.Get(1226),
+					Localization.StringTable.Get(1394), 
+					Localization.StringTable.Get(1402), 
+					Localization.StringTable.Get(1410), 
+					Localization.StringTable.Get(1418),
+					Localization.StringTable.Get(1426), 
+					Localization.StringTable.Get(1434),
+					Localization.StringTable.Get(1338), 
+					Localization.StringTable.Get(1442),
+					Localization.StringTable.Get(1450), 
+					Localization.StringTable.Get(1458), 
+					Localization.StringTable.Get(1466) };
+					bool isStandard= false;
+					
+					byte[] optionalBuf=new byte[25];
+					n=text.IndexOf(Localization.StringTable.Get(1474));
+					if(n != -1)
+					{
+						n+=3;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > optionalBuf.Length)
+						{
+							w=optionalBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,optionalBuf,0,w);
+							
+							OptionalData=CleanText(optionalBuf);
+						}
+					}
+					else
+					{
+						ResultFlags |= 1;
+					}
+					
+					byte[] namesBuf=new byte[80];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1484));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > namesBuf.Length)
+						{
+							w=namesBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,namesBuf,0,w);
+							
+							GivenNames=CleanText(namesBuf);
+						}
+					}
+					if(GivenNames.Length == 0 )
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1494));
+						if(n != -1)
+						{
+							n+=4;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > namesBuf.Length)
+							{
+								w=namesBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,namesBuf,0,w);
+								
+								GivenNames=CleanText(namesBuf);
+							}
+						}
+					}
+					if(GivenNames.Length == 0)
+					{
+						ResultFlags |= 4;
+					}
+					
+					byte[] addressBuf=new byte[40];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1504));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > addressBuf.Length)
+						{
+							w=addressBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,addressBuf,0,w);
+							
+							AddressLine=CleanText(addressBuf);
+						}
+					}
+				
+					byte[] numberBuf=new byte[25];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1514));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > numberBuf.Length)
+						{
+							w=numberBuf.Length;
+						}
+						if(q != -1 && w!=0)
+						{
+							Array.Copy(data,n,numberBuf,0,w);
+							DocumentNumber = CleanText(numberBuf);
+						}
+					}
+					if(DocumentNumber.Length == 0)
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1524));
+						if(n != -1)
+						{
+							n+=4;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > numberBuf.Length)
+							{
+								w=numberBuf.Length;
+							}
+							if(q != -1 && w!=0)
+							{
+								Array.Copy(data,n,numberBuf,0,w);
+								DocumentNumber = CleanText(numberBuf);
+							}
+						}
+					}
+					if(DocumentNumber.Length == 0)
+					{
+						ResultFlags |= 8;
+					}
+					byte[] typeBuf=new byte[5];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1534));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > typeBuf.Length)
+						{
+							w=typeBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,typeBuf,0,w);
+							RecordType = CleanText(typeBuf);
+						}
+					}
+					if(RecordType.Length == 0)
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1544));
+						if(n != -1)
+						{
+							n+=4;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > typeBuf.Length)
+							{
+								w=typeBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,typeBuf,0,w);
+								RecordType = CleanText(typeBuf);
+							}
+						}
+					}
+					if(RecordType.Length == 0)
+					{
+						ResultFlags |= 16;
+					}
+					if(RecordType.Length != 0)
+					{
+						for(n =0; n<standardTypes.Length; n++)
+						{
+							string typeName = standardTypes[n];
+							if (typeName == RecordType)
+							{
+								isStandard = true;
+							}
+						}
+					}
+					if(isStandard)
+					{
+						DocumentClass = Localization.StringTable.Get(1554);
+					}
+					else
+					{
+						DocumentClass = Localization.StringTable.Get(1564);
+					}
+					byte[] birthBuf=new byte[12];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1574));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > birthBuf.Length)
+						{
+							w=birthBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,birthBuf,0,w);
+							
+							BirthDate=CleanText(birthBuf);
+						}
+					}
+					if(BirthDate.Length == 0)
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1584));
+						if(n != -1)
+						{
+							n+=4;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > birthBuf.Length)
+							{
+								w=birthBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,birthBuf,0,w);
+								
+								BirthDate=CleanText(birthBuf);
+							}
+						}
+					}
+					if(BirthDate.Length == 0)
+					{
+					ResultFlags |= 32;
+					}
+					
+					
+					byte[] issueBuf=new byte[6];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1594));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > issueBuf.Length)
+						{
+							w=issueBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,issueBuf,0,w);
+							
+							IssueDate=CleanText(issueBuf);
+						}
+					}
+					if(IssueDate.Length == 0)
+					{
+					n=text.IndexOf(separator+Localization.StringTable.Get(1604));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > issueBuf.Length)
+						{
+							w=issueBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,issueBuf,0,w);
+							
+							IssueDate=CleanText(issueBuf);
+						}
+					}
+					}
+					if(IssueDate.Length == 0)
+					{
+						ResultFlags |= 64;
+					}
+				
+					byte[] yearBuf=new byte[12];
+					n=text.IndexOf(Localization.StringTable.Get(1614));
+					if(n != -1)
+					{
+						n+=3;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > yearBuf.Length)
+						{
+							w=yearBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,yearBuf,0,w);
+							
+							YearText=CleanText(yearBuf);
+						}
+						if(YearText.Length == 8)
+						{
+							string firstHalf=YearText.Substring(0,4);
+							string secondHalf=YearText.Substring(4,4);
+							if(!firstHalf.StartsWith(Localization.StringTable.Get(1624)) || firstHalf.StartsWith(Localization.StringTable.Get(1632)))
+							{
+								YearText=secondHalf+firstHalf;
+							}
+						}
+						else
+						{
+							YearText="";
+						}
+					}
+					
+				byte[] personalBuf=new byte[12];
+				n=text.IndexOf(separator+Localization.StringTable.Get(1640));
+				if(n != -1)
+				{
+					n+=4;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > personalBuf.Length || w < 0)
+					{
+						w=personalBuf.Length;
+					}
+					Array.Copy(data,n,personalBuf,0,w);
+					
+					PersonalNumber=CleanText(personalBuf);
+				}
+				byte[] checkBuf=new byte[8];
+				n=text.IndexOf(separator+Localization.StringTable.Get(1650));
+				if(n != -1)
+				{
+					n+=4;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > checkBuf.Length || w < 0)
+					{
+						w=checkBuf.Length;
+					}
+					Array.Copy(data,n,checkBuf,0,w);
+					CheckValue=CleanText(checkBuf);
+				}
+				byte[] checkBufAlt=new byte[8];
+				n=text.IndexOf(Localization.StringTable.Get(1660));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > checkBuf.Length || w < 0)
+					{
+						w=checkBuf.Length;
+					}
+					Array.Copy(data,n,checkBufAlt,0,w);
+					CheckValue=CleanText(checkBufAlt);
+				}
+				byte[] referenceBuf=new byte[8];
+				n=text.IndexOf(separator+Localization.StringTable.Get(1670));
+				if(n != -1)
+				{
+					n+=4;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > referenceBuf.Length || w < 0)
+					{
+						w=referenceBuf.Length;
+					}
+					Array.Copy(data,n,referenceBuf,0,w);
+					ReferenceCode=CleanText(referenceBuf);
+				}
+				byte[] referenceBufAlt=new byte[8];
+				n=text.IndexOf(Localization.StringTable.Get(1680));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > referenceBuf.Length || w < 0)
+					{
+						w=referenceBuf.Length;
+					}
+					Array.Copy(data,n,referenceBufAlt,0,w);
+					ReferenceCode=CleanText(referenceBufAlt);
+				}
+				byte[] countryBuf=new byte[8];
+				n=text.IndexOf(separator+Localization.StringTable.Get(1690));
+				if(n != -1)
+				{
+					n+=4;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > countryBuf.Length || w < 0)
+					{
+						w=countryBuf.Length;
+					}
+					Array.Copy(data,n,countryBuf,0,w);
+					CountryCode=CleanText(countryBuf);
+				}
+				byte[] countryBufAlt=new byte[8];
+				n=text.IndexOf(Localization.StringTable.Get(1700));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > countryBuf.Length || w < 0)
+					{
+						w=countryBuf.Length;
+					}
+					Array.Copy(data,n,countryBufAlt,0,w);
+					CountryCode=CleanText(countryBufAlt);
+				}
+				
+				byte[] occupationBuf=new byte[6];
+				int codeDigit=0;
+				int codeValue=0;
+				n=text.IndexOf(Localization.StringTable.Get(1710));
+				if(n != -1)
+				{
+					n+=3;
+					byte codeByte=data[n];
+					if(47< codeByte && codeByte < 58)
+					{
+							codeDigit= codeByte-0x30;
+							if(isStandard)
+							{
+							  if(codeDigit==0){codeValue=31;}
+							  if(codeDigit==1){codeValue=38;}
+							  if(codeDigit==2){codeValue=52;}
+							  if(codeDigit==3){codeValue=65;}
+							  if(codeDigit==4){codeValue=78;}
+							  if(codeDigit==5){codeValue=93;}
+							  if(codeDigit==6){codeValue=107;}
+							  if(codeDigit==7){codeValue=120;}
+							  if(codeDigit==8){codeValue=136;}
+							  if(codeDigit==9){codeValue=146;}
+							  OccupationCode=codeValue.ToString();
+							}
+							
+							if(!isStandard)
+							{
+							  if(codeDigit==0){codeValue=70;}
+							  if(codeDigit==1){codeValue=85;}
+							  if(codeDigit==2){codeValue=115;}
+							  if(codeDigit==3){codeValue=145;}
+							  if(codeDigit==4){codeValue=175;}
+							  if(codeDigit==5){codeValue=205;}
+							  if(codeDigit==6){codeValue=235;}
+							  if(codeDigit==7){codeValue=265;}
+							  if(codeDigit==8){codeValue=300;}
+							  if(codeDigit==9){codeValue=321;}
+							  OccupationCode=codeValue.ToString();
+							}
+					}
+					else
+					{
+						OccupationCode="";
+					}
+				}
+				
+					n=text.IndexOf(separator+Localization.StringTable.Get(1720));
+					if(n == -1)
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1730));
+					}
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > occupationBuf.Length)
+						{
+							w=occupationBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,occupationBuf,0,w);
+							
+							OccupationCode=CleanText(occupationBuf);
+						}
+					}
+					byte[] validBuf=new byte[12];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1740));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > validBuf.Length || w <0)
+						{
+							w=validBuf.Length;
+						}
+						Array.Copy(data,n,validBuf,0,w);
+						ValidUntil=TrimAtControl(validBuf);
+					}
+					else
+					{
+						ResultFlags |= 128;
+					}
+					
+				byte[] genderBuf=new byte[2];
+				n=text.IndexOf(Localization.StringTable.Get(1750));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > genderBuf.Length)
+					{
+						w=genderBuf.Length;
+					}
+					if(q != -1 && w !=0)
+					{
+						Array.Copy(data,n,genderBuf,0,w);
+						
+						if(genderBuf[0] == '1' )
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0] == '2')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else if(genderBuf[0] == 'M')
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0] == 'F')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else
+						{
+							Gender = "";
+						}
+					}
+				}
+				else
+				{
+					ResultFlags |= 256;
+				}
+			
+			    n=text.IndexOf(Localization.StringTable.Get(1772));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > MrzLineTwo.Length)
+					{
+						w=MrzLineTwo.Length;
+					}
+					if(q != -1 && w !=0)
+					{
+						Array.Copy(data,n,MrzLineTwo,0,w);
+					}
+				}
+				else
+				{
+					ResultFlags |= 512;
+				}
+
+				n=text.IndexOf(Localization.StringTable.Get(1782));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					if(q == -1)
+					{
+						q=text.IndexOf('\r',n);
+					}
+					w=q-n;
+					if(w > MrzLineOne.Length)
+					{
+						w=MrzLineOne.Length;
+					}
+					if(q != -1 && w !=0)
+					{
+						Array.Copy(data,n,MrzLineOne,0,w);
+					}
+				}
+				else
+				{
+					ResultFlags |= 1024;
+				}
+
+					byte[] secondaryBuf=new byte[20];
+					byte[] nameLineBuf=new byte[80];
+					byte[] primaryBuf=new byte[20];
+					byte[] nationalityBuf=new byte[20];
+					byte[] expiryBuf=new byte[5];
+					
+					n = text.IndexOf(separator+Localization.StringTable.Get(1792));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > primaryBuf.Length)
+						{
+							w=primaryBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,primaryBuf,0,w);
+							PrimarySurname=CleanText(primaryBuf);
+						}
+					}
+					
+					n = text.IndexOf(separator+Localization.StringTable.Get(1802));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > nationalityBuf.Length)
+						{
+							w=nationalityBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,nationalityBuf,0,w);
+							Nationality=CleanText(nationalityBuf);
+						}
+					}
+					
+					
+					n = text.IndexOf(separator+Localization.StringTable.Get(1812));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > expiryBuf.Length)
+						{
+							w=expiryBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,expiryBuf,0,w);
+							ExpiryDate=CleanText(expiryBuf);
+						}
+					}
+					if(ExpiryDate.Length == 0)
+					{
+						n = text.IndexOf(Localization.StringTable.Get(1822));
+						if(n != -1)
+						{
+							n+=3;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > expiryBuf.Length)
+							{
+								w=expiryBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,expiryBuf,0,w);
+								ExpiryDate=CleanText(expiryBuf);
+							}
+						}
+					}
+					
+					i=text.IndexOf(separator+Localization.StringTable.Get(1832));
+					if(i!=-1)
+					{
+						n =text.IndexOf(separator+Localization.StringTable.Get(1832));
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > secondaryBuf.Length)
+						{
+							w=secondaryBuf.Length;
+						}
+						if(q != -1)
+						{
+							Array.Copy(data,n,secondaryBuf,0,w);
+							
+							SecondarySurname=CleanText(secondaryBuf);
+						}
+					}
+					
+					if(SecondarySurname.Length == 0)
+					{
+						i=text.IndexOf(Localization.StringTable.Get(1832));
+						if(i!=-1)
+						{
+							n =text.IndexOf(Localization.StringTable.Get(1832));
+							n+=3;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > secondaryBuf.Length)
+							{
+								w=secondaryBuf.Length;
+							}
+							if(q != -1)
+							{
+								Array.Copy(data,n,secondaryBuf,0,w);
+								
+								SecondarySurname=CleanText(secondaryBuf);
+							}
+						}
+					}
+					
+					n =text.IndexOf(Localization.StringTable.Get(1842));
+					if(n != -1)
+					{
+						n+=3;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > secondaryBuf.Length)
+						{
+							w=secondaryBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,secondaryBuf,0,w);
+							
+							SecondarySurname=CleanText(secondaryBuf);
+						}
+					}
+					
+					if(SecondarySurname.Length == 0)
+					{
+						n =text.IndexOf(Localization.StringTable.Get(1832));
+						if(n != -1)
+						{
+							n+=3;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > secondaryBuf.Length)
+							{
+								w=secondaryBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,secondaryBuf,0,w);
+								SecondarySurname=CleanText(secondaryBuf);
+							}
+						}
+					}
+
+					i=text.IndexOf(Localization.StringTable.Get(1852));
+					if(i!=-1)
+					{
+						i = text.IndexOf(Localization.StringTable.Get(1852));
+						i+=3;
+						q=text.IndexOf(separator,i);
+						w=q-i;
+						if(w > nameLineBuf.Length)
+						{
+							w=nameLineBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,i,nameLineBuf,0,w);
+						}
+						else
+						{
+							return ResultFlags = (ResultFlags ^ 2);
+						}
+						  string nameLine=BytesToString(nameLineBuf, w);   
+          			      nameLine = nameLine.Replace(',', ' ');
+          			      string namePattern=Localization.StringTable.Get(1862);
+          				  string[] nameParts=Regex.Split(nameLine,namePattern);
+          				  int partCount=nameParts.Length;
+          				  if(partCount==1)
+          				  {
+          					PrimarySurname=nameParts[0];
+              			    PrimarySurname=PrimarySurname.Trim();
+          				  }
+          				  if(partCount >= 2)
+          				  {
+          				    PrimarySurname=nameParts[0];
+              			    PrimarySurname=PrimarySurname.Trim();
+              				if(!String.IsNullOrEmpty(nameParts[1]))
+							{
+							  Nationality=nameParts[1];
+							  Nationality=Nationality.Trim();
+							}
+          				  }
+					}
+					
+				if (PrimarySurname.Length == 0 && SecondarySurname.Length == 0)
+				{
+				n = text.IndexOf(Localization.StringTable.Get(1872));
+				if(n != -1)
+				{
+					n+=3;
+					q=text.IndexOf(separator,n);
+					w=q-n;
+					if(w > LineBuffer.Length)
+					{
+						w=LineBuffer.Length;
+					}
+					if(q != -1 && w !=0)
+					{
+						Array.Copy(data,n,LineBuffer,0,w);
+					}
+				}
+				else
+				{
+					ResultFlags |= 2;
+				}
+				}
+				n = text.IndexOf(Localization.StringTable.Get(1882));
+				if(n != -1)
+				{
+					RecordType = Localization.StringTable.Get(1314);
+					ResultFlags ^= 0x10;
+				}
+				n = text.IndexOf(Localization.StringTable.Get(1908));
+				if(n != -1)
+				{
+					RecordType =Localization.StringTable.Get(1190);
+					ResultFlags ^= 0x10;
+				}
+			return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static int ParseTypeF(byte[] data, string text)
+		{
+			ResultFlags = 0;
+			int i,n,q,w,pos3,pos4,pos5,pos6,pos7,pos8,pos9,pos10,pos11;
+			byte[] numberBuf=new byte[20];
+			byte[] namesBuf=new byte[35];
+			byte[] optionalBuf=new byte[15];
+			byte[] birthBuf=new byte[10];
+			byte[] countryBuf=new byte[20];
+			byte[] checkBuf=new byte[20];
+			byte[] referenceBuf=new byte[20];
+			byte[] genderBuf=new byte[15];
+			byte[] occupationBuf=new byte[5];
+			byte[] issueBuf=new byte[5];
+			byte[] primaryBuf=new byte[20];
+			byte[] secondaryBuf=new byte[35];
+			byte[] expiryBuf=new byte[15];
+			
+			RecordType= Localization.StringTable.Get(1934);
+			DocumentClass= Localization.StringTable.Get(1564);
+					
+			q=text.IndexOf(Localization.StringTable.Get(1700));
+			i=0;
+			if(q != -1)
+			{
+			i=q;
+			}
+			n=text.IndexOf(Localization.StringTable.Get(1660),i+1);
+			w=0;
+			if(n != -1)
+			{
+				w=n;
+				Array.Copy(data,i+3,countryBuf,0,(w-(i+3)));
+				
+				CountryCode = CleanText(countryBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1680),w+1);
+			pos3= 0;
+			if(q != -1)
+			{
+			pos3 = q;
+			Array.Copy(data,w+3,checkBuf,0,(pos3-(w+3)));
+			
+			CheckValue = CleanText(checkBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1772),pos3+1);
+			pos4= 0;
+			if(q != -1)
+			{
+			pos4 = q;
+			Array.Copy(data,pos3+3,referenceBuf,0,(pos4-(pos3+3)));
+			
+			ReferenceCode = CleanText(referenceBuf);
+			}
+			pos5=text.IndexOf(Localization.StringTable.Get(1842),pos4+1);
+			pos6=0;
+			if(pos5 != -1)
+			{
+			pos6 = pos5;
+			Array.Copy(data,pos4+3,MrzLineTwo,0,(pos6-(pos4+3)));
+			
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1852),pos6+1);
+			pos7=  0;
+			if(q != -1)
+			{
+			pos7 = q;
+			Array.Copy(data,pos6+3,secondaryBuf,0,(pos7-(pos6+3)));
+			
+			SecondarySurname = CleanText(secondaryBuf);
+			}
+			pos8=text.IndexOf(Localization.StringTable.Get(1822),pos7+1);
+			pos9 = 0;
+			if(pos8 != -1)
+			{
+			pos9 = pos8;
+			Array.Copy(data,pos7+3,primaryBuf,0,(pos9-(pos7+3)));
+			
+			PrimarySurname = CleanText(primaryBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1614),pos9+1);
+			pos10= 0;
+			if(q != -1)
+			{
+			pos10 = q;
+			Array.Copy(data,pos9+3,expiryBuf,0,(pos10-(pos9+3)));
+			
+			ExpiryDate = CleanText(expiryBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1782),pos10+1);
+			pos11= 0;
+			if(q != -1)
+			{
+			pos11 = q;
+			}
+			n=text.IndexOf(Localization.StringTable.Get(1750),pos11+1);
+			pos8=0;
+			if(n != -1)
+			{
+			pos8 = n;
+			Array.Copy(data,pos11+3,MrzLineOne,0,(pos8-(pos11+3)));
+			CleanText(MrzLineOne);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1594),pos8+1);
+			pos9=0;
+			if(q != -1)
+			{
+			pos9 = q;
+			Array.Copy(data,pos8+3,genderBuf,0,(pos9-(pos8+3)));
+			Gender= CleanText(genderBuf);
+			if(Gender.StartsWith(Localization.StringTable.Get(1064)))
+				{
+					Gender = Localization.StringTable.Get(1760);
+				}
+				
+			if(Gender.StartsWith(Localization.StringTable.Get(1942)))
+				{
+					Gender = Localization.StringTable.Get(1766);
+				}
+			}
+			pos10=text.IndexOf(Localization.StringTable.Get(1710),pos9+1);
+			pos5=0;
+			if(pos10 != -1)
+			{
+			pos5 = pos10;
+			Array.Copy(data,pos9+3,issueBuf,0,(pos5-(pos9+3)));
+			
+			IssueDate = CleanText(issueBuf);
+			}
+			n = text.IndexOf(Localization.StringTable.Get(1484),pos5 + 1);
+			pos6 = 0;
+			if(n != -1)
+			{
+			pos6 = n;
+			Array.Copy(data,pos5 + 3,occupationBuf,0,(pos6-(pos5 + 3)));
+			OccupationCode = CleanText(occupationBuf);
+				if(OccupationCode==Localization.StringTable.Get(1064))
+				{
+				OccupationCode =Localization.StringTable.Get(1948);
+				}
+				if(OccupationCode==Localization.StringTable.Get(1942))
+				{
+				OccupationCode =Localization.StringTable.Get(1964);
+				}
+				if(OccupationCode==Localization.StringTable.Get(1984))
+				{
+				OccupationCode =Localization.StringTable.Get(1990);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2012))
+				{
+				OccupationCode =Localization.StringTable.Get(2018);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2040))
+				{
+				OccupationCode =Localization.StringTable.Get(2046);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2068))
+				{
+				OccupationCode =Localization.StringTable.Get(2074);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2096))
+				{
+				OccupationCode =Localization.StringTable.Get(2102);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2124))
+				{
+				OccupationCode =Localization.StringTable.Get(2130);
+				}
+				if(OccupationCode==Localization.StringTable.Get(2152))
+				{
+				OccupationCode =Localization.StringTable.Get(2158);
+				}
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1514),pos6 + 1);
+			pos7=0;
+			if(q != -1)
+			{
+			pos7 = q;
+			Array.Copy(data,pos6 + 3,namesBuf,0,(pos7-(pos6 + 3)));
+			GivenNames = CleanText(namesBuf);
+			}
+			n=text.IndexOf(Localization.StringTable.Get(1534),pos7+1);
+			pos8=0;
+			if(n != -1)
+			{
+			pos8 = n;
+			Array.Copy(data,pos7+3,numberBuf,0,(pos8-(pos7+3)));
+			DocumentNumber =CleanText(numberBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1574),pos8+1);
+			i=0;
+			if(q != -1)
+			{
+			i = q;
+			}
+			q=text.IndexOf(Localization.StringTable.Get(1474),i+1);
+			pos9= 0;
+			if(q != -1)
+			{
+			pos9 = q;
+			Array.Copy(data,i+3,birthBuf,0,(pos9-(i+3)));
+			BirthDate= CleanText(birthBuf);
+			}
+			q=text.IndexOf(Localization.StringTable.Get(2174),pos9 + 1);
+			pos10 =0;
+			if(q != -1)
+			{
+			pos10 = q;
+			Array.Copy(data,pos9 + 3,optionalBuf,0,(pos10 -(pos9 + 3)));
+			OptionalData = CleanText(optionalBuf);
+			}
+				return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ParseTypeB(byte[] data, string text)
+		{
+							ResultFlags = 0;
+					int i = 0;
+					int start,end;
+					char lineEnd =(char)0x0D;
+					byte[] secondaryBuf=new byte[20];
+					byte[] primaryBuf=new byte[15];
+					
+					RecordType= Localization.StringTable.Get(1190);
+					DocumentClass= Localization.StringTable.Get(1564);
+					
+					i=text.IndexOf(Localization.StringTable.Get(2184));
+					if(i != -1)
+					{
+						start = text.IndexOf(Localization.StringTable.Get(2184));
+						start+=6;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,secondaryBuf,0,(end-start));
+						SecondarySurname=CleanText(secondaryBuf);
+					}
+					else
+					{
+						ResultFlags |= 2;
+					}
+					
+					i=text.IndexOf(Localization.StringTable.Get(2200));
+					if(i != -1)
+					{
+						start = text.IndexOf(Localization.StringTable.Get(2200));
+						start+=6;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,primaryBuf,0,(end-start));
+						PrimarySurname=CleanText(primaryBuf);
+					}
+					else
+					{
+						ResultFlags |= 2;
+					}
+					
+					byte[] issueBuf=new byte[10];
+					start=text.IndexOf(Localization.StringTable.Get(2216));
+					if(start != -1)
+					{
+						start+=3;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,issueBuf,0,(end-start));
+						IssueDate =CleanText(issueBuf);
+					}
+					else
+					{
+						ResultFlags |= 64;
+					}
+					
+					byte[] validBuf=new byte[10];
+					start=text.IndexOf(Localization.StringTable.Get(2226));
+					if(start != -1)
+					{
+						start+=4;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,validBuf,0,(end-start));
+						ValidUntil =CleanText(validBuf);
+					}
+					else
+					{
+						ResultFlags |= 128;
+					}
+					
+					byte[] genderBuf=new byte[3];
+					start=text.IndexOf(Localization.StringTable.Get(2238));
+					if(start!=-1)
+					{
+						start+=4;
+						Array.Copy(data,start,genderBuf,0,3);
+						if(genderBuf[0]==' ')
+						{
+						genderBuf[0]=genderBuf[1];
+						}
+						if(genderBuf[0]=='f')
+						{
+						genderBuf[0]=(byte)'F';
+						}
+						if(genderBuf[0]=='m')
+						{
+						genderBuf[0]=(byte)'M';
+						}
+						if(genderBuf[0]=='1' )
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='2')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else if(genderBuf[0]=='M')
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='F')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else
+						{
+						Gender = "";
+						}
+					}
+					else
+					{
+						ResultFlags |= 256;
+					}
+					
+					start=text.IndexOf(Localization.StringTable.Get(2250));
+					if(start != -1)
+					{
+						start+=6;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,MrzLineTwo,0,(end-start));
+						if(MrzLineTwo[0]==' ')
+						{
+							MrzLineTwo[0]=MrzLineTwo[1];
+							MrzLineTwo[1]=MrzLineTwo[2];
+							MrzLineTwo[2]=MrzLineTwo[3];
+							MrzLineTwo[3]=MrzLineTwo[4];
+							MrzLineTwo[4]=MrzLineTwo[5];
+							MrzLineTwo[5]=MrzLineTwo[6];
+							MrzLineTwo[6]=MrzLineTwo[7];
+							MrzLineTwo[7]=MrzLineTwo[8];
+							MrzLineTwo[8]=MrzLineTwo[9];
+							MrzLineTwo[9]=MrzLineTwo[10];
+							MrzLineTwo[10]=0x00;
+							MachineReadableLine =CleanText(MrzLineTwo);
+						}
+						ConvertDateFormat1(MrzLineTwo, MrzLineTwo);
+					}
+					else
+					{
+					ResultFlags |= 512;
+					}
+					
+					start=text.IndexOf(Localization.StringTable.Get(2266));
+					if(start != -1)
+					{
+						start+=4;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,MrzLineOne,0,(end-start));
+						if(MrzLineOne[0]==' ')
+						{
+							MrzLineOne[0]=MrzLineOne[1];
+							MrzLineOne[1]=MrzLineOne[2];
+							MrzLineOne[2]=MrzLineOne[3];
+							MrzLineOne[3]=MrzLineOne[4];
+							MrzLineOne[4]=MrzLineOne[5];
+							MrzLineOne[5]=MrzLineOne[6];
+							MrzLineOne[6]=MrzLineOne[7];
+							MrzLineOne[7]=MrzLineOne[8];
+							MrzLineOne[8]=MrzLineOne[9];
+							MrzLineOne[9]=MrzLineOne[10];
+							MrzLineOne[10]=NullByte;
+						}
+						ConvertDateFormat1(MrzLineOne, MrzLineOne);
+					}
+					else
+					{
+					ResultFlags |= 1024;
+					}
+					
+					byte[] optionalBuf=new byte[25];
+					start=text.IndexOf(Localization.StringTable.Get(2278));
+					if(start != -1)
+					{
+						start+=6;
+						end=text.IndexOf(lineEnd,start);
+						Array.Copy(data,start,optionalBuf,0,(end-start));
+						if(optionalBuf[0]==' ')
+						{
+							optionalBuf[0]=optionalBuf[1];
+							optionalBuf[1]=optionalBuf[2];
+							optionalBuf[2]=optionalBuf[3];
+							optionalBuf[3]=optionalBuf[4];
+							optionalBuf[4]=optionalBuf[5];
+							optionalBuf[5]=optionalBuf[6];
+							optionalBuf[6]=optionalBuf[7];
+							optionalBuf[7]=optionalBuf[8];
+							optionalBuf[8]=optionalBuf[9];
+							optionalBuf[9]=optionalBuf[10];
+							ConvertDateFormat1(optionalBuf, optionalBuf);
+						}
+					optionalBuf[8]=MrzLineOne[4];
+					optionalBuf[9]=MrzLineOne[5];
+					optionalBuf[10]=MrzLineOne[6];
+					optionalBuf[11]=MrzLineOne[7];
+					optionalBuf[12]=NullByte;
+					OptionalData =CleanText(optionalBuf);
+					}
+					else
+					{
+					ResultFlags |= 1;
+					}
+					return ResultFlags;		
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ParseTypeC(byte[] data)
+		{
+					ResultFlags = 0;
+					int i;
+					int secondSpace;
+					byte[] fieldBuf=new byte[25];
+					RecordType= Localization.StringTable.Get(1370);
+					GivenNames= Localization.StringTable.Get(2294);
+					
+					DocumentClass= Localization.StringTable.Get(1564);
+					
+					for (i = 0x0A; i < 0x25; i++)
+					{
+						LineBuffer[(i - 0x0A)]=data[i];
+					}	
+					LineBuffer[(i-0x0A)]=0x00;
+					string lineText=CleanText(LineBuffer);
+					i=lineText.IndexOf(' ');
+					if(i != -1)
+					{
+						secondSpace = lineText.IndexOf(' ',i+2);
+						if ((secondSpace != -1)&&(secondSpace <(lineText.Length-1)))
+						{
+							LineBuffer[secondSpace] = (byte)',';
+						}
+					}
+					
+					for (i = 0x25; i < 0x2F; i++)
+					{
+						fieldBuf[(i - 0x25)]=data[i];
+					}	
+					fieldBuf[(i-0x25)]=0x00;
+					OptionalData =CleanText(fieldBuf);
+					
+					fieldBuf[0]=data[0x3A];
+					fieldBuf[1]=data[0x3B];
+					fieldBuf[2]=0x00;
+					IssueDate = CleanText(fieldBuf);
+					
+					fieldBuf[0]=data[0x41];
+					fieldBuf[1]=data[0x42];
+					fieldBuf[2]=0x00;
+					ValidUntil = CleanText(fieldBuf);
+					
+					MrzLineOne[0]=data[0x43];
+					MrzLineOne[1]=data[0x44];
+					MrzLineOne[2]=data[0x45];
+					MrzLineOne[3]=data[0x46];
+					i = MapMonthCode( data, fieldBuf, 0x47);
+					if(i==1)
+						{
+							ResultFlags |= 1024;
+							MrzLineOne[0]=NullByte;
+						}
+						else
+						{
+						MrzLineOne[4]=fieldBuf[0];
+						MrzLineOne[5]=fieldBuf[1];
+						}
+					MrzLineOne[6]=data[0x4A];
+					MrzLineOne[7]=data[0x4B];
+					MrzLineOne[8]=0x00;
+					
+					MrzLineTwo[0]=data[0x72];
+					MrzLineTwo[1]=data[0x73];
+					MrzLineTwo[2]=data[0x74];
+					MrzLineTwo[3]=data[0x75];
+					i = MapMonthCode( data, fieldBuf, 0x76);
+					if(i==1)
+						{
+							ResultFlags |= 512;
+							MrzLineTwo[0]=NullByte;
+						}
+						else
+						{
+						MrzLineTwo[4]=fieldBuf[0];
+						MrzLineTwo[5]=fieldBuf[1];
+						}
+					MrzLineTwo[6]=data[0x79];
+					MrzLineTwo[7]=data[0x7A];
+					MrzLineTwo[8]=0x00;
+					string lineTwoText=CleanText(MrzLineTwo);
+					if (lineTwoText.StartsWith(Localization.StringTable.Get(1632))||lineTwoText.StartsWith(Localization.StringTable.Get(1624)))
+					{					
+					}
+					else
+					{
+					ResultFlags |= 512;
+					for(i=0;i<9;i++)
+					{
+					MrzLineTwo[i]=0x00;
+					}
+					}					
+					return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ParseTypeE(byte[] data)
+		{
+					ResultFlags = 0;
+					int i;
+					byte[] fieldBuf=new byte[25];
+					byte[] secondaryBuf=new byte[30];
+					byte[] optionalBuf=new byte[10];
+					ulong dayCount,oaDate,serialValue;
+					byte[] placeBuf=new byte[6];
+					
+					RecordType=Localization.StringTable.Get(1370);
+					GivenNames=Localization.StringTable.Get(2340);
+					DocumentClass=Localization.StringTable.Get(1564);
+					
+				for (i=0x0F;i<0x23;i++)
+				{
+					fieldBuf[(i-0x0F)]=data[i];
+				}
+				fieldBuf[(i-0x0F)]=0x00;
+				string primaryText=CleanText(fieldBuf);
+				for (i=0x23;i<0x3D;i++)
+				{
+					secondaryBuf[(i-0x23)]=data[i];
+				}
+				secondaryBuf[(i-0x23)]=0x00;
+				string secondaryText=CleanText(secondaryBuf);			
+				
+				if(Regex.Match(primaryText,Localization.StringTable.Get(2374)).Success)
+					{
+						PrimarySurname=CleanText(fieldBuf);
+					}
+					else
+					{
+						IsInvalid = true;
+						return ResultFlags;
+					}
+					
+				if(Regex.Match(secondaryText,Localization.StringTable.Get(2374)).Success)
+					{
+						SecondarySurname=CleanText(secondaryBuf);
+					}
+					else
+					{
+						IsInvalid = true;
+						return ResultFlags;
+					}
+					
+					for (i=0x08;i<0x0F;i++)
+					{
+						optionalBuf[(i-0x08)]=data[i];
+					}
+					optionalBuf[(i-0x08)]=0x00;
+					OptionalData=CleanText(optionalBuf);
+					
+				for (i=0x01;i<0x07;i++)
+				{
+					fieldBuf[(i-1)]=data[i];
+				}
+				fieldBuf[(i-1)]=0x00;
+				serialValue =ParseBase32(fieldBuf);
+				SerialNumberText = Convert.ToString(serialValue);
+				if(SerialNumberText.Length == 6)
+				{
+				SerialNumberText =Localization.StringTable.Get(2406) + SerialNumberText;
+				}
+				if(SerialNumberText.Length == 7)
+				{
+				SerialNumberText =Localization.StringTable.Get(2416) + SerialNumberText;
+				}
+				if(SerialNumberText.Length == 8)
+				{
+				SerialNumberText =Localization.StringTable.Get(2424) + SerialNumberText;
+				}
+				
+				for (i=0x45;i<0x4B;i++)
+				{
+					placeBuf[(i-0x45)]=data[i];
+				}
+				for(i = (placeBuf.Length -1);i>1;i--)
+				{
+					if(placeBuf[i] != 0x20)
+					{
+						break;
+					}
+					placeBuf[i]=NullByte;
+				}
+				
+				PlaceOfBirth=CleanText(placeBuf);
+				MrzLineOne[0]=NullByte;
+				fieldBuf[(0)]=data[0x3D];
+				fieldBuf[(1)]=data[0x3E];
+				fieldBuf[(2)]=data[0x3F];
+				fieldBuf[(3)]=data[0x40];
+				fieldBuf[(4)]=NullByte;
+				dayCount= ParseBase32(fieldBuf);
+				oaDate = dayCount- 328748;
+				DateTime firstDate = DateTime.FromOADate(oaDate);
+				int year =firstDate.Year;
+				int month = firstDate.Month;
+				int day = firstDate.Day;
+				string monthText = month.ToString();
+				string dayText = day.ToString();
+				if (monthText.Length < 2)
+				{
+				monthText = Localization.StringTable.Get(2424)+monthText;
+				}
+				if (dayText.Length < 2)
+				{
+				dayText = Localization.StringTable.Get(2424)+dayText;
+				}
+				string dateText = year.ToString()+monthText+dayText;
+				fieldBuf =StringToBytes(dateText);
+				Array.Copy(fieldBuf,MrzLineOne, 8);
+				
+				MrzLineTwo[0]=NullByte;
+				fieldBuf[(0)]=data[0x53];
+				fieldBuf[(1)]=data[0x54];
+				fieldBuf[(2)]=data[0x55];
+				fieldBuf[(3)]=data[0x56];
+				fieldBuf[(4)]=NullByte;
+				dayCount= ParseBase32(fieldBuf);
+				oaDate = dayCount- 328748;
+				DateTime secondDate = DateTime.FromOADate(oaDate);
+				int secondYear =secondDate.Year;
+				int secondMonth = secondDate.Month;
+				int secondDay = secondDate.Day;
+				string secondMonthText = secondMonth.ToString();
+				string secondDayText = secondDay.ToString();
+				if (secondMonthText.Length < 2)
+				{
+				secondMonthText = Localization.StringTable.Get(2424)+secondMonthText;
+				}
+				if (secondDayText.Length < 2)
+				{
+				secondDayText = Localization.StringTable.Get(2424)+secondDayText;
+				}
+				string secondDateText = secondYear.ToString()+secondMonthText+secondDayText;
+				fieldBuf =StringToBytes(secondDateText);
+				Array.Copy(fieldBuf,MrzLineTwo, 8);					
+					return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static int ParseTypeD(byte[] data, string text)
+		{
+		ResultFlags = 0;
+		int i=0;
+					int lineStart,namesStart,equalsPos;
+					int maxLineLength = 35;
+					byte[] blockBuf=new byte[45];
+					byte[] numberBuf=new byte[15];
+					byte[] namesBuf=new byte[35];
+					byte[] optionalBuf=new byte[15];
+					byte[] birthBuf=new byte[6];
+					byte[] countryBuf=new byte[2];
+					byte[] checkBuf=new byte[2];
+					byte[] genderBuf=new byte[2];
+					byte[] issueBuf=new byte[4];
+					byte[] validBuf=new byte[4];
+					byte[] personalBuf=new byte[4];
+					byte[] occupationBuf=new byte[4];
+	
+			fieldText= CleanText(data);
+			fieldLength= fieldText.Length;
+			
+				int pos =text.IndexOf(Localization.StringTable.Get(2430));
+					if(data[0] == 0x4F && data[1] == 0x48 && pos != -1)
+					{
+						RecordType= Localization.StringTable.Get(1090);
+						DocumentClass= Localization.StringTable.Get(1564);
+					}
+					else
+					{
+					IsInvalid = true;
+					return ResultFlags;
+					}
+					
+					pos = text.IndexOf('^');
+					if(pos > 15)
+					{
+						pos = 15;
+					}
+					if (pos != -1)
+					{
+						for (i=2;i<pos;i++)
+						{
+							if (data[i] != '^')
+							{
+								numberBuf[(i-2)]=data[i];
+							}
+							else
+							{
+								numberBuf[(i-2)]=0;
+								break;
+							}
+						}
+						
+						DocumentNumber=CleanText(numberBuf);
+						
+					}
+					else
+					{
+						ResultFlags |= 8;
+					}
+					
+					lineStart=pos;
+					maxLineLength = 35;
+					if (data[lineStart]=='^')
+						lineStart++;
+					for (i = lineStart;i<lineStart + maxLineLength;i++ )
+					{
+						if(data[i] != '^')
+						{
+							LineBuffer[(i - lineStart)] = data[i];
+						}
+						else
+						{
+							LineBuffer[(i - lineStart)] = NullByte;
+							break;
+						}
+					}
+					if (i < lineStart + 35)
+					{
+						i++;
+					}
+					else
+					{
+						LineBuffer[(i-lineStart)]=NullByte;
+					}
+					
+					namesStart = i;
+					for (i = namesStart;i<namesStart+34;i++)
+					{
+
+						if (data[i] != '^' && data[i] != '$' && data[i] != '?')
+						{
+							namesBuf[(i - namesStart)] = data[i];
+						}
+						else
+						{
+							if (data[i] == '^' || data[i] == '?')
+							{
+								namesBuf[(i - namesStart)] = NullByte;	
+								break;
+							}
+							else
+							{
+								if (data[i] == '$' && data[(i + 1)] != '^' && data[(i + 1)] != ' ' && data[(i)] != '?')
+								{
+									namesBuf[(i - namesStart)] = 32;
+								}
+								else
+								{
+									namesBuf[(i - namesStart)] = NullByte;
+									break;
+								}
+							}
+						}
+					}
+						
+						if(i==namesStart+34)
+						{
+						namesBuf[(i - namesStart)] =NullByte;
+						}
+						
+						GivenNames =CleanText(namesBuf);
+						
+					pos =text.IndexOf(Localization.StringTable.Get(2430));
+					if (pos != -1)
+					{
+						pos+=6;
+						equalsPos = text.IndexOf('=');
+						Array.Copy(data,pos,optionalBuf,0,(equalsPos-pos));
+						fieldText = CleanText(optionalBuf);
+						fieldLength = fieldText.Length;
+						blockBuf[0]=optionalBuf[0];
+						blockBuf[1]=optionalBuf[1];
+						blockBuf[2]=NullByte;
+						string firstPair=CleanText(blockBuf);
+						int firstCode=int.Parse(firstPair);
+						firstCode+=0x40;
+						optionalBuf[0]=(byte)firstCode;
+						blockBuf[0]=optionalBuf[2];
+						blockBuf[1]=optionalBuf[3];
+						blockBuf[2]=NullByte;
+						string secondPair=CleanText(blockBuf);
+						int secondCode=int.Parse(secondPair);
+						secondCode+=0x40;
+						optionalBuf[1]=(byte)secondCode;
+						i=2;
+					i =2;
+					for (;i<fieldLength;i++)
+					{
+					optionalBuf[i]=optionalBuf[(i+2)];
+					}
+					OptionalData=CleanText(optionalBuf);
+					}
+					else
+					{
+					ResultFlags |= 1;
+					}
+						
+						
+					
+					pos =text.IndexOf(Localization.StringTable.Get(2446));
+					if (pos != -1)
+					{					
+					Array.Copy(data,pos,blockBuf,0,13);
+					MrzLineTwo[0]=0x32;
+					MrzLineTwo[1]=0x30;
+					MrzLineTwo[2]=blockBuf[1];
+					MrzLineTwo[3]=blockBuf[2];
+					MrzLineTwo[4]=blockBuf[9];
+					MrzLineTwo[5]=blockBuf[10];
+					MrzLineTwo[6]=blockBuf[11];
+					MrzLineTwo[7]=blockBuf[12];
+					MrzLineTwo[8]=0x00;
+					MrzLineOne[0]= blockBuf[5];
+					MrzLineOne[1]= blockBuf[6];
+					MrzLineOne[2]= blockBuf[7];
+					MrzLineOne[3]= blockBuf[8];
+					MrzLineOne[4]= blockBuf[9];
+					MrzLineOne[5]= blockBuf[10];
+					MrzLineOne[6]= blockBuf[11];
+					MrzLineOne[7]= blockBuf[12];
+					MrzLineOne[8]= 0x00;
+					pos+=13;
+					Array.Copy(data,pos,blockBuf,0,42);
+					birthBuf[0]= blockBuf[2];
+					birthBuf[1]= blockBuf[3];
+					birthBuf[2]= blockBuf[4];
+					birthBuf[3]= blockBuf[5];
+					birthBuf[4]= blockBuf[6];
+					birthBuf[5]= 0x00;	
+					BirthDate=CleanText(birthBuf);	
+					countryBuf[0]=blockBuf[13];
+					countryBuf[1]=0x00;
+					CountryCode =CleanText(countryBuf);
+					checkBuf[0]=blockBuf[15];
+					checkBuf[1]=0x00;
+					CheckValue =CleanText(checkBuf);
+					genderBuf[0]= blockBuf[29];
+					genderBuf[1]=0x00;
+					if(genderBuf[0] =='1' )
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='2')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else if(genderBuf[0]=='M')
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='F')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else
+						{
+						Gender = "";
+						}
+					issueBuf[0]=blockBuf[30];
+					issueBuf[1]=blockBuf[31];
+					issueBuf[2]=blockBuf[32];
+					issueBuf[3]=0x00;
+					IssueDate =CleanText(issueBuf);
+					occupationBuf[0]= blockBuf[33];
+					occupationBuf[1]= blockBuf[34];
+					occupationBuf[2]= blockBuf[35];
+					occupationBuf[3]= 0x00;
+					OccupationCode =CleanText(occupationBuf);
+					personalBuf[0]= blockBuf[36];
+					personalBuf[1]= blockBuf[37];
+					personalBuf[2]= blockBuf[38];
+					personalBuf[3]=  0x00;
+					PersonalNumber =CleanText(personalBuf);
+					validBuf[0]=blockBuf[39];
+					validBuf[1]=blockBuf[40];
+					validBuf[2]=blockBuf[41];
+					validBuf[3]=0x00;
+					ValidUntil =CleanText(validBuf);
+					}
+					else
+					{
+					ResultFlags |= 512;
+					}
+		
+		return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static int ParseTypeG(byte[] data, string text)
+		{
+		ResultFlags = 0;int i=0;
+					int n,namesStart;
+					int maxLineLength = 35;
+					byte[] blockBuf=new byte[45];
+					byte[] numberBuf=new byte[15];
+					byte[] namesBuf=new byte[35];
+					byte[] optionalBuf=new byte[15];
+					byte[] birthBuf=new byte[7];
+					byte[] countryBuf=new byte[2];
+					byte[] checkBuf=new byte[2];
+					byte[] genderBuf=new byte[2];
+					byte[] issueBuf=new byte[4];
+					byte[] validBuf=new byte[4];
+					byte[] personalBuf=new byte[4];
+					byte[] occupationBuf=new byte[4];
+	
+			fieldText = CleanText(data);
+			fieldLength = fieldText.Length;
+			
+					int pos =text.IndexOf(Localization.StringTable.Get(2452));
+					
+					if(data[1]== 0x42 && data[2] == 0x43 && pos != -1)
+					{
+						RecordType=Localization.StringTable.Get(1226);
+						DocumentClass=Localization.StringTable.Get(1554);
+					}
+					else
+					{
+					IsInvalid = true;
+					return ResultFlags;
+					}
+
+					pos = text.IndexOf('^');
+					if(pos > 15)
+					{
+						pos = 15;
+					}
+					if (pos != -1)
+					{
+						for (i=3;i<pos;i++)
+						{
+							if (data[i] != '^')
+							{
+								numberBuf[(i-3)]=data[i];
+							}
+							else
+							{
+								numberBuf[(i-3)]=0;
+								break;
+							}
+						}
+						
+						DocumentNumber=CleanText(numberBuf);
+						
+					}
+					else
+					{
+						ResultFlags |= 8;
+					}
+					
+					
+					n=pos;
+					maxLineLength = 35;
+					if (data[n]=='^')
+					n++;
+					for (i = n;i<n + maxLineLength;i++ )
+					{
+						if(data[i] != '^' && data[i] != ',')
+						{
+							LineBuffer[(i - n)] = data[i];
+						}
+						if(data[i]=='^')
+						{
+							break;
+						}
+						if (data[i] == '$'&& data[(i + 1)] != '^' && data[(i + 1)] != ' ' && data[(i)] != '?')
+									{
+										LineBuffer[(i - n)] = 32;
+									}
+						if (data[i] ==',')
+						{
+							n++;
+						}
+					}
+						
+						if(i < n+35)
+						{
+							i++;
+						}
+						else
+						{
+						LineBuffer[(i-n)]=NullByte;
+						}
+					
+					namesStart=i;
+					for (i = namesStart;i<namesStart+34;i++)
+					{
+
+						if (data[i] != '^' && data[i] != '$' && data[i] != '?')
+						{
+							namesBuf[(i - namesStart)] = data[i];
+						}
+						else
+						{
+							if (data[i] == '$' || data[i] == '?')
+							{
+								namesBuf[(i - namesStart)] = NullByte;	
+								break;
+							}
+						}
+					}
+						
+						if(i==namesStart+34)
+						{
+						namesBuf[(i - namesStart)] =NullByte;
+						}
+						
+						GivenNames =CleanText(namesBuf);
+						
+					pos =text.IndexOf(Localization.StringTable.Get(2452));
+					if (pos != -1)
+					{
+						pos+=6;
+						int equalsPos = text.IndexOf('=');
+						Array.Copy(data,pos,optionalBuf,0,(equalsPos-pos));
+						OptionalData =CleanText(optionalBuf);
+					}
+					else
+					{
+					ResultFlags |= 1;
+					}
+					
+					
+					pos =text.IndexOf(Localization.StringTable.Get(2446));
+					if (pos != -1)
+					{
+					Array.Copy(data,pos,blockBuf,0,13);
+					MrzLineTwo[0]=0x32;
+					MrzLineTwo[1]=0x30;
+					MrzLineTwo[2]=blockBuf[1];
+					MrzLineTwo[3]=blockBuf[2];
+					MrzLineTwo[4]=blockBuf[9];
+					MrzLineTwo[5]=blockBuf[10];
+					MrzLineTwo[6]=blockBuf[11];
+					MrzLineTwo[7]=blockBuf[12];
+					MrzLineTwo[8]=0x00;
+					MrzLineOne[0]= blockBuf[5];
+					MrzLineOne[1]= blockBuf[6];
+					MrzLineOne[2]= blockBuf[7];
+					MrzLineOne[3]= blockBuf[8];
+					MrzLineOne[4]= blockBuf[9];
+					MrzLineOne[5]= blockBuf[10];
+					MrzLineOne[6]= blockBuf[11];
+					MrzLineOne[7]= blockBuf[12];
+					MrzLineOne[8]= 0x00;
+					
+					pos+=17;
+					Array.Copy(data,pos,blockBuf,0,42);
+					birthBuf[0]= blockBuf[2];
+					birthBuf[1]= blockBuf[3];
+					birthBuf[2]= blockBuf[4];
+					birthBuf[3]= blockBuf[5];
+					birthBuf[4]= blockBuf[6];
+					birthBuf[5]= blockBuf[7];
+					birthBuf[6]= 0x00;	
+					BirthDate=CleanText(birthBuf);	
+					countryBuf[0]=blockBuf[13];
+					countryBuf[1]=0x00;
+					CountryCode =CleanText(countryBuf);
+					checkBuf[0]=blockBuf[15];
+					checkBuf[1]=0x00;
+					CheckValue =CleanText(checkBuf);
+					genderBuf[0]= blockBuf[29];
+					genderBuf[1]=0x00;
+					if(genderBuf[0] =='1' )
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='2')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else if(genderBuf[0]=='M')
+						{
+							Gender = Localization.StringTable.Get(1760);
+						}
+						else if(genderBuf[0]=='F')
+						{
+							Gender = Localization.StringTable.Get(1766);
+						}
+						else
+						{
+						Gender = "";
+						}
+					issueBuf[0]=blockBuf[30];
+					issueBuf[1]=blockBuf[31];
+					issueBuf[2]=blockBuf[32];
+					issueBuf[3]=0x00;
+					IssueDate =CleanText(issueBuf);
+					occupationBuf[0]= blockBuf[33];
+					occupationBuf[1]= blockBuf[34];
+					occupationBuf[2]= blockBuf[35];
+					occupationBuf[3]= 0x00;
+					OccupationCode =CleanText(occupationBuf);
+					personalBuf[0]= blockBuf[36];
+					personalBuf[1]= blockBuf[37];
+					personalBuf[2]= blockBuf[38];
+					personalBuf[3]=  0x00;
+					PersonalNumber =CleanText(personalBuf);
+					validBuf[0]=blockBuf[39];
+					validBuf[1]=blockBuf[40];
+					validBuf[2]=blockBuf[41];
+					validBuf[3]=0x00;
+					ValidUntil =CleanText(validBuf);
+					}
+					else
+					{
+					ResultFlags |= 512;
+					}
+		
+		return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static int ParseTypeH(byte[] data, string text)
+		{
+					ResultFlags = 0;
+					byte[] dateBuf=new byte[40];
+					byte[] optionalBuf=new byte[15];
+					
+					RecordType=Localization.StringTable.Get(1338);
+					DocumentClass=Localization.StringTable.Get(1554);
+					int start = 0x14;
+					int dateStart;
+					Array.Copy(data,start,optionalBuf,0,10);
+					string checkText=CleanText(optionalBuf);
+					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
+					{
+						IsInvalid = false;
+					}
+					else
+					{
+					IsInvalid = true;
+					return ResultFlags;
+					}
+					
+					OptionalData=CleanText(optionalBuf);
+					start = 0x1E;
+					dateStart = 0x3A;
+					Array.Copy(data,start,LineBuffer,0,28);
+					Array.Copy(data,dateStart,dateBuf,0,30);
+					MrzLineOne[0]=dateBuf[0];
+					MrzLineOne[1]=dateBuf[1];
+					MrzLineOne[2]=dateBuf[2];
+					MrzLineOne[3]=dateBuf[3];
+					MrzLineOne[4]=dateBuf[4];
+					MrzLineOne[5]=dateBuf[5];
+					MrzLineOne[6]=dateBuf[6];
+					MrzLineOne[7]=dateBuf[7];
+					MrzLineOne[8]=0x00;
+					checkText=CleanText(MrzLineOne);
+					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
+					{
+						IsInvalid = false;
+					}
+					else
+					{
+					IsInvalid = true;
+					return ResultFlags;
+					}
+					
+					MrzLineTwo[0]=dateBuf[17];
+					MrzLineTwo[1]=dateBuf[18];
+					MrzLineTwo[2]=dateBuf[19];
+					MrzLineTwo[3]=dateBuf[20];
+					MrzLineTwo[4]=dateBuf[21];
+					MrzLineTwo[5]=dateBuf[22];
+					MrzLineTwo[6]=dateBuf[23];
+					MrzLineTwo[7]=dateBuf[24];
+					MrzLineTwo[8]=0x00;
+					checkText=CleanText(MrzLineTwo);
+					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
+					{
+						IsInvalid = false;
+					}
+					else
+					{
+					IsInvalid = true;
+					return ResultFlags;
+					}
+				return ResultFlags;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static ulong ParseBase32(byte[] InputBuffer)
+		{
+					double value=0;
+					int i;
+					string text=CleanText(InputBuffer);
+					for (i=0;i<text.Length;i++)
+					{
+						if (InputBuffer[i]>=0x30 && InputBuffer[i]<=0x39 || InputBuffer[i]>=0x41 && InputBuffer[i]<=0x56)
+						{	
+							if (InputBuffer[i]>=0x30 && InputBuffer[i]<=0x39)
+							{
+								value = value * 32 + (InputBuffer[i]-0x30);
+							}
+							else
+							{
+								value = value * 32 + (InputBuffer[i]-0x41+0x0A);
+							}
+						}
+						else
+						{
+							return 0;
+						}
+					}
+					return ((ulong) value);
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static char DetectDelimiter(byte[] data)
+		{
+			bool hasDollar=false;
+			bool hasComma=false;
+			bool hasAt=false;
+			int i=0;
+			i=0;
+					for (i = 0;i<35;i++ )
+					{
+						if (LineBuffer[i] == '$')
+						{
+							hasDollar = true;
+							break;
+						}
+						if (LineBuffer[i] == NullByte)
+						{
+							break;
+						}
+					}
+					i=0;
+					for (i = 0;i<35;i++ )
+					{
+						if (LineBuffer[i] == ',')
+						{
+							hasComma = true;
+							break;
+						}
+						if (LineBuffer[i] == NullByte)
+						{
+							break;
+						}
+					}
+					i=0;
+
+					for (i = 0;i<35;i++ )
+					{
+						if (LineBuffer[i] == '@')
+						{
+							hasAt = true;
+							break;
+						}
+						if (LineBuffer[i] == NullByte)
+						{
+							break;
+						}
+					}
+					Delimiter = ' ';
+					if (hasDollar == true && hasComma == false && hasAt == false)
+					{
+						Delimiter = '$';
+						return Delimiter;
+					}
+					if (hasDollar == false && hasComma == true && hasAt == false)
+					{
+						Delimiter = ',';
+						return Delimiter;
+					}
+					if (hasDollar == false && hasComma == false)
+					{
+						if (hasAt == true)
+					{
+						Delimiter = '@';
+		    			}
+						return Delimiter;
+					}
+				return Delimiter;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int SplitFields(byte[] data, int layout, char delimiter)
+		{
+					byte[] primaryBuf=new byte[20];
+					byte[] nationalityBuf=new byte[20];
+					byte[] secondaryBuf=new byte[20];
+					byte[] expiryBuf=new byte[10];
+					byte[,] fields=new byte[4, 35];
+					int fieldIndex,pos,fieldStart;
+					int failure = 1;
+					int success = 0;
+					
+					fields[(0), (0)] = NullByte;
+					fields[(1), (0)] = NullByte;
+					fields[(2), (0)] = NullByte;
+					fields[(3), (0)] = NullByte;
+					if (data.Length > 40)
+					{
+						return failure;
+					}
+					fieldIndex = 0;
+					fieldStart = 0;
+					string lineText = CleanText(data);
+					for (pos = 0; pos <= lineText.Length; pos++)
+					{
+						if (data[pos] != delimiter)
+						{
+							fields[(fieldIndex), (pos - fieldStart)] = data[pos];
+						}
+						else
+						{
+							if (data[pos] == delimiter)
+							{
+								fields[(fieldIndex), (pos - fieldStart)] = NullByte;
+								fieldIndex++;
+								if (fieldIndex >= 4 & (data[pos + 1] == delimiter || data[pos + 1] == 32 || data[pos + 1] == NullByte || data[pos] == delimiter))
+								{
+									break;
+								}
+								if (fieldIndex >= 4)
+								{
+									return ResultFlags;
+								}
+								fieldStart = (pos + 1);
+							}
+						}
+					}
+					if (layout == 0)
+					{
+						if (fields[(0), (0)] == NullByte)
+						{
+							secondaryBuf[0] = NullByte;
+							return failure;
+						}
+						fieldIndex = 0;
+						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						{
+							secondaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+						}
+						if (fields[(2), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								{
+									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								nationalityBuf[0] = NullByte;
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(3), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								{
+									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								fieldIndex = 0;
+								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								{
+									nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								}
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
+						{
+							fieldIndex = 0;
+							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							{
+								expiryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+							{
+								primaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							{
+								nationalityBuf[fieldIndex] = fields[(3), (fieldIndex)];
+							}
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						return failure;
+					}
+					if (layout == 1)
+					{
+						if (fields[(0), (0)] == NullByte)
+						{
+							primaryBuf[0] = NullByte;
+							return failure;
+						}
+						fieldIndex = 0;
+						for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+						{
+							primaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+						}
+						if (fields[(2), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+								{
+									secondaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								nationalityBuf[0] = NullByte;
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(3), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								{
+									nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								fieldIndex = 0;
+								for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+								{
+									secondaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								}
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
+						{
+							fieldIndex = 0;
+							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							{
+								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+							{
+								secondaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							{
+								expiryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+							}
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						return failure;
+					}
+					if (layout == 2)
+					{
+						if (fields[(0), (0)] == NullByte)
+						{
+							secondaryBuf[0] = NullByte;
+							return failure;
+						}
+						fieldIndex = 0;
+						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						{
+							secondaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+						}
+						if (fields[(2), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								{
+									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								nationalityBuf[0] = NullByte;
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(3), (0)] == NullByte)
+						{
+							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
+							{
+								fieldIndex = 0;
+								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								{
+									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								}
+								fieldIndex = 0;
+								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								{
+									nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								}
+								expiryBuf[0] = NullByte;
+								PrimarySurname =CleanText(primaryBuf);
+								Nationality =CleanText(nationalityBuf);
+								SecondarySurname =CleanText(secondaryBuf);
+								ExpiryDate =CleanText(expiryBuf);
+								return success;
+							}
+							return failure;
+						}
+						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
+						{
+							fieldIndex = 0;
+							for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+							{
+								primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							{
+								nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							{
+								expiryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+							}
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						return failure;
+					}
+					if (layout == 3)
+					{
+						if (fields[(0), (0)] == NullByte)
+						{
+							primaryBuf[0] = NullByte;
+							return failure;
+						}
+						fieldIndex = 0;
+						for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+						{
+							primaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+						}
+						if (fields[(3), (0)] == NullByte)
+						{
+							secondaryBuf[0] = NullByte;
+							return failure;
+						}
+						fieldIndex = 0;
+						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						{
+							secondaryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+						}
+						if (fields[(1), (0)] == NullByte && fields[(2), (0)] == NullByte)
+						{
+							expiryBuf[0] = NullByte;
+							nationalityBuf[0] = NullByte;
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						if (fields[(1), (0)] != NullByte && fields[(2), (0)] == NullByte)
+						{
+							fieldIndex = 0;
+							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							{
+								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+							}
+							expiryBuf[0] = NullByte;
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
+						{
+							fieldIndex = 0;
+							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							{
+								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+							}
+							fieldIndex = 0;
+							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							{
+								expiryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+							}
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						if (fields[(1), (0)] == NullByte && fields[(2), (0)] != NullByte)
+						{
+							nationalityBuf[0] = NullByte;
+							fieldIndex = 0;
+							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							{
+								expiryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+							}
+							PrimarySurname =CleanText(primaryBuf);
+							Nationality =CleanText(nationalityBuf);
+							SecondarySurname =CleanText(secondaryBuf);
+							ExpiryDate =CleanText(expiryBuf);
+							return success;
+						}
+						return failure;
+					}
+					PrimarySurname =CleanText(primaryBuf);
+					Nationality =CleanText(nationalityBuf);
+					SecondarySurname =CleanText(secondaryBuf);
+					ExpiryDate =CleanText(expiryBuf);
+					return success;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int CheckYearPrefix19(byte[] source, byte[] yearBuf, byte[] restBuf)
+		{
+					int i;
+					for (i = 0; i < 4; i++)
+					{
+						yearBuf[i] = source[i];
+					}
+
+					for (i = 4; i < 9; i++)
+					{
+						restBuf[i - 4] = source[i];
+					}
+					yearBuf[4] = NullByte;
+					restBuf[4] = NullByte;
+					if (yearBuf[0] == '1' && yearBuf[1] == '9')
+					{
+						return 0;
+					}
+					return 1;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int CheckYearPrefixA(byte[] source, byte[] yearBuf, byte[] restBuf)
+		{
+					yearBuf[0] = source[6];
+					yearBuf[1] = source[7];
+					yearBuf[2] = source[8];
+					yearBuf[3] = source[9];
+					restBuf[0] = source[0];
+					restBuf[1] = source[1];
+					restBuf[2] = source[3];
+					restBuf[3] = source[4];
+					yearBuf[4] = NullByte;
+					restBuf[4] = NullByte;
+					if (yearBuf[0] == '1' && yearBuf[1] == '9')
+					{
+						return 0;
+					}
+					return 1;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int CheckYearPrefixB(byte[] source, byte[] yearBuf, byte[] restBuf)
+		{
+					yearBuf[0] = source[4];
+					yearBuf[1] = source[5];
+					yearBuf[2] = source[6];
+					yearBuf[3] = source[7];
+					restBuf[0] = source[0];
+					restBuf[1] = source[1];
+					restBuf[2] = source[2];
+					restBuf[3] = source[3];
+					yearBuf[4] = NullByte;
+					restBuf[4] = NullByte;
+					if (yearBuf[0] == '1' && yearBuf[1] == '9')
+					{
+						return 0;
+					}
+					return 1;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ConvertDateFormat1(byte[] source, byte[] target)
+		{
+					int i = 0;
+					byte[] copy = new byte[15];
+					for (i = 0; i < 11; i++)
+					{
+						copy[i] = source[i];
+					}
+					target[0] = copy[6];
+					target[1] = copy[7];
+					target[2] = copy[8];
+					target[3] = copy[9];
+					target[4] = copy[0];
+					target[5] = copy[1];
+					target[6] = copy[3];
+					target[7] = copy[4];
+					target[8] = NullByte;
+					if (copy[2] == '-' && copy[5] == '-')
+					{
+						return 0;
+					}
+					return 1;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ConvertDateFormat2(byte[] source, byte[] target)
+		{
+					int i = 0;
+					byte[] copy = new byte[15];
+					for (i = 0; i < 9; i++)
+					{
+						copy[i] = source[i];
+					}
+					target[0] = copy[4];
+					target[1] = copy[5];
+					target[2] = copy[6];
+					target[3] = copy[7];
+					target[4] = copy[0];
+					target[5] = copy[1];
+					target[6] = copy[2];
+					target[7] = copy[3];
+					target[8] = NullByte;
+					if ((target[0] == '1' && target[1] == '9')||(target[0] == '2' && target[1] == '0'))
+					{
+						return 0;
+					}
+					return 1;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int MapMonthCode(byte[] source, byte[] monthBuf, int pos)
+		{
+					int result = 0;
+					monthBuf[0] = NullByte;
+					switch ((char)source[pos])
+					{
+						case 'A':
+							if (source[pos + 1] == 'P')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'4';
+							}
+							else if (source[pos + 1] == 'U')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'8';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'D':
+							if (source[pos + 1] == 'E')
+							{
+								monthBuf[0] = (byte)'1';
+								monthBuf[1] = (byte)'2';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'F':
+							if (source[pos + 1] == 'E')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'2';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'J':
+							if (source[pos + 1] == 'A')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'1';
+							}
+							else if (source[pos + 1] == 'U' && source[pos + 2] == 'L')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'7';
+							}
+							else if (source[pos + 1] == 'U' && source[pos + 2] == 'N')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'6';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'M':
+							if (source[pos + 2] == 'R')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'3';
+							}
+							else if (source[pos + 2] == 'Y')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'5';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'N':
+							if (source[pos + 1] == 'O')
+							{
+								monthBuf[0] = (byte)'1';
+								monthBuf[1] = (byte)'1';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'O':
+							if (source[pos + 1] == 'C')
+							{
+								monthBuf[0] = (byte)'1';
+								monthBuf[1] = (byte)'0';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+						case 'S':
+							if (source[pos + 1] == 'E')
+							{
+								monthBuf[0] = (byte)'0';
+								monthBuf[1] = (byte)'9';
+							}
+							else
+							{
+								result = 1;
+							}
+							break;
+					}
+					return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ValidateDateBlock(byte[] source, byte[] yearBuf, byte[] monthDayBuf, int monthPos, int dayPos, int yearPos)
+		{
+					int result=0;
+					yearBuf[0] = NullByte;
+					monthDayBuf[0] = NullByte;
+					yearBuf[0] = source[yearPos];
+					yearBuf[1] = source[(yearPos + 1)];
+					yearBuf[2] = source[(yearPos + 2)];
+					yearBuf[3] = source[(yearPos + 3)];
+					yearBuf[4] = NullByte;
+					if (yearBuf[0] != '2' && yearBuf[0] != '1')
+					{
+						result = 1;
+						yearBuf[0] = NullByte;
+						monthDayBuf[0] = NullByte;
+						return result;
+					}
+					int monthResult = MapMonthCode(source, monthDayBuf, monthPos);
+					if(monthResult==1)
+					{
+						result = 1;
+						yearBuf[0] = NullByte;
+						monthDayBuf[0] = NullByte;
+						return result;
+					}
+					monthDayBuf[2] = source[dayPos];
+					monthDayBuf[3] = source[(dayPos + 1)];
+					monthDayBuf[4] = NullByte;
+					return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static int ValidateDateBlock2(byte[] source, byte[] target, int monthPos, int dayPos, int yearPos)
+		{
+					int result = 0;
+					byte[] copy = new byte[15];
+					byte[] monthBuf = new byte[10];
+					int i = 0;
+					if (source[yearPos] != '2' && source[yearPos] != '1')
+					{
+						result = 1;
+						return result;
+					}
+					for (i = 0; i < 11; i++)
+					{
+						copy[i] = source[i];
+					}
+					i = MapMonthCode(source, monthBuf, monthPos);
+					if (i == 1)
+					{
+						result = 1;
+						return result;
+					}
+					target[4] = monthBuf[0];
+					target[5] = monthBuf[1];
+					target[0] = copy[yearPos];
+					target[1] = copy[(yearPos + 1)];
+					target[2] = copy[(yearPos + 2)];
+					target[3] = copy[(yearPos + 3)];
+					target[6] = copy[dayPos];
+					target[7] = copy[(dayPos + 1)];
+					target[8] = NullByte;
+					return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static byte[] DecodeSubstitution(byte[] data)
+		{
+					byte[,] substitution = new byte[,]{
+				{0x00, 0x00}, {0x0D, 0x01}, {0x02, 0x02}, {0x03, 0x03}, {0x04, 0x04}, {0x05, 0x05}, 
+				{0x0A, 0x06}, {0x07, 0x07}, {0x08, 0x08}, {0x09, 0x09}, {0x0A, 0x0A}, {0x0B, 0x0B}, {0x0C,0x0C}, 
+				{0x0D, 0x0D}, {0x0E, 0x0E}, {0x0F, 0x0F}, {0x10, 0x10}, {0x11, 0x11}, {0x12, 0x12}, 
+				{0x13, 0x13}, {0x14, 0x14}, {0x15, 0x15}, {0x16, 0x16}, {0x17, 0x17}, {0x18, 0x18}, {0x19, 0x0D}, 
+				{0x1A, 0x1A}, {0x1B, 0x1B}, {0x1C, 0x1C}, {0x1D, 0x1D}, {0x1E, 0x0A}, {0x1F, 0x1F}, {0x20, 0x34}, 
+				{0x21, 0x35}, {0x22, 0x36}, {0x23, 0x37}, {0x24, 0x30}, {0x25, 0x31}, {0x26, 0x32}, {0x27, 0x33}, 
+				{0x28, 0x28}, {0x29, 0x29}, {0x2A, 0x2A}, {0x2B, 0x2B}, {0x20, 0x38}, {0x2D, 0x39}, {0x2E, 0x3A}, {0x2F, 0x3B}, 
+				{0x3C, 0x24}, {0x3D, 0x25}, {0x3E, 0x26}, {0x3F, 0x27}, {0x38, 0x20}, {0x39, 0x21}, {0x3A, 0x22}, {0x3B, 0x23}, {0x34, 0x33}, 
+				{0x35, 0x36}, {0x36, 0x3A}, {0x37, 0x3B}, {0x30, 0x3C}, {0x31, 0x3D}, {0x32, 0x3E}, {0x33, 0x3F}, {0x4C, 0x54},
+				{0x4D, 0x55}, {0x4E, 0x56}, {0x4F, 0x57}, {0x48, 0x50}, {0x49, 0x51}, {0x4A, 0x52}, {0x4B, 0x53}, {0x44, 0x48}, 
+				{0x45, 0x49}, {0x46, 0x4A}, {0x47, 0x4B}, {0x40, 0x58}, {0x41, 0x59}, {0x42, 0x5A}, {0x43, 0x5B}, {0x50, 0x44}, 
+				{0x51, 0x45}, {0x52, 0x46}, {0x53, 0x47}, {0x58, 0x40}, {0x59, 0x41}, {0x5A, 0x42}, {0x5B, 0x43}, {0x54, 0x4C}, {0x55, 0x4D}, {0x56, 0x4E}, {0x57, 0x4F}, {0x50, 0x48}, {0x51, 0x49}, {0x52, 0x4A}, {0x53, 0x4B}, {0x60, 0x60}, {0x61, 0x61}, {0x62, 0x62}, {0x63, 0x63}, {0x64, 0x64}, {0x65, 0x65}, 
+				{0x66, 0x66}, {0x67, 0x67}, {0x68, 0x68}, {0x69, 0x69}, {0x6A, 0x6A}, {0x6B, 0x6B}, {0x6C, 0x6C}, {0x6D, 0x6D}, {0x6E, 0x6E}, {0x6F, 0x6F}, {0x70, 0x70}, {0x71, 0x71}, {0x72, 0x72}, {0x73, 0x73}, 
+				{0x74, 0x74}, {0x75, 0x75}, {0x76, 0x76}, {0x77, 0x77}, {0x78, 0x78}, {0x79, 0x79}, {0x7A, 0x7A}, {0x7B, 0x7B}, {0x7C, 0x7C}, {0x7D, 0x7D}, {0x7E, 0x7E}, {0x7F, 0x7F}};
+		
+					byte[] decoded = new byte[300];
+					byte[] encoded = new byte[200];
+					byte[] result = new byte[2000];
+					string text="";
+					int index = 0;
+					int code = 0;
+					text=new ASCIIEncoding().GetString(data, 0, data.Length);
+					int encodedStart;
+					encodedStart = text.IndexOf(Localization.StringTable.Get(1030));
+					int encodedLength = data.Length - encodedStart;
+					Array.Copy(data, encodedStart, encoded, 0, encodedLength);
+					Array.Copy(data, 0, result, 0, encodedStart);
+					object value;
+					object mapped;
+					for (; index <= encoded.Length - 2; index++)
+					{
+
+						value = encoded.GetValue(index);
+						code =value.GetHashCode();
+						mapped = substitution.GetValue(code, 0);
+						decoded.SetValue(mapped, index);
+						index++;
+
+						value = encoded.GetValue(index);
+						code =value.GetHashCode();
+						mapped = substitution.GetValue(code, 0);
+						decoded.SetValue(mapped, index);
+						index++;
+
+						value = encoded.GetValue(index);
+						code =value.GetHashCode();
+						mapped = substitution.GetValue(code, 0);
+						decoded.SetValue(mapped, index);
+						index++;
+
+						value = encoded.GetValue(index);
+						code =value.GetHashCode();
+						mapped = substitution.GetValue(code, 1);
+						decoded.SetValue(mapped, index);
+					}
+					Array.Copy(decoded, 0, result, encodedStart, encodedLength);
+					Byte lineFeed = 0x0A;
+					int linePos = text.IndexOf(Localization.StringTable.Get(1772));
+					if (linePos != -1)
+					{
+
+						linePos--;
+						result.SetValue(lineFeed, linePos);
+					}
+					return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		public static byte[] DecryptDes(byte[] data)
+		{
+					byte[] iv=new byte[8]{0,0,0,0,0,0,0,0};
+					byte[] emptyBlock=new byte[8];
+					int n;
+					byte[] desKey=Encoding.ASCII.GetBytes("CHANGEME");
+					iv=emptyBlock;
+					n = data.Length / 8 * 8;
+					byte[] blocks = new byte[n];
+					Array.Copy(data, blocks, n);
+					try
+					{
+						MemoryStream memoryStream = new MemoryStream(blocks);
+						DES des = DES.Create();
+						des.Mode = CipherMode.ECB;
+						des.Padding = PaddingMode.Zeros;
+						des.IV = iv;
+						des.Key = desKey;
+						CryptoStream cryptoStream = new CryptoStream(memoryStream, des.CreateDecryptor(), CryptoStreamMode.Read);
+						cryptoStream.Read(blocks, 0, blocks.Length);
+						byte[] decrypted = memoryStream.ToArray();
+						byte[] result = new byte[2000];
+						Array.Copy(decrypted, result, decrypted.Length);
+						memoryStream.Close();
+						cryptoStream.Close();
+						return result;
+					}
+					catch
+					{
+					IsInvalid=true;
+					return null;
+					}
+		}
+		
+		//Чистка ненужностей
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static string CleanText(byte[] InputBuffer)
+		{
+			string result = "";
+			for (int i= 0; i < InputBuffer.Length; i++)
+			{
+				if (InputBuffer[i] == NullByte)
+				{
+					break;
+				}
+				if (InputBuffer[i] < 32u)
+				{
+					InputBuffer[i] = 32;
+				}
+				result = string.Concat(result, (char) InputBuffer[i]);
+			}
+			result = result.Trim();//Обрезать пробелы
+			return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static string BytesToString(byte[] buffer, int length)
+		{
+			string result = "";
+			for (int i= 0; i < length; i++)
+			{	
+				if (buffer[i] == NullByte)
+				{
+					break;
+				}
+				result = string.Concat(result, (char) buffer[i]);
+			}
+			return result;
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static byte[] StringToBytes(string text)
+		{
+		System.Text.ASCIIEncoding encoding =new System.Text.ASCIIEncoding();
+					return encoding.GetBytes(text);
+		}
+		
+		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+		static string TrimAtControl(byte[] buffer)
+		{
+					string result = "";
+					for (int i= 0; i < buffer.Length; i++)
+					{
+						if (buffer[i] == NullByte || buffer[i] < 32u)
+						{
+							break;
+						}
+						result = string.Concat(result, (char) buffer[i]);
+					}
+					result = result.Trim();
+					return result;
+		}
+	}
+
+}
