@@ -212,10 +212,10 @@ namespace IDVisorTouch
                 if (File.Exists(backupPath + "\\" + filename) == true)
                 {
                     
-                        // Reads the version from fixed character positions 21 to 22 of the file
-                        // name. A name shorter than 23 characters throws, which is caught as a
-                        // restore failure.
-                        if ((filename.Substring(21, 2) == DatabaseVersion.GetDBVersion(connectionString)))
+                        // The version is the fourth '_'-separated part of the name that
+                        // MakeDBBackup writes; a name with fewer parts throws, which is caught as
+                        // a restore failure.
+                        if ((filename.Split('_')[3] == DatabaseVersion.GetDBVersion(connectionString)))
                         {
                             File.Copy(backupPath + "\\" + filename, dbFilePath, true);;                       
                             return true;

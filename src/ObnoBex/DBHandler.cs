@@ -112,7 +112,7 @@ namespace ObnoBex
                                     // slots the card call uses for card fields. This is the same
                                     // field-to-slot mapping InsertScanRecord and
                                     // InsertCustomerStatus use, so all three must be kept in step.
-                                    this.custStatusLookup.UpdateAllCard(id, RecordParsing.RecordParser.PrimarySurname, RecordParsing.RecordParser.Nationality, RecordParsing.RecordParser.SecondarySurname, RecordParsing.RecordParser.ExpiryDate, RecordParsing.RecordParser.GivenNames, RecordParsing.RecordParser.Locality, RecordParsing.RecordParser.RecordType, RecordParsing.RecordParser.BirthDate, RecordParsing.RecordParser.OptionalData, RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.MachineReadableLine, RecordParsing.RecordParser.Gender, scannerNr);
+                                    this.custStatusLookup.UpdateAllCard(id, RecordParsing.RecordParser.PrimarySurname, RecordParsing.RecordParser.Nationality, RecordParsing.RecordParser.SecondarySurname, RecordParsing.RecordParser.ExpiryDate, RecordParsing.RecordParser.GivenNames, RecordParsing.RecordParser.AddressLine, RecordParsing.RecordParser.RecordType, RecordParsing.RecordParser.BirthDate, RecordParsing.RecordParser.OptionalData, RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.MachineReadableLine, RecordParsing.RecordParser.Gender, scannerNr);
                                 }
                             }
                         }
@@ -345,7 +345,7 @@ namespace ObnoBex
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.ExpiryDate;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.GivenNames;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3870)].Value = "";
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.Locality;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.AddressLine;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.RecordType;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.BirthDate;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.OptionalData;
@@ -503,7 +503,7 @@ namespace ObnoBex
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.ExpiryDate;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.GivenNames;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3870)].Value = "";
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.Locality;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.AddressLine;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.RecordType;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.BirthDate;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.OptionalData;

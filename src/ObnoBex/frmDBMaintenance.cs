@@ -3,12 +3,9 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
 
-using NLcpfw_wrapper;
 
 using FileManager;
 
-using IDVisorAPIclass;
-using IDVisorDB.IDVisor;
 using IDVisorTouch;
 namespace ObnoBex
 {
