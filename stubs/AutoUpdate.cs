@@ -3,7 +3,8 @@
 // AppPath is empty, the program's folder), one key=value a line; blank lines and lines starting
 // with ';', '#' or '[' are skipped, keys ignore case:
 //   Title=NLog            name shown to the user (required)
-//   Version=1.2.3.4       newest version, compared with the entry assembly's (required)
+//   Version=1.2.3.4       newest version, compared with the version of the program that
+//                         creates the component (required)
 //   Package=setup.exe     file to install, relative to update.ini's folder or absolute (required)
 //   DescriptionURL=...    page or file describing the update (optional)
 // Download copies the package into the Download folder beside update.ini; Install starts it.
@@ -95,8 +96,17 @@ namespace Upd.Comp
     public class AutoUpdate : Component, ISupportInitialize
     {
         private bool downloading, cancel;
+        // The program's own version: the assembly that creates the component, not the entry
+        // assembly, which is missing or a host (a test runner) when the program is not started
+        // on its own.
+        private readonly Version running;
 
-        public AutoUpdate(IContainer container) { container?.Add(this); }
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public AutoUpdate(IContainer container)
+        {
+            container?.Add(this);
+            running = Assembly.GetCallingAssembly().GetName().Version;
+        }
 
         // Kept as set; only AppPath, ForceToTerminate and the Updater's Execution* are acted on.
         public bool Active { get; set; }
@@ -153,7 +163,6 @@ namespace Upd.Comp
                 OnError?.Invoke(this, new ErrorEventArgs(ex.Message));
                 return;
             }
-            var running = (Assembly.GetEntryAssembly() ?? Assembly.GetExecutingAssembly()).GetName().Version;
             if (Status.Version > running)
             {
                 Mode = TMode.Download;
