@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -11,10 +10,6 @@ namespace ObnoBex.Tests
     {
         const string Key = "D1234567FL";
         DBHandler handler;
-        // TagDialog opens dlLookup.cdf in Application.StartupPath, which under the test runner is
-        // the runner's folder: a link there to the test database stands for the program's folder.
-        static readonly string StartupDb = Path.Combine(Application.StartupPath, "dlLookup.cdf");
-        bool linked;
 
         public CustomerTests()
         {
@@ -23,10 +18,6 @@ namespace ObnoBex.Tests
 
         public void Dispose()
         {
-            if (linked)
-            {
-                File.Delete(StartupDb);
-            }
             if (handler != null)
             {
                 handler.DatabaseDisconnect();
@@ -197,11 +188,6 @@ namespace ObnoBex.Tests
         TagDialog ShowTagDialog(string currentTag, string currentNote)
         {
             TestDb.Exec("INSERT INTO tblNewBadAgeCustomer VALUES ('BA', 'Banned', @p0), ('OLD', 'Expired', @p1)", DateTime.Now.AddDays(7), DateTime.Now.AddDays(-1));
-            if (Path.GetFullPath(StartupDb) != Path.GetFullPath(TestDb.FilePath))
-            {
-                Process.Start(new ProcessStartInfo("ln", "-sfn " + TestDb.FilePath + " " + StartupDb) { UseShellExecute = false }).WaitForExit();
-                linked = true;
-            }
             TagDialog dialog = new TagDialog(Key, currentTag, currentNote, false, true, false);
             Assert.Empty(Dialogs.Answer(DialogResult.OK, dialog.Show));
             return dialog;
