@@ -77,8 +77,7 @@ namespace ObnoBex.Tests
         [Fact]
         public void BackupButtonCopiesDatabaseUnderDatedNameAndListsIt()
         {
-            TestDb.InsertCustomer("Scans", "A1");
-            TestDb.InsertCustomer("Scans", "A2");
+            FillScans(2);
             frmDBMaintenance form = OpenForm();
             Button backup = Ui.Find<Button>(form, "btnBackup");
             DateTime before = DateTime.Now;
@@ -126,8 +125,7 @@ namespace ObnoBex.Tests
             TestDb.InsertCustomer("Scans", "AFTER");
 
             frmDBMaintenance form = OpenForm();
-            ComboBox files = Ui.Find<ComboBox>(form, "cmbBackupFileSelect");
-            files.SelectedItem = chosen;
+            Ui.Find<ComboBox>(form, "cmbBackupFileSelect").SelectedItem = chosen;
             var texts = Dialogs.Answer(DialogResult.OK, () => Ui.Find<Button>(form, "btnRestoreBackup").PerformClick());
             SqliteConnection.ClearAllPools();
 
@@ -154,8 +152,7 @@ namespace ObnoBex.Tests
 
             string[] left = Directory.GetFiles(backupDir).Select(Path.GetFileName).ToArray();
             Assert.Equal(3, left.Length);
-            Assert.Contains("kept.sdf", left);
-            Assert.Contains(names[3], left);
+            Assert.True(left.Contains("kept.sdf") && left.Contains(names[3]));
         }
 
         static void Scan(string station, double hoursAgo)
