@@ -197,10 +197,13 @@ namespace ObnoBex.Tests
         public void TagDialogListsTagsAndOkWritesPickedTag()
         {
             TestDb.InsertCustomer("ALL_CUST", Key);
+            // The schema's own codes, which the dialog lists beside the two added here.
+            long shipped = (long)TestDb.Scalar("SELECT COUNT(*) FROM tblNewBadAgeCustomer");
+            Assert.NotEqual(0L, shipped);
             TagDialog dialog = ShowTagDialog("BA", "fight");
             try
             {
-                Assert.Equal(2, ((Array)typeof(TagDialog).GetField("tagSelects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Length);
+                Assert.Equal(shipped + 2, ((Array)typeof(TagDialog).GetField("tagSelects", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog)).Length);
                 Assert.Equal("Banned", Ui.Find<TextBox>(dialog, "tbNumber").Text);
                 Assert.Empty(Dialogs.Answer(DialogResult.OK, Ui.Find<Button>(dialog, "pbOk").PerformClick));
                 Assert.Equal("BA", Col("TagCode"));

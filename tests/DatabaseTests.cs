@@ -68,10 +68,13 @@ namespace ObnoBex.Tests
         [Fact]
         public void SettingsSavePersistsTheOffset()
         {
+            // As on a new database: no earlier Load has read column 2 into memory.
+            GlobalAppSettings.SetCaption(null);
             NoMessageBox(() => Assert.True(GlobalAppSettings.Load()));
             GlobalAppSettings.SetOffset(37);
             NoMessageBox(GlobalAppSettings.Save);
             Assert.Equal(37L, TestDb.Scalar("SELECT MinInterval FROM GlobalAppSettings"));
+            Assert.Equal("", TestDb.Scalar("SELECT CounDispNo FROM GlobalAppSettings"));
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM GlobalAppSettings"));
 
             GlobalAppSettings.SetOffset(0);

@@ -254,8 +254,9 @@ namespace ObnoBex
                         m_strAddress = "";
                         m_strPhoneNum = "";
                         m_strArea = "20140829";
-                        // This default row does not set m_strCounDispNo in memory. Column 2 of the
-                        // new row is left as the empty string from the loop below.
+                        // m_strCounDispNo holds the empty string that the loop below leaves in
+                        // column 2 of the new row.
+                        m_strCounDispNo = "";
                         SqlCeUpdatableRecord record = rs.CreateRecord();
 
                         // Columns 0 to 4 start as empty strings, and column 4 is overwritten with

@@ -34,6 +34,7 @@ namespace ObnoBex
             this.btnVerifyData.Name = "btnVerifyData";
             this.btnVerifyData.Size = new System.Drawing.Size(101, 23);
             this.btnVerifyData.TabIndex = 0;
+            this.btnVerifyData.Text = "Verify";
             this.btnVerifyData.UseVisualStyleBackColor = true;
             this.btnVerifyData.Click += new System.EventHandler(this._VerifyDatabase);
             // 
@@ -43,6 +44,7 @@ namespace ObnoBex
             this.btnBackup.Name = "btnBackup";
             this.btnBackup.Size = new System.Drawing.Size(101, 23);
             this.btnBackup.TabIndex = 1;
+            this.btnBackup.Text = "Back up";
             this.btnBackup.UseVisualStyleBackColor = true;
             this.btnBackup.Click += new System.EventHandler(this._BackupDatabase);
             // 
@@ -52,6 +54,7 @@ namespace ObnoBex
             this.btnRestoreBackup.Name = "btnRestoreBackup";
             this.btnRestoreBackup.Size = new System.Drawing.Size(101, 23);
             this.btnRestoreBackup.TabIndex = 2;
+            this.btnRestoreBackup.Text = "Restore";
             this.btnRestoreBackup.UseVisualStyleBackColor = true;
             this.btnRestoreBackup.Click += new System.EventHandler(this._RestoreBackup);
             // 
@@ -70,6 +73,7 @@ namespace ObnoBex
             this.lblBackupFile.Name = "lblBackupFile";
             this.lblBackupFile.Size = new System.Drawing.Size(49, 13);
             this.lblBackupFile.TabIndex = 4;
+            this.lblBackupFile.Text = "Backup:";
             // 
             // btnClose
             // 
@@ -77,6 +81,7 @@ namespace ObnoBex
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(102, 23);
             this.btnClose.TabIndex = 5;
+            this.btnClose.Text = "Close";
             this.btnClose.UseVisualStyleBackColor = true;
             this.btnClose.Click += new System.EventHandler(this._CloseForm);
             // 
@@ -87,6 +92,7 @@ namespace ObnoBex
             this.lblVerify.Name = "lblVerify";
             this.lblVerify.Size = new System.Drawing.Size(132, 13);
             this.lblVerify.TabIndex = 6;
+            this.lblVerify.Text = "Verify the database file";
             // 
             // lblBackup
             // 
@@ -95,6 +101,7 @@ namespace ObnoBex
             this.lblBackup.Name = "lblBackup";
             this.lblBackup.Size = new System.Drawing.Size(160, 13);
             this.lblBackup.TabIndex = 7;
+            this.lblBackup.Text = "Make a backup of the database";
             // 
             // lblRestore
             // 
@@ -103,6 +110,7 @@ namespace ObnoBex
             this.lblRestore.Name = "lblRestore";
             this.lblRestore.Size = new System.Drawing.Size(244, 13);
             this.lblRestore.TabIndex = 8;
+            this.lblRestore.Text = "Restore the database from the selected backup";
             // 
             // lblDelete24
             // 
@@ -111,6 +119,7 @@ namespace ObnoBex
             this.lblDelete24.Name = "lblDelete24";
             this.lblDelete24.Size = new System.Drawing.Size(147, 13);
             this.lblDelete24.TabIndex = 9;
+            this.lblDelete24.Text = "Delete data older than 24 hours";
             // 
             // grpDeleteData
             // 
@@ -126,6 +135,7 @@ namespace ObnoBex
             this.grpDeleteData.Name = "grpDeleteData";
             this.grpDeleteData.Size = new System.Drawing.Size(316, 177);
             this.grpDeleteData.TabIndex = 10;
+            this.grpDeleteData.Text = "Delete data";
             this.grpDeleteData.TabStop = false;
             // 
             // lblDelete7
@@ -135,6 +145,7 @@ namespace ObnoBex
             this.lblDelete7.Name = "lblDelete7";
             this.lblDelete7.Size = new System.Drawing.Size(149, 13);
             this.lblDelete7.TabIndex = 10;
+            this.lblDelete7.Text = "Delete data older than 7 days";
             // 
             // lblDelete30
             // 
@@ -143,6 +154,7 @@ namespace ObnoBex
             this.lblDelete30.Name = "lblDelete30";
             this.lblDelete30.Size = new System.Drawing.Size(155, 13);
             this.lblDelete30.TabIndex = 11;
+            this.lblDelete30.Text = "Delete data older than 30 days";
             // 
             // lblDeleteAll
             // 
@@ -151,6 +163,7 @@ namespace ObnoBex
             this.lblDeleteAll.Name = "lblDeleteAll";
             this.lblDeleteAll.Size = new System.Drawing.Size(105, 13);
             this.lblDeleteAll.TabIndex = 12;
+            this.lblDeleteAll.Text = "Delete all data";
             // 
             // btnDelete24
             // 
@@ -158,6 +171,7 @@ namespace ObnoBex
             this.btnDelete24.Name = "btnDelete24";
             this.btnDelete24.Size = new System.Drawing.Size(75, 23);
             this.btnDelete24.TabIndex = 13;
+            this.btnDelete24.Text = "Delete";
             this.btnDelete24.UseVisualStyleBackColor = true;
             this.btnDelete24.Click += new System.EventHandler(this._DeleteLast24);
             // 
@@ -167,6 +181,7 @@ namespace ObnoBex
             this.btnDelete7.Name = "btnDelete7";
             this.btnDelete7.Size = new System.Drawing.Size(75, 23);
             this.btnDelete7.TabIndex = 14;
+            this.btnDelete7.Text = "Delete";
             this.btnDelete7.UseVisualStyleBackColor = true;
             this.btnDelete7.Click += new System.EventHandler(this._Delete7Days);
             // 
@@ -176,6 +191,7 @@ namespace ObnoBex
             this.btnDelete30.Name = "btnDelete30";
             this.btnDelete30.Size = new System.Drawing.Size(75, 23);
             this.btnDelete30.TabIndex = 15;
+            this.btnDelete30.Text = "Delete";
             this.btnDelete30.UseVisualStyleBackColor = true;
             this.btnDelete30.Click += new System.EventHandler(this._Delete30Days);
             // 
@@ -185,6 +201,7 @@ namespace ObnoBex
             this.btnDeleteAll.Name = "btnDeleteAll";
             this.btnDeleteAll.Size = new System.Drawing.Size(75, 23);
             this.btnDeleteAll.TabIndex = 16;
+            this.btnDeleteAll.Text = "Delete all";
             this.btnDeleteAll.UseVisualStyleBackColor = true;
             this.btnDeleteAll.Click += new System.EventHandler(this._DeleteAll);
             // 
@@ -209,6 +226,7 @@ namespace ObnoBex
             this.MinimizeBox = false;
             this.Name = "frmDBMaintenance";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.Text = "Database Maintenance";
             this.grpDeleteData.ResumeLayout(false);
             this.grpDeleteData.PerformLayout();
             this.ResumeLayout(false);
