@@ -74,8 +74,8 @@ CREATE TABLE tblNewBadAgeCustomer (
 );
 -- The alert codes the Customer tag dialog lists.
 INSERT INTO tblNewBadAgeCustomer (foretag, foreafChange, expirationdate) VALUES
-  ('H1', 'See the manager', '2099-12-31 00:00:00'),
-  ('FI', 'Used a fake ID', '2099-12-31 00:00:00'),
+  ('H1', 'See manager', '2099-12-31 00:00:00'),
+  ('FI', 'Fake ID', '2099-12-31 00:00:00'),
   ('NS', 'Do not serve', '2099-12-31 00:00:00');
 -- Rec and ScanStatus: one row a scan; column 23 is the scan time, 25 to 28 the tag.
 CREATE TABLE Rec (
