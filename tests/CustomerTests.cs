@@ -115,6 +115,7 @@ namespace ObnoBex.Tests
             Assert.True(scans.FindID(Key));
             Assert.Equal(new[] { "BA", "Banned", "fight" }, new[] { scans.tagCode, scans.tagMessage, scans.tagNote });
             scans.Dispose(true);
+            Assert.Equal("BA|Banned|fight", TestDb.Scalar("SELECT RecTagID || '|' || RecTagMessage || '|' || RecTagNote FROM Rec WHERE RecID = @p0", Key));
             string code = "", note = "";
             handler.GetTag(Key, ref code, ref note);
             Assert.Equal(new[] { "BA", "fight" }, new[] { code, note });

@@ -81,6 +81,10 @@ namespace ObnoBex.Tests
             NoMessageBox(() => Assert.True(GlobalAppSettings.Load()));
             Assert.Equal(37, GlobalAppSettings.GetOffset());
             Assert.Equal(8, GlobalAppSettings.GetMode());
+
+            // Initialize puts the defaults back into the one row.
+            NoMessageBox(GlobalAppSettings.Initialize);
+            Assert.Equal(0L, TestDb.Scalar("SELECT MinInterval FROM GlobalAppSettings"));
         }
 
         // ---- DBSize.Delete24Hours ----------------------------------------------------------
@@ -178,7 +182,7 @@ namespace ObnoBex.Tests
         }
 
         [Fact]
-        public void TagLookupStopsAtAnEntryWithNoMessage()
+        public void TagLookupSkipsAnEntryWithNoMessage()
         {
             Insert("Tag", "code", "T1", "message", "first");
             Insert("Tag", "code", "T2", "message", "");
@@ -189,10 +193,9 @@ namespace ObnoBex.Tests
             {
                 Assert.Equal(3, tags.numTagsLoaded);
                 Assert.Equal("first", tags.GetAlertMessage("T1"));
-                // T3 is loaded, but the search ends at T2 (loaded in table order) before it.
-                Assert.Equal("T3", tags.AlertCodes[2].Code);
-                Assert.Equal("", tags.GetAlertMessage("T3"));
+                Assert.Equal("", tags.GetAlertMessage("T2"));
                 Assert.False(tags.RecFound);
+                Assert.Equal("third", tags.GetAlertMessage("T3"));
             }
             finally
             {
@@ -206,9 +209,10 @@ namespace ObnoBex.Tests
         public void IDLookupFindsTheLastRowAndWritesContactInfoBackToIt()
         {
             DateTime first = new DateTime(2024, 3, 1, 9, 0, 0), last = new DateTime(2024, 3, 2, 10, 30, 15);
-            Insert("Rec", "RecID", "D123CA", "RecPhone", "p13-old", "RecEmail", "p14-old", "RecDeviceType", "p15-old", "RecRelID", first);
-            Insert("Rec", "RecID", "OTHER", "RecPhone", "x", "RecRelID", first);
-            Insert("Rec", "RecID", "D123CA", "RecOptIn", "o12", "RecPhone", "p13", "RecEmail", "p14", "RecDeviceType", "p15", "RecRelID", last);
+            Insert("Rec", "RecID", "D123CA", "RecOptIn", "o-old", "RecPhone", "p-old", "RecEmail", "e-old", "RecCreatedDate", first);
+            Insert("Rec", "RecID", "OTHER", "RecPhone", "x", "RecCreatedDate", first);
+            Insert("Rec", "RecID", "D123CA", "RecOptIn", "o", "RecPhone", "p", "RecEmail", "e", "RecDeviceType", "d", "RecCreatedDate", last,
+                "RecRelID", first, "RecTagID", "BA", "RecTagMessage", "Banned", "RecTagNote", "fight", "RecTagExpiration", last, "RecTestMode", first);
 
             IDLookup lookup = new IDLookup(TestDb.ConnectionString);
             try
@@ -216,10 +220,9 @@ namespace ObnoBex.Tests
                 Assert.True(lookup.FindID("D123CA"));
                 Assert.Equal(2, lookup.recordCount);
                 Assert.Equal(last, lookup.dtAdded);
-                // OptIn, Phone and Email are positions 13 to 15 of the select list.
-                Assert.Equal("p13", lookup.OptIn);
-                Assert.Equal("p14", lookup.Phone);
-                Assert.Equal("p15", lookup.Email);
+                Assert.Equal(new[] { "o", "p", "e" }, new[] { lookup.OptIn, lookup.Phone, lookup.Email });
+                Assert.Equal(new[] { "BA", "Banned", "fight" }, new[] { lookup.tagCode, lookup.tagMessage, lookup.tagNote });
+                Assert.Equal(last, lookup.tagExpiration);
 
                 lookup.OptIn = "Y";
                 lookup.Phone = "5551234";
@@ -227,11 +230,8 @@ namespace ObnoBex.Tests
                 Assert.True(lookup.UpdateContactInfo("D123CA"));
 
                 string lastRow = "FROM Rec WHERE rowid = (SELECT MAX(rowid) FROM Rec WHERE RecID = 'D123CA')";
-                Assert.Equal("Y", TestDb.Scalar("SELECT RecPhone " + lastRow));
-                Assert.Equal("5551234", TestDb.Scalar("SELECT RecEmail " + lastRow));
-                Assert.Equal("a@example.com", TestDb.Scalar("SELECT RecDeviceType " + lastRow));
-                Assert.Equal("o12", TestDb.Scalar("SELECT RecOptIn " + lastRow));
-                Assert.Equal(1L, Count("SELECT COUNT(*) FROM Rec WHERE RecPhone = 'p13-old' AND RecEmail = 'p14-old' AND RecDeviceType = 'p15-old'"));
+                Assert.Equal("Y|5551234|a@example.com|d", TestDb.Scalar("SELECT RecOptIn || '|' || RecPhone || '|' || RecEmail || '|' || RecDeviceType " + lastRow));
+                Assert.Equal(1L, Count("SELECT COUNT(*) FROM Rec WHERE RecOptIn = 'o-old' AND RecPhone = 'p-old' AND RecEmail = 'e-old'"));
                 Assert.Equal("x", TestDb.Scalar("SELECT RecPhone FROM Rec WHERE RecID = 'OTHER'"));
 
                 lookup.OptIn = lookup.Phone = lookup.Email = null;

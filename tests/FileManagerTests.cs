@@ -13,7 +13,7 @@ namespace ObnoBex.Tests
             string mark = Guid.NewGuid().ToString("N");
             FileStore.WriteErrLogFile("first " + mark);
             FileStore.WriteErrLogFile("second " + mark);
-            string log = File.ReadAllText("/Log/DataErrLog.txt");
+            string log = File.ReadAllText("/Log/Data/ErrLog.txt");
             Assert.True(log.IndexOf("first " + mark) < log.IndexOf("second " + mark));
             Assert.Contains("second " + mark + ",,", log);
         }
@@ -22,7 +22,7 @@ namespace ObnoBex.Tests
         public void MonthlyLogWritesHeaderOnceThenLines()
         {
             string month = "T" + Guid.NewGuid().ToString("N");
-            string path = "/Log/Data" + month + ".txt";
+            string path = "/Log/Data/" + month + ".txt";
             try
             {
                 LogData.WriteString2File("a,1", month);

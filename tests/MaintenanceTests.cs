@@ -95,7 +95,7 @@ namespace ObnoBex.Tests
 
         static string Day(DateTime t)
         {
-            return t.Year.ToString() + t.Month + t.Day;
+            return t.ToString("yyyyMMdd");
         }
 
         [Fact]

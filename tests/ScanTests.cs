@@ -37,7 +37,7 @@ namespace ObnoBex.Tests
             }
             Assert.Equal("1234567|CA|DOE|JANE|" + birth.ToString("yyyy|MMdd"), string.Join("|", CardSession.LicenseNumber,
                 CardSession.State, CardSession.LastName, CardSession.FirstName, CardSession.BirthYear, CardSession.BirthMonthDay));
-            string[] lines = File.ReadAllLines("/Log/Data" + DateTime.Now.ToString("MMyyyy") + ".txt");
+            string[] lines = File.ReadAllLines("/Log/Data/" + DateTime.Now.ToString("MMyyyy") + ".txt");
             string[] header = lines[0].Split(','), line = lines.Single(l => l.Contains(mark)).Split(',');
             Assert.Equal(header.Length, line.Length);
             Assert.Equal(new[] { "2", mark, years.ToString(), status },
@@ -54,16 +54,25 @@ namespace ObnoBex.Tests
         [InlineData(30, 40, null, 21, 18, true, " VALID NO EXPIRATION DATE ON ID")]
         [InlineData(16, 40, 365, 0, 0, true, " VALID")]
         [InlineData(-1, 40, null, 21, 18, false, "")]
-        public void AgeClassStatus(int years, int daysBefore, int? expiryDays, int alcohol, int tobacco, bool hasAge, string status)
+        [InlineData(30, 40, null, 21, 18, false, "", "0015")]
+        public void AgeClassStatus(int years, int daysBefore, int? expiryDays, int alcohol, int tobacco, bool hasAge, string status, string dobMMDD = null)
         {
             DateTime birth = DateTime.Now.AddYears(-years).AddDays(-daysBefore);
             string expiry = expiryDays.HasValue ? DateTime.Now.AddDays(expiryDays.Value).ToString("yyyyMMdd") : "";
             AgeClass age = new AgeClass(alcohol, tobacco);
-            Assert.Equal(hasAge, age.CheckAge(birth.ToString("MMdd"), years < 0 ? "0000" : birth.ToString("yyyy"), expiry));
+            Assert.Equal(hasAge, age.CheckAge(dobMMDD ?? birth.ToString("MMdd"), years < 0 ? "0000" : birth.ToString("yyyy"), expiry));
             bool result = expiryDays.HasValue ? age.CalculateAgeStatusWDayExpiration() : age.CalculateAgeStatusWhenNoExpiration();
             Assert.Equal(expiryDays.HasValue ? expiryDays < 0 : hasAge, result);
             Assert.Equal(hasAge ? years : 0, age.Age_Year);
             Assert.Equal(status, age.SwipeStatus);
+        }
+
+        [Fact]
+        public void EncodedRecordWithALongTailIsRejected()
+        {
+            byte[] marker = { 0x40, 0x0A, 0x1C, 0x0D, 0x41, 0x4E, 0x53, 0x49, 0x20, 0x36, 0x33, 0x36, 0x30, 0x33, 0x35 };
+            byte[] data = marker.Concat(Encoding.ASCII.GetBytes("1030" + new string('A', 250))).ToArray();
+            Assert.Equal(2048, RecordParsing.RecordParser.ParseRecord(data));
         }
 
         [Theory]

@@ -64,7 +64,7 @@ namespace ObnoBex.Tests
                 {
                     opened = form as Search ?? opened;
                 }
-                Assert.Equal(view._DLNum, opened.MyDLnum);
+                Assert.Equal("D100", opened.MyDLnum);
                 opened.Close();
             }
         }

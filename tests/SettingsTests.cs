@@ -23,6 +23,8 @@ namespace ObnoBex.Tests
             frmMain.FM420 = frmMain.autoport = frmMain.tray = frmMain.Msg = frmMain.TagEnabled = false;
             frmMain.FrmTime = 10000;
             frmMain.PrtName = "COM4";
+            frmMain.AlcoholAge = 21;
+            frmMain.TobaccoAge = 18;
         }
 
         [Fact]
@@ -36,6 +38,8 @@ namespace ObnoBex.Tests
                     Ui.Find<CheckBox>(form, name).Checked = true;
                 }
                 Ui.Find<ComboBox>(form, "cmboFrmTime").SelectedIndex = 2;
+                frmMain.AlcoholAge = 20;
+                frmMain.TobaccoAge = 17;
                 form.Close();
             }
             Assert.True(frmMain.tray && frmMain.Msg && frmMain.TagEnabled && frmMain.FM420 && frmMain.autoport);
@@ -45,6 +49,8 @@ namespace ObnoBex.Tests
             Assert.Equal(30000, saved.GetSetting("Localcomspecs", "Serialport", "Frmtimeout", 0));
             Assert.True(saved.GetSetting("Localcomspecs", "Serialport", "Autoport", false));
             Assert.Equal("COM4", saved.GetSetting("Localcomspecs", "Serialport", "Name", ""));
+            Assert.Equal(20, saved.GetSetting("Localcomspecs", "Serialport", "Alcoholage", 0));
+            Assert.Equal(17, saved.GetSetting("Localcomspecs", "Serialport", "Tagzeropoint", 0));
 
             using (frmSettings again = new frmSettings())
             {

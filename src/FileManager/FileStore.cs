@@ -10,7 +10,7 @@ namespace FileManager
 {
     public class FileStore
     {
-        static string strFileLocation = @"/Log/Data";
+        static string strFileLocation = @"/Log/Data/";
         static string strFileHotListName = @"ErrLog.txt";
         static string strFileHotListH2HAgeName = @"ErrLog_H2HAge.txt";
 
@@ -22,8 +22,7 @@ namespace FileManager
             {
                 Directory.CreateDirectory(strFileLocation);
             }
-            // The folder and file name are joined with no separator, so the file is
-            // "/Log/DataErrLog.txt" beside the folder, not inside it.
+            // The folder ends with a separator, so the file is "/Log/Data/ErrLog.txt" inside it.
             if (!File.Exists(strFileLocation + strFileHotListName))
             {
                 File.Create(strFileLocation + strFileHotListName).Close();

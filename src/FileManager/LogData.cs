@@ -10,10 +10,10 @@ namespace FileManager
     {
         #region Data
         /// <summary>
-        /// Names are appended straight to this path, so logs land beside the folder as "/Log/Data"
-        /// plus the file name.
+        /// Names are appended straight to this path, which ends with a separator, so logs land
+        /// inside the folder.
         /// </summary>
-        static string FileLocationStr = @"/Log/Data"; // file location string
+        static string FileLocationStr = @"/Log/Data/"; // file location string
 
         static string HelpString = "MMDD,Date,Time,Type,FromDevice,ScannerType,AppV,Input,Threshold,Result,Decison,TotalTime,ScanningTime,ImageWidth,ImageHeight";
         #endregion

@@ -40,9 +40,8 @@ namespace IDVisorTouch
       public static bool CheckDailyBackup(string backupPathName)
         {
             string strBackupPathWithDate = backupPathName;
-            // Month and day are not zero padded, so 2024-1-12 and 2024-11-2 both give "2024112". A
-            // backup from either day makes the other day look done.
-            string fileName = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();           
+            // Month and day are zero padded, so no two days give the same name.
+            string fileName = DateTime.Now.ToString("yyyyMMdd");           
            
             string strBackupFilePath = "SDF_"+fileName+"_*.sdf";
 
@@ -83,10 +82,10 @@ namespace IDVisorTouch
         {
             int ScanningCount = DBSize.GetScansCount(connectionString);
             string strBackupPathWithDate = backupPathName;
-            string fileName = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString();
-            string fileTime = DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Second.ToString();
-            // The name is SDF_<date>_<time>_<db version>_<scan count>.sdf. The time parts are not
-            // padded either, so its length changes with the date and time.
+            string fileName = DateTime.Now.ToString("yyyyMMdd");
+            string fileTime = DateTime.Now.ToString("HHmmss");
+            // The name is SDF_<date>_<time>_<db version>_<scan count>.sdf, with the date and time
+            // zero padded.
             string strFileName = "SDF_" + fileName+"_"+fileTime + "_" + DatabaseVersion.GetDBVersion(connectionString) + "_" + ScanningCount.ToString() + ".sdf"; 
 
             string strBackupFilePath = "SDF_" + fileName + "_*.sdf";

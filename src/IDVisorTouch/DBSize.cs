@@ -621,8 +621,8 @@ namespace IDVisorTouch
         public static bool Verify(bool bShowMessage, String connectionString)
         {
             // Shrinks, then verifies. On failure it warns, repairs with RecoverCorruptedRows, and
-            // verifies again. It returns false only if the second check also fails. Any exception,
-            // including an abort, leaves bReturn at its initial true.
+            // verifies again. It returns false if the second check also fails or an exception other
+            // than an abort is thrown; an abort leaves bReturn at its initial true.
             bool bReturn = true;
             try
             {
@@ -664,6 +664,7 @@ namespace IDVisorTouch
             {
                 MessageBox.Show("Verify DB Size Exception:" + ex.Message);
                 FileManager.FileStore.WriteErrLogFile("Verify DB Size Exception:" + ex.Message);
+                bReturn = false;
             }
             return bReturn;
         }

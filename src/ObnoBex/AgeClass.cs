@@ -216,16 +216,16 @@ namespace ObnoBex
             idEXPMonth = 0;
             idEXPDay = 0;
 
-            // The fields were zeroed first, so a part that fails to parse stays 0. SetAgeYear and
-            // the expiry check read 0 as missing.
+            // The fields were zeroed first, so a part that fails to parse stays 0. The age needs
+            // both the month and the year; the expiry check reads 0 as missing.
             result=ConvertDOBMD(dobMMDD);
-            result = ConvertDOBYear(dobYear);
+            result = ConvertDOBYear(dobYear) && result;
             ConvertExpirationYYYYMMDD(expYYMMDD);
 
             // Calculate age 
             if (result)
             {
-                // The age is only computed when the DOB year parsed.
+                // The age is only computed when the DOB month and year parsed.
                 result=SetAgeYear();
             }
             return result;
@@ -440,7 +440,7 @@ namespace ObnoBex
                          Age_Day = Age_Day + 31;
                          break;
                      case 11:
-                         Age_Day = Age_Day + 31;
+                         Age_Day = Age_Day + 30;
                          break;
                      case 12:
                          Age_Day = Age_Day + 31;

@@ -220,7 +220,7 @@ namespace ObnoBex
                 // The connection string is this class's base string with PinHandler.GetBpVal()
                 // appended. The other load and save methods build it the same way, so all of them
                 // open the same database.
-                SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal());                
+                using (SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal()))
                 {
                     conn.Open();
                     SqlCeCommand cmd = conn.CreateCommand();
@@ -310,7 +310,7 @@ namespace ObnoBex
                         m_strArea = rs.GetString(18);
                     }
 
-                    // Close and Dispose are reached only when no exception is thrown before them.
+                    // An exception skips these, but the using block still closes the connection.
                     if (rs != null) rs.Close();
                     if (conn != null) conn.Close();
                     if (cmd != null) cmd.Dispose();
@@ -340,7 +340,7 @@ namespace ObnoBex
         {
             try
             {
-                SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal());
+                using (SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal()))
                 {
                     conn.Open();
                     SqlCeCommand cmd = conn.CreateCommand();
@@ -368,6 +368,9 @@ namespace ObnoBex
                         m_strAddress = "";
                         m_strPhoneNum = "";
                         m_strArea = "20140829";
+                        // Read moves onto the only row, so the Set calls below have a current
+                        // row to change.
+                        rs.Read();
                         // Clears columns 0 to 3 on the current row. Column 2 is emptied in the
                         // table, but m_strCounDispNo in memory keeps its old value until the next
                         // Load.
@@ -420,7 +423,7 @@ namespace ObnoBex
         {
             try
             {
-                SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal());
+                using (SqlCeConnection conn = new SqlCeConnection(strDbConn + PinHandler.GetBpVal()))
                 {
                     conn.Open();
 
@@ -662,7 +665,7 @@ namespace ObnoBex
             {
                 try
                 {
-                    SqlCeConnection conn = new SqlCeConnection(GlobalAppSettings.strDbConn + PinHandler.GetBpVal());
+                    using (SqlCeConnection conn = new SqlCeConnection(GlobalAppSettings.strDbConn + PinHandler.GetBpVal()))
                     {
                         conn.Open();
                         SqlCeCommand cmd = conn.CreateCommand();
@@ -921,7 +924,7 @@ namespace ObnoBex
             {
                 try
                 {
-                    SqlCeConnection conn = new SqlCeConnection(GlobalAppSettings.strDbConn + PinHandler.GetBpVal());
+                    using (SqlCeConnection conn = new SqlCeConnection(GlobalAppSettings.strDbConn + PinHandler.GetBpVal()))
                     {
                         conn.Open();
                         SqlCeCommand cmd = conn.CreateCommand();

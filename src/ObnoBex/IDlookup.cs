@@ -7,7 +7,7 @@ namespace ObnoBex
 {
     /// <summary>
     /// Holds one open connection and one prepared query on Rec filtered by RecID. The three
-    /// Find/Update methods each replace rs with a new result set.
+    /// Find/Update methods each close rs and replace it with a new result set.
     /// </summary>
     public class IDLookup
     {
@@ -118,8 +118,8 @@ namespace ObnoBex
             cmd.Parameters[@"searcharg"].Value = strSearchArg;
             try
             {
-                // A result set left over from an earlier call is replaced here without being
-                // closed first.
+                // A result set left over from an earlier call is closed before it is replaced.
+                CloseResultSet();
                 rs = cmd.ExecuteResultSet(ResultSetOptions.Scrollable);
                 if (rs.HasRows)
                 {
@@ -130,17 +130,16 @@ namespace ObnoBex
                         // make sure the result set is pointing at the last record
                         rs.ReadLast();
                     }
-                    // Ordinal 23 is RecRelID in the select list, 25 to 28 are RecTagMessage
-                    // through RecTestMode, and 13 to 15 are RecOptIn, RecPhone and RecEmail. Each
-                    // field is filled from the column sitting at that position.
-                    dtAdded = rs.GetDateTime(23);
-                    tagCode = rs.GetString(25);
-                    tagMessage = rs.GetString(26);
-                    tagNote = rs.GetString(27);
-                    tagExpiration = rs.GetDateTime(28);
-                    OptIn = rs.GetString(13);
-                    Phone = rs.GetString(14);
-                    Email = rs.GetString(15);
+                    // Ordinal 21 is RecCreatedDate in the select list, 24 to 27 are RecTagID
+                    // through RecTagExpiration, and 12 to 14 are RecOptIn, RecPhone and RecEmail.
+                    dtAdded = rs.GetDateTime(21);
+                    tagCode = rs.GetString(24);
+                    tagMessage = rs.GetString(25);
+                    tagNote = rs.GetString(26);
+                    tagExpiration = rs.GetDateTime(27);
+                    OptIn = rs.GetString(12);
+                    Phone = rs.GetString(13);
+                    Email = rs.GetString(14);
                 }
             }
             catch (Exception e)
@@ -163,6 +162,7 @@ namespace ObnoBex
             {
                 // Updatable is required for the SetXxx calls and Update on the current row. If no
                 // row has the ID, nothing is written and the method returns false.
+                CloseResultSet();
                 rs = cmd.ExecuteResultSet(ResultSetOptions.Updatable | ResultSetOptions.Scrollable);
                 if (rs.HasRows)
                 {
@@ -173,12 +173,12 @@ namespace ObnoBex
                         // make sure the result set is pointing at the last record
                         rs.ReadLast();
                     }
-                    // These write to ordinals 25 to 28, the same positions FindID reads as tag
+                    // These write to ordinals 24 to 27, the same positions FindID reads as tag
                     // data.
-                    rs.SetString(25, tagCode);
-                    rs.SetString(26, tagMessage);
-                    rs.SetString(27, tagNote);
-                    rs.SetDateTime(28, tagExpiration);
+                    rs.SetString(24, tagCode);
+                    rs.SetString(25, tagMessage);
+                    rs.SetString(26, tagNote);
+                    rs.SetDateTime(27, tagExpiration);
                     rs.Update();
                 }
             }
@@ -200,6 +200,7 @@ namespace ObnoBex
             cmd.Parameters[@"searcharg"].Value = strSearchArg;
             try
             {
+                CloseResultSet();
                 rs = cmd.ExecuteResultSet(ResultSetOptions.Updatable | ResultSetOptions.Scrollable);
                 if (rs.HasRows)
                 {
@@ -210,11 +211,11 @@ namespace ObnoBex
                         // make sure the result set is pointing at the last record
                         rs.ReadLast();
                     }
-                    // Ordinals 13 to 15 are the same positions FindID reads into these properties,
+                    // Ordinals 12 to 14 are the same positions FindID reads into these properties,
                     // so a value read and then written back lands in the same column.
-                    rs.SetString(13, OptIn);
-                    rs.SetString(14, Phone);
-                    rs.SetString(15, Email);
+                    rs.SetString(12, OptIn);
+                    rs.SetString(13, Phone);
+                    rs.SetString(14, Email);
                     rs.Update();
                 }
             }

@@ -100,7 +100,7 @@ namespace ObnoBex
 				System.IO.DirectoryInfo dir = new System.IO.DirectoryInfo(Application.StartupPath);
 				string fullPath = dir.FullName + "\\dlLookup.cdf";
 				// The database file is expected in the application's startup folder.
-				ConnectionString = "DataSource=" + fullPath + ";Password=" + PinHandler.GetBpVal();
+				ConnectionString = "DataSource=" + fullPath + ";Password=";
 				myConnection = new SqlCeConnection(ConnectionString + PinHandler.GetBpVal());
 				myConnection.Open();
 				myCursorCmd = myConnection.CreateCommand();

@@ -64,7 +64,15 @@ namespace ObnoBex
             // read every row with no filter.
             cmd.CommandType = System.Data.CommandType.TableDirect;
             cmd.CommandText = "Tag";
-            LoadAlertCodes();
+            try
+            {
+                LoadAlertCodes();
+            }
+            catch
+            {
+                Dispose(true);
+                throw;
+            }
         }
 
         #endregion
@@ -103,8 +111,11 @@ namespace ObnoBex
             }
             finally
             {
-                dr.Close();
-                dr.Dispose();
+                if (dr != null)
+                {
+                    dr.Close();
+                    dr.Dispose();
+                }
             }
             return rc;
         }
@@ -136,12 +147,13 @@ namespace ObnoBex
         {
             int rc = 0;
             int i;
+            SqlCeResultSet rs = null;
             try
             {
                 // Scrollable is needed so GetList can count the rows before reading them. The
                 // count sizes the array, so a table with 0 rows gives an empty AlertCodes and
                 // returns 0.
-                SqlCeResultSet rs = cmd.ExecuteResultSet(ResultSetOptions.Updatable | ResultSetOptions.Scrollable);
+                rs = cmd.ExecuteResultSet(ResultSetOptions.Updatable | ResultSetOptions.Scrollable);
                 rc = rs.GetList().Count;
                 this.AlertCodes = new TagRec[rc];
                 for (i = 0; i < rc; i++)
@@ -155,12 +167,18 @@ namespace ObnoBex
                         rs.GetDateTime(2));
                 }
                 numTagsLoaded = rc;
-                rs.Close();
-                rs.Dispose();
             }
             catch (Exception e)
             {
                 throw new Exception("Tag: Query exception: " + e.Message);
+            }
+            finally
+            {
+                if (rs != null)
+                {
+                    rs.Close();
+                    rs.Dispose();
+                }
             }
             return rc;
         }
@@ -173,12 +191,11 @@ namespace ObnoBex
             int i;
             for (i = 0; i < this.AlertCodes.Length; i++)
             {
-                // The first entry with an empty code or message ends the search. Any entries after
-                // it are never checked.
+                // An entry with an empty code or message is skipped.
                 if ((this.AlertCodes[i].Code == "") ||
                     (this.AlertCodes[i].Message == ""))
                 {
-                    break;
+                    continue;
                 }
                 if (this.AlertCodes[i].Code == strSearchCode)
                 {

@@ -77,7 +77,8 @@ INSERT INTO tblNewBadAgeCustomer (foretag, foreafChange, expirationdate) VALUES
   ('H1', 'See manager', '2099-12-31 00:00:00'),
   ('FI', 'Fake ID', '2099-12-31 00:00:00'),
   ('NS', 'Do not serve', '2099-12-31 00:00:00');
--- Rec and ScanStatus: one row a scan; column 23 is the scan time, 25 to 28 the tag.
+-- Rec and ScanStatus: one row a scan; column 23 is the scan time. In Rec, 21 is the creation
+-- time and 24 to 27 the tag.
 CREATE TABLE Rec (
   RecSerialNum text NOT NULL DEFAULT '',
   RecSource text NOT NULL DEFAULT '',
@@ -100,13 +101,13 @@ CREATE TABLE Rec (
   RecDeviceConfig text NOT NULL DEFAULT '',
   RecConfigByteCount text NOT NULL DEFAULT '',
   RecConfigCRC text NOT NULL DEFAULT '',
-  RecCreatedDate text NOT NULL DEFAULT '',
+  RecCreatedDate datetime NOT NULL DEFAULT (datetime('now','localtime')),
   RecUploadedDate text NOT NULL DEFAULT '',
   RecRelID datetime NOT NULL DEFAULT (datetime('now','localtime')),
   RecTagID text NOT NULL DEFAULT '',
   RecTagMessage text NOT NULL DEFAULT '',
   RecTagNote text NOT NULL DEFAULT '',
-  RecTagExpiration text NOT NULL DEFAULT '',
+  RecTagExpiration datetime NOT NULL DEFAULT (datetime('now','localtime')),
   RecTestMode datetime NOT NULL DEFAULT (datetime('now','localtime'))
 );
 CREATE TABLE ScanStatus (

@@ -39,7 +39,7 @@ namespace ObnoBex
             else
                 this.txtDOBExp.Text = string.Empty;
 
-            this.txtDLNum.Text = null == dr["Gender"] ? string.Empty : dr["Gender"].ToString();
+            this.txtDLNum.Text = null == dr["DLNum"] ? string.Empty : dr["DLNum"].ToString();
             this.txtRestr.Text = null == dr["Restriction"] ? string.Empty : dr["Restriction"].ToString();
             this.txtEndr.Text = null == dr["Country"] ? string.Empty : dr["Country"].ToString();
         }

@@ -76,8 +76,7 @@ namespace ObnoBex
             PBTime = objSettings.GetSetting("Localcomspecs", "Serialport", "Progtimeout", 0);
             TagEnabled = objSettings.GetSetting("Localcomspecs", "Serialport", "Tagoit", false);
             FM420 = objSettings.GetSetting("Localcomspecs", "Serialport", "FM420", false);
-            // frmSettings saves both ages under this one key, the tobacco age last, so only that
-            // one is read back; the alcohol age keeps its default.
+            AlcoholAge = objSettings.GetSetting("Localcomspecs", "Serialport", "Alcoholage", AlcoholAge);
             TobaccoAge = objSettings.GetSetting("Localcomspecs", "Serialport", "Tagzeropoint", TobaccoAge);
 
             GlobalAppSettings.Load();

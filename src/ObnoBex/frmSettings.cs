@@ -216,8 +216,7 @@ namespace ObnoBex
             objSettings.SaveSetting("Localcomspecs", "Serialport", "Autoport", chkAutoport.Checked);
             objSettings.SaveSetting("Localcomspecs", "Serialport", "minimize", chkTray.Checked);
             objSettings.SaveSetting("Localcomspecs", "Serialport", "Message", chkMSG.Checked);
-            // Both lines write the same key, so only TobaccoAge is left stored under Tagzeropoint.
-            objSettings.SaveSetting("Localcomspecs", "Serialport", "Tagzeropoint", frmMain.AlcoholAge);
+            objSettings.SaveSetting("Localcomspecs", "Serialport", "Alcoholage", frmMain.AlcoholAge);
             objSettings.SaveSetting("Localcomspecs", "Serialport", "Tagzeropoint", frmMain.TobaccoAge);
             objSettings.SaveSetting("Localcomspecs", "Serialport", "Frmtimeout", frmMain.FrmTime);
             objSettings.SaveSetting("Localcomspecs", "Serialport", "Progtimeout", frmMain.PBTime);
@@ -259,6 +258,11 @@ namespace ObnoBex
                     }
                     
                 }
+            }
+            else if (comport.IsOpen)
+            {
+                // With the reader chosen, the test port is closed as well.
+                comport.Close();
             }
         }
 

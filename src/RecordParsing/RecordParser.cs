@@ -940,7 +940,7 @@ namespace RecordParsing
 						{
 							string firstHalf=YearText.Substring(0,4);
 							string secondHalf=YearText.Substring(4,4);
-							if(!firstHalf.StartsWith(Localization.StringTable.Get(1624)) || firstHalf.StartsWith(Localization.StringTable.Get(1632)))
+							if(!firstHalf.StartsWith(Localization.StringTable.Get(1624)) && !firstHalf.StartsWith(Localization.StringTable.Get(1632)))
 							{
 								YearText=secondHalf+firstHalf;
 							}
@@ -1447,13 +1447,13 @@ namespace RecordParsing
 				if(n != -1)
 				{
 					RecordType = Localization.StringTable.Get(1314);
-					ResultFlags ^= 0x10;
+					ResultFlags &= ~0x10;
 				}
 				n = text.IndexOf(Localization.StringTable.Get(1908));
 				if(n != -1)
 				{
 					RecordType =Localization.StringTable.Get(1190);
-					ResultFlags ^= 0x10;
+					ResultFlags &= ~0x10;
 				}
 			return ResultFlags;
 		}
@@ -2177,6 +2177,7 @@ namespace RecordParsing
 					else
 					{
 						ResultFlags |= 8;
+						pos = 2;
 					}
 					
 					lineStart=pos;
@@ -2246,28 +2247,30 @@ namespace RecordParsing
 					{
 						pos+=6;
 						equalsPos = text.IndexOf('=');
-						Array.Copy(data,pos,optionalBuf,0,(equalsPos-pos));
+						Array.Copy(data,pos,optionalBuf,0,Math.Max(0,Math.Min(equalsPos-pos,optionalBuf.Length)));
 						fieldText = CleanText(optionalBuf);
 						fieldLength = fieldText.Length;
 						blockBuf[0]=optionalBuf[0];
 						blockBuf[1]=optionalBuf[1];
 						blockBuf[2]=NullByte;
 						string firstPair=CleanText(blockBuf);
-						int firstCode=int.Parse(firstPair);
+						int firstCode;
+						int.TryParse(firstPair, out firstCode);
 						firstCode+=0x40;
 						optionalBuf[0]=(byte)firstCode;
 						blockBuf[0]=optionalBuf[2];
 						blockBuf[1]=optionalBuf[3];
 						blockBuf[2]=NullByte;
 						string secondPair=CleanText(blockBuf);
-						int secondCode=int.Parse(secondPair);
+						int secondCode;
+						int.TryParse(secondPair, out secondCode);
 						secondCode+=0x40;
 						optionalBuf[1]=(byte)secondCode;
 						i=2;
 					i =2;
 					for (;i<fieldLength;i++)
 					{
-					optionalBuf[i]=optionalBuf[(i+2)];
+					optionalBuf[i]=(i+2) < optionalBuf.Length ? optionalBuf[(i+2)] : NullByte;
 					}
 					OptionalData=CleanText(optionalBuf);
 					}
@@ -2427,6 +2430,7 @@ namespace RecordParsing
 					else
 					{
 						ResultFlags |= 8;
+						pos = 3;
 					}
 					
 					
@@ -2493,7 +2497,7 @@ namespace RecordParsing
 					{
 						pos+=6;
 						int equalsPos = text.IndexOf('=');
-						Array.Copy(data,pos,optionalBuf,0,(equalsPos-pos));
+						Array.Copy(data,pos,optionalBuf,0,Math.Max(0,Math.Min(equalsPos-pos,optionalBuf.Length)));
 						OptionalData =CleanText(optionalBuf);
 					}
 					else
@@ -3445,8 +3449,8 @@ namespace RecordParsing
 				{0x66, 0x66}, {0x67, 0x67}, {0x68, 0x68}, {0x69, 0x69}, {0x6A, 0x6A}, {0x6B, 0x6B}, {0x6C, 0x6C}, {0x6D, 0x6D}, {0x6E, 0x6E}, {0x6F, 0x6F}, {0x70, 0x70}, {0x71, 0x71}, {0x72, 0x72}, {0x73, 0x73}, 
 				{0x74, 0x74}, {0x75, 0x75}, {0x76, 0x76}, {0x77, 0x77}, {0x78, 0x78}, {0x79, 0x79}, {0x7A, 0x7A}, {0x7B, 0x7B}, {0x7C, 0x7C}, {0x7D, 0x7D}, {0x7E, 0x7E}, {0x7F, 0x7F}};
 		
-					byte[] decoded = new byte[300];
-					byte[] encoded = new byte[200];
+					byte[] encoded = new byte[Math.Max(200, (data.Length + 3) / 4 * 4)];
+					byte[] decoded = new byte[encoded.Length + 100];
 					byte[] result = new byte[2000];
 					string text="";
 					int index = 0;
@@ -3503,15 +3507,16 @@ namespace RecordParsing
 					byte[] iv=new byte[8]{0,0,0,0,0,0,0,0};
 					byte[] emptyBlock=new byte[8];
 					int n;
-					byte[] desKey=Encoding.ASCII.GetBytes("CHANGEME");
+					byte[] desKey=Encoding.ASCII.GetBytes(System.Configuration.ConfigurationManager.AppSettings["DesKey"] ?? "");
 					iv=emptyBlock;
 					n = data.Length / 8 * 8;
 					byte[] blocks = new byte[n];
 					Array.Copy(data, blocks, n);
 					try
 					{
-						MemoryStream memoryStream = new MemoryStream(blocks);
-						DES des = DES.Create();
+						using (MemoryStream memoryStream = new MemoryStream(blocks))
+						using (DES des = DES.Create())
+						{
 						des.Mode = CipherMode.ECB;
 						des.Padding = PaddingMode.Zeros;
 						des.IV = iv;
@@ -3524,11 +3529,12 @@ namespace RecordParsing
 						memoryStream.Close();
 						cryptoStream.Close();
 						return result;
+						}
 					}
 					catch
 					{
 					IsInvalid=true;
-					return null;
+					return new byte[2000];
 					}
 		}
 		
