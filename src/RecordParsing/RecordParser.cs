@@ -1491,7 +1491,7 @@ namespace RecordParsing
 			if(n != -1)
 			{
 				w=n;
-				Array.Copy(data,i+3,countryBuf,0,(w-(i+3)));
+				Array.Copy(data,i+3,countryBuf,0,Math.Max(0,Math.Min(w-(i+3),countryBuf.Length)));
 				
 				CountryCode = CleanText(countryBuf);
 			}
@@ -1500,7 +1500,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos3 = q;
-			Array.Copy(data,w+3,checkBuf,0,(pos3-(w+3)));
+			Array.Copy(data,w+3,checkBuf,0,Math.Max(0,Math.Min(pos3-(w+3),checkBuf.Length)));
 			
 			CheckValue = CleanText(checkBuf);
 			}
@@ -1509,7 +1509,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos4 = q;
-			Array.Copy(data,pos3+3,referenceBuf,0,(pos4-(pos3+3)));
+			Array.Copy(data,pos3+3,referenceBuf,0,Math.Max(0,Math.Min(pos4-(pos3+3),referenceBuf.Length)));
 			
 			ReferenceCode = CleanText(referenceBuf);
 			}
@@ -1518,7 +1518,7 @@ namespace RecordParsing
 			if(pos5 != -1)
 			{
 			pos6 = pos5;
-			Array.Copy(data,pos4+3,MrzLineTwo,0,(pos6-(pos4+3)));
+			Array.Copy(data,pos4+3,MrzLineTwo,0,Math.Max(0,Math.Min(pos6-(pos4+3),MrzLineTwo.Length)));
 			
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1852),pos6+1);
@@ -1526,7 +1526,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos7 = q;
-			Array.Copy(data,pos6+3,secondaryBuf,0,(pos7-(pos6+3)));
+			Array.Copy(data,pos6+3,secondaryBuf,0,Math.Max(0,Math.Min(pos7-(pos6+3),secondaryBuf.Length)));
 			
 			SecondarySurname = CleanText(secondaryBuf);
 			}
@@ -1535,7 +1535,7 @@ namespace RecordParsing
 			if(pos8 != -1)
 			{
 			pos9 = pos8;
-			Array.Copy(data,pos7+3,primaryBuf,0,(pos9-(pos7+3)));
+			Array.Copy(data,pos7+3,primaryBuf,0,Math.Max(0,Math.Min(pos9-(pos7+3),primaryBuf.Length)));
 			
 			PrimarySurname = CleanText(primaryBuf);
 			}
@@ -1544,7 +1544,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos10 = q;
-			Array.Copy(data,pos9+3,expiryBuf,0,(pos10-(pos9+3)));
+			Array.Copy(data,pos9+3,expiryBuf,0,Math.Max(0,Math.Min(pos10-(pos9+3),expiryBuf.Length)));
 			
 			ExpiryDate = CleanText(expiryBuf);
 			}
@@ -1559,7 +1559,7 @@ namespace RecordParsing
 			if(n != -1)
 			{
 			pos8 = n;
-			Array.Copy(data,pos11+3,MrzLineOne,0,(pos8-(pos11+3)));
+			Array.Copy(data,pos11+3,MrzLineOne,0,Math.Max(0,Math.Min(pos8-(pos11+3),MrzLineOne.Length)));
 			CleanText(MrzLineOne);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1594),pos8+1);
@@ -1567,7 +1567,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos9 = q;
-			Array.Copy(data,pos8+3,genderBuf,0,(pos9-(pos8+3)));
+			Array.Copy(data,pos8+3,genderBuf,0,Math.Max(0,Math.Min(pos9-(pos8+3),genderBuf.Length)));
 			Gender= CleanText(genderBuf);
 			if(Gender.StartsWith(Localization.StringTable.Get(1064)))
 				{
@@ -1584,7 +1584,7 @@ namespace RecordParsing
 			if(pos10 != -1)
 			{
 			pos5 = pos10;
-			Array.Copy(data,pos9+3,issueBuf,0,(pos5-(pos9+3)));
+			Array.Copy(data,pos9+3,issueBuf,0,Math.Max(0,Math.Min(pos5-(pos9+3),issueBuf.Length)));
 			
 			IssueDate = CleanText(issueBuf);
 			}
@@ -1593,7 +1593,7 @@ namespace RecordParsing
 			if(n != -1)
 			{
 			pos6 = n;
-			Array.Copy(data,pos5 + 3,occupationBuf,0,(pos6-(pos5 + 3)));
+			Array.Copy(data,pos5 + 3,occupationBuf,0,Math.Max(0,Math.Min(pos6-(pos5 + 3),occupationBuf.Length)));
 			OccupationCode = CleanText(occupationBuf);
 				if(OccupationCode==Localization.StringTable.Get(1064))
 				{
@@ -1637,7 +1637,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos7 = q;
-			Array.Copy(data,pos6 + 3,namesBuf,0,(pos7-(pos6 + 3)));
+			Array.Copy(data,pos6 + 3,namesBuf,0,Math.Max(0,Math.Min(pos7-(pos6 + 3),namesBuf.Length)));
 			GivenNames = CleanText(namesBuf);
 			}
 			n=text.IndexOf(Localization.StringTable.Get(1534),pos7+1);
@@ -1645,7 +1645,7 @@ namespace RecordParsing
 			if(n != -1)
 			{
 			pos8 = n;
-			Array.Copy(data,pos7+3,numberBuf,0,(pos8-(pos7+3)));
+			Array.Copy(data,pos7+3,numberBuf,0,Math.Max(0,Math.Min(pos8-(pos7+3),numberBuf.Length)));
 			DocumentNumber =CleanText(numberBuf);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1574),pos8+1);
@@ -1659,7 +1659,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos9 = q;
-			Array.Copy(data,i+3,birthBuf,0,(pos9-(i+3)));
+			Array.Copy(data,i+3,birthBuf,0,Math.Max(0,Math.Min(pos9-(i+3),birthBuf.Length)));
 			BirthDate= CleanText(birthBuf);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(2174),pos9 + 1);
@@ -1667,7 +1667,7 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos10 = q;
-			Array.Copy(data,pos9 + 3,optionalBuf,0,(pos10 -(pos9 + 3)));
+			Array.Copy(data,pos9 + 3,optionalBuf,0,Math.Max(0,Math.Min(pos10 -(pos9 + 3),optionalBuf.Length)));
 			OptionalData = CleanText(optionalBuf);
 			}
 				return ResultFlags;
@@ -1692,7 +1692,7 @@ namespace RecordParsing
 						start = text.IndexOf(Localization.StringTable.Get(2184));
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,secondaryBuf,0,(end-start));
+						Array.Copy(data,start,secondaryBuf,0,Math.Max(0,Math.Min(end-start,secondaryBuf.Length)));
 						SecondarySurname=CleanText(secondaryBuf);
 					}
 					else
@@ -1706,7 +1706,7 @@ namespace RecordParsing
 						start = text.IndexOf(Localization.StringTable.Get(2200));
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,primaryBuf,0,(end-start));
+						Array.Copy(data,start,primaryBuf,0,Math.Max(0,Math.Min(end-start,primaryBuf.Length)));
 						PrimarySurname=CleanText(primaryBuf);
 					}
 					else
@@ -1720,7 +1720,7 @@ namespace RecordParsing
 					{
 						start+=3;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,issueBuf,0,(end-start));
+						Array.Copy(data,start,issueBuf,0,Math.Max(0,Math.Min(end-start,issueBuf.Length)));
 						IssueDate =CleanText(issueBuf);
 					}
 					else
@@ -1734,7 +1734,7 @@ namespace RecordParsing
 					{
 						start+=4;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,validBuf,0,(end-start));
+						Array.Copy(data,start,validBuf,0,Math.Max(0,Math.Min(end-start,validBuf.Length)));
 						ValidUntil =CleanText(validBuf);
 					}
 					else
@@ -1791,7 +1791,7 @@ namespace RecordParsing
 					{
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,MrzLineTwo,0,(end-start));
+						Array.Copy(data,start,MrzLineTwo,0,Math.Max(0,Math.Min(end-start,MrzLineTwo.Length)));
 						if(MrzLineTwo[0]==' ')
 						{
 							MrzLineTwo[0]=MrzLineTwo[1];
@@ -1819,7 +1819,7 @@ namespace RecordParsing
 					{
 						start+=4;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,MrzLineOne,0,(end-start));
+						Array.Copy(data,start,MrzLineOne,0,Math.Max(0,Math.Min(end-start,MrzLineOne.Length)));
 						if(MrzLineOne[0]==' ')
 						{
 							MrzLineOne[0]=MrzLineOne[1];
@@ -1847,7 +1847,7 @@ namespace RecordParsing
 					{
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,optionalBuf,0,(end-start));
+						Array.Copy(data,start,optionalBuf,0,Math.Max(0,Math.Min(end-start,optionalBuf.Length)));
 						if(optionalBuf[0]==' ')
 						{
 							optionalBuf[0]=optionalBuf[1];
