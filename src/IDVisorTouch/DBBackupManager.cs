@@ -89,6 +89,7 @@ namespace IDVisorTouch
             string strFileName = "SDF_" + fileName+"_"+fileTime + "_" + DatabaseVersion.GetDBVersion(connectionString) + "_" + ScanningCount.ToString() + ".sdf"; 
 
             string strBackupFilePath = "SDF_" + fileName + "_*.sdf";
+            SqlCeEngine engine = null;
             try
             {
                 if (!Directory.Exists(strBackupPathWithDate))
@@ -120,7 +121,7 @@ namespace IDVisorTouch
                     }
                     foreach (FileInfo v in list) { v.Delete(); }
 
-                    SqlCeEngine engine = new SqlCeEngine(connectionString);
+                    engine = new SqlCeEngine(connectionString);
                     // Verify runs before the copy so that a damaged database is repaired before it
                     // is backed up.
                     if (!engine.Verify())
@@ -146,6 +147,10 @@ namespace IDVisorTouch
                 FileManager.FileStore.WriteErrLogFile("DB Not Copied: " + exp.Message);
                 return  false;
                
+            }
+            finally
+            {
+                if (engine != null) engine.Dispose();
             }
             return true;
         }

@@ -31,9 +31,10 @@ namespace IDVisorTouch
         {
             // A ThreadAbortException returns 0 without a message, so an aborted count cannot be
             // told apart from an empty table.
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
 
                 SqlCeCommand objCommand = objConnection.CreateCommand();
@@ -60,6 +61,10 @@ namespace IDVisorTouch
                 FileManager.FileStore.WriteErrLogFile("GetScansCount Exception:" + ex.Message);
                 return 0;
             }
+            finally
+            {
+                if (objConnection != null) objConnection.Close();
+            }
         }
 
 
@@ -70,9 +75,10 @@ namespace IDVisorTouch
         /// <returns></returns>
         public static int GetStatusCount(String connectionString)
         {
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
 
                 SqlCeCommand objCommand = objConnection.CreateCommand();
@@ -96,6 +102,10 @@ namespace IDVisorTouch
                 System.Windows.Forms.MessageBox.Show("GetStatusCount Exception:" + ex.Message);
                 FileManager.FileStore.WriteErrLogFile("GetStatusCount Exception:" + ex.Message);
                 return 0;
+            }
+            finally
+            {
+                if (objConnection != null) objConnection.Close();
             }
         }
 
@@ -121,9 +131,10 @@ namespace IDVisorTouch
             
 
             Cursor.Current = Cursors.WaitCursor;
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
                 //箱号及时间搜索
                 string IndexScanBy = "CUSTBY";
@@ -234,6 +245,7 @@ namespace IDVisorTouch
             }
             finally
             {
+                if (objConnection != null) objConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
             return iCount;
@@ -259,9 +271,10 @@ namespace IDVisorTouch
             int iCount = 0;
 
             Cursor.Current = Cursors.WaitCursor;
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
 
                 SqlCeCommand objCommand = objConnection.CreateCommand();
@@ -339,6 +352,7 @@ namespace IDVisorTouch
             }
             finally
             {
+                if (objConnection != null) objConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
             return countOfRead;
@@ -360,9 +374,10 @@ namespace IDVisorTouch
             int number = 0;
 
             Cursor.Current = Cursors.WaitCursor;
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
 
                 SqlCeCommand objCommand = objConnection.CreateCommand();
@@ -435,6 +450,7 @@ namespace IDVisorTouch
             }
             finally
             {
+                if (objConnection != null) objConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
             return number;
@@ -551,9 +567,10 @@ namespace IDVisorTouch
             string strStation;
             int number = 0;
             Cursor.Current = Cursors.WaitCursor;
+            SqlCeConnection objConnection = null;
             try
             {
-                SqlCeConnection objConnection = new SqlCeConnection(connectionString);
+                objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
 
                 SqlCeCommand objCommand = objConnection.CreateCommand();
@@ -606,6 +623,7 @@ namespace IDVisorTouch
             }
             finally
             {
+                if (objConnection != null) objConnection.Close();
                 Cursor.Current = Cursors.Default;
             }
             return number;
@@ -624,9 +642,10 @@ namespace IDVisorTouch
             // verifies again. It returns false if the second check also fails or an exception other
             // than an abort is thrown; an abort leaves bReturn at its initial true.
             bool bReturn = true;
+            SqlCeEngine objSqlCEEngine = null;
             try
             {
-                SqlCeEngine objSqlCEEngine = new SqlCeEngine(connectionString);
+                objSqlCEEngine = new SqlCeEngine(connectionString);
 
                 // Shrink runs before Verify, so compaction happens even on a database that then
                 // fails the check.
@@ -665,6 +684,10 @@ namespace IDVisorTouch
                 MessageBox.Show("Verify DB Size Exception:" + ex.Message);
                 FileManager.FileStore.WriteErrLogFile("Verify DB Size Exception:" + ex.Message);
                 bReturn = false;
+            }
+            finally
+            {
+                if (objSqlCEEngine != null) objSqlCEEngine.Dispose();
             }
             return bReturn;
         }

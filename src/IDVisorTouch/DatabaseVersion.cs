@@ -40,11 +40,12 @@ namespace IDVisorTouch
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetDBVersion(string connectionString)
         {
+            SqlCeConnection conn = null;
             try
             {
-                // Connection, command and reader are closed only on success; if an exception is
-                // thrown they are left for the garbage collector.
-                SqlCeConnection conn = new SqlCeConnection(connectionString);
+                // Connection, command and reader are closed here on success; if an exception is
+                // thrown, the finally below closes the connection.
+                conn = new SqlCeConnection(connectionString);
                 conn.Open();
                 SqlCeCommand cmd = conn.CreateCommand();
                 cmd.CommandText = "SELECT Version FROM Db_Version;";
@@ -79,6 +80,10 @@ namespace IDVisorTouch
                 DatabaseVersionCMT = Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message;
                 FileManager.FileStore.WriteErrLogFile(caughtExc.Message);
                 DatabaseVersionStr = "VERSION ERROR ";
+            }
+            finally
+            {
+                if (conn != null) conn.Close();
             }
             return DatabaseVersionStr;
         }

@@ -31,11 +31,12 @@ namespace ObnoBex
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static string GetDBVersion()
         {
+            SqlCeConnection conn = null;
             try
             {
                 // The connection string is the stored base string with the value from PinHandler
                 // appended.
-                SqlCeConnection conn = new SqlCeConnection(string.Concat(GlobalAppSettings.strDbConn, PinHandler.GetBpVal()));
+                conn = new SqlCeConnection(string.Concat(GlobalAppSettings.strDbConn, PinHandler.GetBpVal()));
                 conn.Open();
 
                 SqlCeCommand cmd = conn.CreateCommand();
@@ -62,8 +63,7 @@ namespace ObnoBex
                 }
 
 
-                // Resources are released only on the success path; an exception skips these
-                // closes.
+                // An exception skips these closes; the finally below still closes the connection.
                 if (rsTrnf_Db_Version != null) { rsTrnf_Db_Version.Close(); }
                 if (conn != null) { conn.Close(); }
                 if (cmd != null) { cmd.Dispose(); }
@@ -87,6 +87,10 @@ namespace ObnoBex
                 MessageBox.Show(Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message);
                 FileManager.FileStore.WriteErrLogFile(caughtExc.Message);
                 DatabaseVersionStr = (Localization.StringTable.Qt8DPbgXKS(40958));
+            }
+            finally
+            {
+                if (conn != null) conn.Close();
             }
             return DatabaseVersionStr;
         }
