@@ -54,33 +54,33 @@ namespace ObnoBex.Tests
             Assert.Equal(65000L, TestDb.Scalar("SELECT TimerPeriod FROM GlobalAppSettings"));
 
             // Other values in memory, so that the second Load has to read the row.
-            GlobalAppSettings.SetMode(0);
-            GlobalAppSettings.SetTag("x");
-            GlobalAppSettings.SetPort(1);
+            GlobalAppSettings.SetHospitalID(0);
+            GlobalAppSettings.SetArea("x");
+            GlobalAppSettings.SetTimerPeriod(1);
             NoMessageBox(() => Assert.True(GlobalAppSettings.Load()));
-            Assert.Equal(8, GlobalAppSettings.GetMode());
-            Assert.Equal("20140829", GlobalAppSettings.GetTag());
-            Assert.Equal(65000, GlobalAppSettings.GetPort());
-            Assert.Equal("08", GlobalAppSettings.GetLabel());
+            Assert.Equal(8, GlobalAppSettings.GetHospitalID());
+            Assert.Equal("20140829", GlobalAppSettings.GetArea());
+            Assert.Equal(65000, GlobalAppSettings.GetTimerPeriod());
+            Assert.Equal("08", GlobalAppSettings.GetAplDir());
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM GlobalAppSettings"));
         }
 
         [Fact]
-        public void SettingsSavePersistsTheOffset()
+        public void SettingsSavePersistsTheMinInterval()
         {
             // As on a new database: no earlier Load has read column 2 into memory.
-            GlobalAppSettings.SetCaption(null);
+            GlobalAppSettings.SetCounDispNo(null);
             NoMessageBox(() => Assert.True(GlobalAppSettings.Load()));
-            GlobalAppSettings.SetOffset(37);
+            GlobalAppSettings.SetMinInterval(37);
             NoMessageBox(GlobalAppSettings.Save);
             Assert.Equal(37L, TestDb.Scalar("SELECT MinInterval FROM GlobalAppSettings"));
             Assert.Equal("", TestDb.Scalar("SELECT CounDispNo FROM GlobalAppSettings"));
             Assert.Equal(1L, Count("SELECT COUNT(*) FROM GlobalAppSettings"));
 
-            GlobalAppSettings.SetOffset(0);
+            GlobalAppSettings.SetMinInterval(0);
             NoMessageBox(() => Assert.True(GlobalAppSettings.Load()));
-            Assert.Equal(37, GlobalAppSettings.GetOffset());
-            Assert.Equal(8, GlobalAppSettings.GetMode());
+            Assert.Equal(37, GlobalAppSettings.GetMinInterval());
+            Assert.Equal(8, GlobalAppSettings.GetHospitalID());
 
             // Initialize puts the defaults back into the one row.
             NoMessageBox(GlobalAppSettings.Initialize);

@@ -44,162 +44,162 @@ namespace ObnoBex
         #endregion
 
         #region Property
-        internal static string GetLabel()
+        internal static string GetAplDir()
         {
             return strAplDir;
         }
 
-        internal static void SetLabel(string value)
+        internal static void SetAplDir(string value)
         {
             strAplDir = value;
         }
 
-        internal static string GetCaption()
+        internal static string GetCounDispNo()
         {
             return m_strCounDispNo;
         }
 
-        internal static void SetCaption(string value)
+        internal static void SetCounDispNo(string value)
         {
             m_strCounDispNo = value;
         }
 
-        internal static int GetMode()
+        internal static int GetHospitalID()
         {
             return m_nHospitalID;
         }
 
-        internal static void SetMode(int value)
+        internal static void SetHospitalID(int value)
         {
             m_nHospitalID = value;
         }
 
-        internal static string GetFormat()
+        internal static string GetInstitution()
         {
             return m_strInstitution;
         }
 
-        internal static void SetFormat(string value)
+        internal static void SetInstitution(string value)
         {
             m_strInstitution = value;
         }
 
-        internal static string GetPath()
+        internal static string GetRepresentName()
         {
             return m_strRepresentName;
         }
 
-        internal static void SetPath(string value)
+        internal static void SetRepresentName(string value)
         {
             m_strRepresentName = value;
         }
 
-        internal static string GetPattern()
+        internal static string GetTeller()
         {
             return m_strTeller;
         }
 
-        internal static void SetPattern(string value)
+        internal static void SetTeller(string value)
         {
             m_strTeller = value;
         }
 
-        internal static int GetInterval()
+        internal static int GetTellerDigit()
         {
             return m_nTellerDigit;
         }
 
-        internal static void SetInterval(int value)
+        internal static void SetTellerDigit(int value)
         {
             m_nTellerDigit = value;
         }
 
-        internal static string GetPrefix()
+        internal static string GetQueryStart()
         {
             return m_strQueryStart;
         }
 
-        internal static void SetPrefix(string value)
+        internal static void SetQueryStart(string value)
         {
             m_strQueryStart = value;
         }
 
-        internal static int GetMargin()
+        internal static int GetPrePinCnt()
         {
             return m_nPrePinCnt;
         }
 
-        internal static void SetMargin(int value)
+        internal static void SetPrePinCnt(int value)
         {
             m_nPrePinCnt = value;
         }
 
-        internal static int GetOffset()
+        internal static int GetMinInterval()
         {
             return m_nMinInterval;
         }
 
-        internal static void SetOffset(int value)
+        internal static void SetMinInterval(int value)
         {
             m_nMinInterval = value;
         }
 
-        internal static int GetPadding()
+        internal static int GetMaxInterval()
         {
             return m_nMaxInterval;
         }
 
-        internal static void SetPadding(int value)
+        internal static void SetMaxInterval(int value)
         {
             m_nMaxInterval = value;
         }
 
-        internal static int GetPort()
+        internal static int GetTimerPeriod()
         {
             return m_nTimerPeriod;
         }
 
-        internal static void SetPort(int value)
+        internal static void SetTimerPeriod(int value)
         {
             m_nTimerPeriod = value;
         }
 
-        internal static int GetFlags()
+        internal static int GetFrmBlock()
         {
             return m_nFrmBlock;
         }
 
-        internal static void SetFlags(int value)
+        internal static void SetFrmBlock(int value)
         {
             m_nFrmBlock = value;
         }
 
-        internal static string GetHeader()
+        internal static string GetAddress()
         {
             return m_strAddress;
         }
 
-        internal static void SetHeader(string value)
+        internal static void SetAddress(string value)
         {
             m_strAddress = value;
         }
 
-        internal static string GetFooter()
+        internal static string GetPhoneNum()
         {
             return m_strPhoneNum;
         }
 
-        internal static void SetFooter(string value)
+        internal static void SetPhoneNum(string value)
         {
             m_strPhoneNum = value;
         }
 
-        internal static string GetTag()
+        internal static string GetArea()
         {
             return m_strArea;
         }
 
-        internal static void SetTag(string value)
+        internal static void SetArea(string value)
         {
             m_strArea = value;
         }
@@ -512,147 +512,147 @@ namespace ObnoBex
             static string m_strNo06Dsp;
             static string m_strNo07Dsp;
 
-            internal static string GetUserName()
+            internal static string GetNo01Cou()
             {
                 return m_strNo01Cou;
             }
-            internal static void SetUserName(string value)
+            internal static void SetNo01Cou(string value)
             {
                 m_strNo01Cou = value;
             }
-            internal static string GetUserTitle()
+            internal static string GetNo02Cou()
             {
                 return m_strNo02Cou;
             }
-            internal static void SetUserTitle(string value)
+            internal static void SetNo02Cou(string value)
             {
                 m_strNo02Cou = value;
             }
-            internal static string GetUserEmail()
+            internal static string GetNo03Cou()
             {
                 return m_strNo03Cou;
             }
-            internal static void SetUserEmail(string value)
+            internal static void SetNo03Cou(string value)
             {
                 m_strNo03Cou = value;
             }
-            internal static string GetUserPhone()
+            internal static string GetNo04Cou()
             {
                 return m_strNo04Cou;
             }
-            internal static void SetUserPhone(string value)
+            internal static void SetNo04Cou(string value)
             {
                 m_strNo04Cou = value;
             }
-            internal static string GetUserRole()
+            internal static string GetNo08Cou()
             {
                 return m_strNo08Cou;
             }
-            internal static void SetUserRole(string value)
+            internal static void SetNo08Cou(string value)
             {
                 m_strNo08Cou = value;
             }
-            internal static string GetUserDepartment()
+            internal static string GetNo09Cou()
             {
                 return m_strNo09Cou;
             }
-            internal static void SetUserDepartment(string value)
+            internal static void SetNo09Cou(string value)
             {
                 m_strNo09Cou = value;
             }
-            internal static string GetUserOffice()
+            internal static string GetNo05Cou()
             {
                 return m_strNo05Cou;
             }
-            internal static void SetUserOffice(string value)
+            internal static void SetNo05Cou(string value)
             {
                 m_strNo05Cou = value;
             }
-            internal static string GetUserAddress()
+            internal static string GetNo06Cou()
             {
                 return m_strNo06Cou;
             }
-            internal static void SetUserAddress(string value)
+            internal static void SetNo06Cou(string value)
             {
                 m_strNo06Cou = value;
             }
-            internal static string GetUserCity()
+            internal static string GetNo07Cou()
             {
                 return m_strNo07Cou;
             }
-            internal static void SetUserCity(string value)
+            internal static void SetNo07Cou(string value)
             {
                 m_strNo07Cou = value;
             }
-            internal static string GetUserRegion()
+            internal static string GetNo01Dsp()
             {
                 return m_strNo01Dsp;
             }
-            internal static void SetUserRegion(string value)
+            internal static void SetNo01Dsp(string value)
             {
                 m_strNo01Dsp = value;
             }
-            internal static string GetUserCountry()
+            internal static string GetNo02Dsp()
             {
                 return m_strNo02Dsp;
             }
-            internal static void SetUserCountry(string value)
+            internal static void SetNo02Dsp(string value)
             {
                 m_strNo02Dsp = value;
             }
-            internal static string GetUserPostal()
+            internal static string GetNo03Dsp()
             {
                 return m_strNo03Dsp;
             }
-            internal static void SetUserPostal(string value)
+            internal static void SetNo03Dsp(string value)
             {
                 m_strNo03Dsp = value;
             }
-            internal static string GetUserFax()
+            internal static string GetNo04Dsp()
             {
                 return m_strNo04Dsp;
             }
-            internal static void SetUserFax(string value)
+            internal static void SetNo04Dsp(string value)
             {
                 m_strNo04Dsp = value;
             }
-            internal static string GetUserMobile()
+            internal static string GetNo08Dsp()
             {
                 return m_strNo08Dsp;
             }
-            internal static void SetUserMobile(string value)
+            internal static void SetNo08Dsp(string value)
             {
                 m_strNo08Dsp = value;
             }
-            internal static string GetUserWeb()
+            internal static string GetNo09Dsp()
             {
                 return m_strNo09Dsp;
             }
-            internal static void SetUserWeb(string value)
+            internal static void SetNo09Dsp(string value)
             {
                 m_strNo09Dsp = value;
             }
-            internal static string GetUserNote()
+            internal static string GetNo05Dsp()
             {
                 return m_strNo05Dsp;
             }
-            internal static void SetUserNote(string value)
+            internal static void SetNo05Dsp(string value)
             {
                 m_strNo05Dsp = value;
             }
-            internal static string GetUserLocale()
+            internal static string GetNo06Dsp()
             {
                 return m_strNo06Dsp;
             }
-            internal static void SetUserLocale(string value)
+            internal static void SetNo06Dsp(string value)
             {
                 m_strNo06Dsp = value;
             }
-            internal static string GetUserZone()
+            internal static string GetNo07Dsp()
             {
                 return m_strNo07Dsp;
             }
-            internal static void SetUserZone(string value)
+            internal static void SetNo07Dsp(string value)
             {
                 m_strNo07Dsp = value;
             }
@@ -851,67 +851,67 @@ namespace ObnoBex
             {
                 strDevice = value;
             }
-            internal static string GetSoundGroup()
+            internal static string GetSoundComrXYN()
             {
                 return strComrXYN;
             }
-            internal static void SetSoundGroup(string value)
+            internal static void SetSoundComrXYN(string value)
             {
                 strComrXYN = value;
             }
-            internal static string GetSoundTrigger()
+            internal static string GetSoundCo1snSuf()
             {
                 return strCo1snSuf;
             }
-            internal static void SetSoundTrigger(string value)
+            internal static void SetSoundCo1snSuf(string value)
             {
                 strCo1snSuf = value;
             }
-            internal static string GetSoundDelay()
+            internal static string GetSoundCo2snSuf()
             {
                 return strCo2snSuf;
             }
-            internal static void SetSoundDelay(string value)
+            internal static void SetSoundCo2snSuf(string value)
             {
                 strCo2snSuf = value;
             }
-            internal static string GetSoundFade()
+            internal static string GetSoundCo3snSuf()
             {
                 return strCo3snSuf;
             }
-            internal static void SetSoundFade(string value)
+            internal static void SetSoundCo3snSuf(string value)
             {
                 strCo3snSuf = value;
             }
-            internal static string GetSoundStart()
+            internal static string GetSoundComrXMent()
             {
                 return strComrXMent;
             }
-            internal static void SetSoundStart(string value)
+            internal static void SetSoundComrXMent(string value)
             {
                 strComrXMent = value;
             }
-            internal static string GetSoundEnd()
+            internal static string GetSoundVolume()
             {
                 return strVolume;
             }
-            internal static void SetSoundEnd(string value)
+            internal static void SetSoundVolume(string value)
             {
                 strVolume = value;
             }
-            internal static string GetSoundTag()
+            internal static string GetSoundSurgery()
             {
                 return strSurgery;
             }
-            internal static void SetSoundTag(string value)
+            internal static void SetSoundSurgery(string value)
             {
                 strSurgery = value;
             }
-            internal static string GetSoundNote()
+            internal static string GetSoundSelfWake()
             {
                 return strSelfWake;
             }
-            internal static void SetSoundNote(string value)
+            internal static void SetSoundSelfWake(string value)
             {
                 strSelfWake = value;
             }

@@ -178,10 +178,10 @@ namespace ObnoBex
             if (pRes == DialogResult.Yes)
             {
                 DBSize.DeleteAll(_databaseConnectionString);
-                // After all records are removed, offset and padding are reset to 0 and saved so
-                // later numbering restarts from a clean state.
-                GlobalAppSettings.SetOffset(0);
-                GlobalAppSettings.SetPadding(0);
+                // After all records are removed, MinInterval and MaxInterval are reset to 0 and
+                // saved.
+                GlobalAppSettings.SetMinInterval(0);
+                GlobalAppSettings.SetMaxInterval(0);
                 GlobalAppSettings.Save();
             }
         }

@@ -82,7 +82,7 @@ namespace ObnoBex
             GlobalAppSettings.Load();
             GlobalAppSettings.GlobalAdmin.Load();
             GlobalAppSettings.SoundSettings.Load();
-            UserID = GlobalAppSettings.GetMode();
+            UserID = GlobalAppSettings.GetHospitalID();
             string connectionString = DBConnectString + PinHandler.GetBpVal();
             try
             {
