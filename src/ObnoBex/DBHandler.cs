@@ -112,7 +112,7 @@ namespace ObnoBex
                                     // slots the card call uses for card fields. This is the same
                                     // field-to-slot mapping InsertScanRecord and
                                     // InsertCustomerStatus use, so all three must be kept in step.
-                                    this.custStatusLookup.UpdateAllCard(id, RecordParsing.RecordParser.PrimarySurname, RecordParsing.RecordParser.Nationality, RecordParsing.RecordParser.SecondarySurname, RecordParsing.RecordParser.ExpiryDate, RecordParsing.RecordParser.GivenNames, RecordParsing.RecordParser.AddressLine, RecordParsing.RecordParser.RecordType, RecordParsing.RecordParser.BirthDate, RecordParsing.RecordParser.OptionalData, RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.MachineReadableLine, RecordParsing.RecordParser.Gender, scannerNr);
+                                    this.custStatusLookup.UpdateAllCard(id, RecordParsing.RecordParser.LastName, RecordParsing.RecordParser.FirstName, RecordParsing.RecordParser.MiddleName, RecordParsing.RecordParser.NameSuffix, RecordParsing.RecordParser.Address, RecordParsing.RecordParser.City, RecordParsing.RecordParser.State, RecordParsing.RecordParser.ZipCode, RecordParsing.RecordParser.LicenseNumber, RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.ExpirationDate, RecordParsing.RecordParser.Gender, scannerNr);
                                 }
                             }
                         }
@@ -338,19 +338,19 @@ namespace ObnoBex
                 string str1 = swipeStatus + Localization.StringTable.GetString(4346) + ageYear.ToString();
                 if (scantype == 1)
                 {
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3742)].Value = RecordParsing.RecordParser.OptionalData + RecordParsing.RecordParser.RecordType;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3768)].Value = RecordParsing.RecordParser.PrimarySurname;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3792)].Value = RecordParsing.RecordParser.Nationality;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3810)].Value = RecordParsing.RecordParser.SecondarySurname;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.ExpiryDate;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.GivenNames;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3742)].Value = RecordParsing.RecordParser.LicenseNumber + RecordParsing.RecordParser.State;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3768)].Value = RecordParsing.RecordParser.LastName;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3792)].Value = RecordParsing.RecordParser.FirstName;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3810)].Value = RecordParsing.RecordParser.MiddleName;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.NameSuffix;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.Address;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3870)].Value = "";
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.AddressLine;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.RecordType;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.BirthDate;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.OptionalData;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.City;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.State;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.ZipCode;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.LicenseNumber;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3956)].Value = RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine;
-                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3968)].Value = RecordParsing.RecordParser.MachineReadableLine;
+                    this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3968)].Value = RecordParsing.RecordParser.ExpirationDate;
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(3994)].Value = "";
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(4010)].Value = "";
                     this.scanInsertCommand.Parameters[Localization.StringTable.GetString(4026)].Value = "";
@@ -496,19 +496,19 @@ namespace ObnoBex
             {
                 if (scantype == 1)
                 {
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3742)].Value = RecordParsing.RecordParser.OptionalData + RecordParsing.RecordParser.RecordType;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3768)].Value = RecordParsing.RecordParser.PrimarySurname;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3792)].Value = RecordParsing.RecordParser.Nationality;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3810)].Value = RecordParsing.RecordParser.SecondarySurname;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.ExpiryDate;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.GivenNames;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3742)].Value = RecordParsing.RecordParser.LicenseNumber + RecordParsing.RecordParser.State;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3768)].Value = RecordParsing.RecordParser.LastName;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3792)].Value = RecordParsing.RecordParser.FirstName;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3810)].Value = RecordParsing.RecordParser.MiddleName;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3832)].Value = RecordParsing.RecordParser.NameSuffix;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3848)].Value = RecordParsing.RecordParser.Address;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3870)].Value = "";
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.AddressLine;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.RecordType;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.BirthDate;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.OptionalData;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3892)].Value = RecordParsing.RecordParser.City;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3906)].Value = RecordParsing.RecordParser.State;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3922)].Value = RecordParsing.RecordParser.ZipCode;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3934)].Value = RecordParsing.RecordParser.LicenseNumber;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(3956)].Value = RecordParsing.RecordParser.SecondLine + RecordParsing.RecordParser.FirstLine;
-                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(5984)].Value = RecordParsing.RecordParser.MachineReadableLine;
+                    this.customerInsertCommand.Parameters[Localization.StringTable.GetString(5984)].Value = RecordParsing.RecordParser.ExpirationDate;
                     this.customerInsertCommand.Parameters[Localization.StringTable.GetString(4126)].Value = RecordParsing.RecordParser.Gender;
                 }
                 if (scantype == 2)

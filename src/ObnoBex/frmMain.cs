@@ -318,10 +318,10 @@ namespace ObnoBex
                 scantype = 1;
                 RecordParsing.RecordParser.ParseRecord(data);
                 // The same fields DBHandler stores as licence number, state, birth date and expiry.
-                licenseNumber = RecordParsing.RecordParser.OptionalData;
-                state = RecordParsing.RecordParser.RecordType;
-                lastName = RecordParsing.RecordParser.PrimarySurname;
-                age.CheckAge(RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.SecondLine, RecordParsing.RecordParser.MachineReadableLine);
+                licenseNumber = RecordParsing.RecordParser.LicenseNumber;
+                state = RecordParsing.RecordParser.State;
+                lastName = RecordParsing.RecordParser.LastName;
+                age.CheckAge(RecordParsing.RecordParser.FirstLine, RecordParsing.RecordParser.SecondLine, RecordParsing.RecordParser.ExpirationDate);
             }
             string expiry = "";
             if (age.ID_EXP_Year != 0)

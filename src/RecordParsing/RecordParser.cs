@@ -11,9 +11,9 @@ namespace RecordParsing
 		public static byte NullByte = 0;
 		
 		public static string
-		OptionalData,
-		MachineReadableLine,
-		BirthDate,
+		LicenseNumber,
+		ExpirationDate,
+		ZipCode,
 		IssueDate,
 		ValidUntil,
 		Gender,
@@ -28,12 +28,12 @@ namespace RecordParsing
 		FirstLine,
 		SecondLine,
 		DocumentClass,
-		AddressLine;
+		City;
 		public static byte[] 
 		DecodedBuffer = new byte[2000],//Входной буфер 2000
 		LineBuffer = new byte[40],
-		MrzLineOne = new byte[15],
-		MrzLineTwo = new byte[15],
+		BirthDateBuffer = new byte[15],
+		ExpirationDateBuffer = new byte[15],
 		CheckBufferOne = new byte[5],
 		CheckBufferTwo = new byte[5];
 		public static char 
@@ -42,13 +42,13 @@ namespace RecordParsing
 		ResultFlags = 0;
 		public static string
 		RawText = "",
-		RecordType,
+		State,
 		DocumentNumber,
-		GivenNames,
-		PrimarySurname,
-		SecondarySurname,
-		Nationality,
-		ExpiryDate;
+		Address,
+		LastName,
+		MiddleName,
+		FirstName,
+		NameSuffix;
 		public static bool
 		IsInvalid;
 		private static int 
@@ -60,15 +60,15 @@ namespace RecordParsing
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static int ParseRecord(byte[] data)
 		{
-			RecordType="";DocumentNumber="";GivenNames="";PrimarySurname="";SecondarySurname="";Nationality="";
-			ExpiryDate="";OptionalData="";MachineReadableLine="";FirstLine="";SecondLine="";BirthDate="";
+			State="";DocumentNumber="";Address="";LastName="";MiddleName="";FirstName="";
+			NameSuffix="";LicenseNumber="";ExpirationDate="";FirstLine="";SecondLine="";ZipCode="";
 			IssueDate="";ValidUntil="";Gender="";SerialNumberText="";PlaceOfBirth="";CheckValue="";
-			ReferenceCode="";CountryCode="";PersonalNumber="";OccupationCode="";YearText="";DocumentClass="";AddressLine="";
+			ReferenceCode="";CountryCode="";PersonalNumber="";OccupationCode="";YearText="";DocumentClass="";City="";
 			
 			Array.Clear(DecodedBuffer, 0, DecodedBuffer.Length);
 			Array.Clear(LineBuffer, 0, LineBuffer.Length);
-			Array.Clear(MrzLineOne, 0, MrzLineOne.Length);
-			Array.Clear(MrzLineTwo, 0, MrzLineTwo.Length);
+			Array.Clear(BirthDateBuffer, 0, BirthDateBuffer.Length);
+			Array.Clear(ExpirationDateBuffer, 0, ExpirationDateBuffer.Length);
 			Array.Clear(CheckBufferTwo, 0, CheckBufferTwo.Length);
 			Array.Clear(CheckBufferOne, 0, CheckBufferOne.Length);
 			int i =0;
@@ -164,54 +164,54 @@ namespace RecordParsing
 						return ResultFlags;
 					}
 					
-					if (MrzLineOne[0] != NullByte)
+					if (BirthDateBuffer[0] != NullByte)
 					{
-						fieldText= CleanText(MrzLineOne);
+						fieldText= CleanText(BirthDateBuffer);
 						fieldLength=fieldText.Length;
 						
-						if(RecordType.Equals(Localization.StringTable.Get(1158)) && MrzLineOne[2] == '-')
+						if(State.Equals(Localization.StringTable.Get(1158)) && BirthDateBuffer[2] == '-')
 						{
-							if (CheckYearPrefixA(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefixA(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if (RecordType.Equals(Localization.StringTable.Get(1166)) && MrzLineOne[2] == '-')
+						else if (State.Equals(Localization.StringTable.Get(1166)) && BirthDateBuffer[2] == '-')
 						{
-							if (CheckYearPrefixA(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefixA(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if(RecordType.Equals(Localization.StringTable.Get(1174)))
+						else if(State.Equals(Localization.StringTable.Get(1174)))
 						{
-							if(MrzLineOne[0] == '1' && MrzLineOne[1] == '9')
+							if(BirthDateBuffer[0] == '1' && BirthDateBuffer[1] == '9')
 							{
-								if (CheckYearPrefix19(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+								if (CheckYearPrefix19(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 								{
 									ResultFlags = (ResultFlags | 1024);
 								}
 							}
-							else if (CheckYearPrefixB(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							else if (CheckYearPrefixB(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if(RecordType.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
+						else if(State.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
 						{
-							if (ValidateDateBlock(MrzLineOne, CheckBufferOne, CheckBufferTwo, 3, 0, 7) != 0)
+							if (ValidateDateBlock(BirthDateBuffer, CheckBufferOne, CheckBufferTwo, 3, 0, 7) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if (MrzLineOne[0] == '1' && MrzLineOne[1] == '9')
+						else if (BirthDateBuffer[0] == '1' && BirthDateBuffer[1] == '9')
 						{
-							if (CheckYearPrefix19(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefix19(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if (CheckYearPrefixB(MrzLineOne, CheckBufferOne, CheckBufferTwo) != 0)
+						else if (CheckYearPrefixB(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 						{
 							ResultFlags = (ResultFlags | 1024);
 						}
@@ -220,77 +220,77 @@ namespace RecordParsing
 					SecondLine = CleanText(CheckBufferTwo);
 				
 				
-					if (MrzLineTwo[0] != NullByte)
+					if (ExpirationDateBuffer[0] != NullByte)
 					{
-						fieldText= CleanText(MrzLineTwo);
+						fieldText= CleanText(ExpirationDateBuffer);
 						fieldLength=fieldText.Length;
 						
-						if(RecordType.Equals(Localization.StringTable.Get(1158)) && MrzLineTwo[2] == '-')
+						if(State.Equals(Localization.StringTable.Get(1158)) && ExpirationDateBuffer[2] == '-')
 						{
-							if (ConvertDateFormat1(MrzLineTwo, MrzLineTwo) != 0)
+							if (ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
 						}
-						else if (RecordType.Equals(Localization.StringTable.Get(1166)) && MrzLineTwo[2] == '-')
+						else if (State.Equals(Localization.StringTable.Get(1166)) && ExpirationDateBuffer[2] == '-')
 						{
-							if (ConvertDateFormat1(MrzLineTwo, MrzLineTwo) != 0)
+							if (ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
 						}
-						else if (RecordType.Equals(Localization.StringTable.Get(1174)))
+						else if (State.Equals(Localization.StringTable.Get(1174)))
 						{
-							if(MrzLineOne[0] != '1' || MrzLineOne[1] != '9')
+							if(BirthDateBuffer[0] != '1' || BirthDateBuffer[1] != '9')
 							{
-								if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+								if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 								{
 									ResultFlags = (ResultFlags | 512);
 								}
 							}
 						}
-						else if (RecordType.Equals(Localization.StringTable.Get(1190)))
+						else if (State.Equals(Localization.StringTable.Get(1190)))
 						{
-							if(MrzLineTwo[0] != '1' || MrzLineTwo[1] != '9')
+							if(ExpirationDateBuffer[0] != '1' || ExpirationDateBuffer[1] != '9')
 							{
-								if(MrzLineTwo[0] != '2' || MrzLineTwo[1] != '0')
+								if(ExpirationDateBuffer[0] != '2' || ExpirationDateBuffer[1] != '0')
 								{
-									if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+									if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 									{
 										ResultFlags = (ResultFlags | 512);
 									}
 								}
 							}
 						}
-						else if(RecordType.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
+						else if(State.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
 						{
-							if (ValidateDateBlock2(MrzLineTwo, MrzLineTwo, 3, 0, 7) != 0)
+							if (ValidateDateBlock2(ExpirationDateBuffer, ExpirationDateBuffer, 3, 0, 7) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
 						}
-						else if (MrzLineTwo[0] != '1' || MrzLineTwo[1] != '9')
+						else if (ExpirationDateBuffer[0] != '1' || ExpirationDateBuffer[1] != '9')
 						{
-							if (MrzLineTwo[0] != '2' || MrzLineTwo[1] != '0')
+							if (ExpirationDateBuffer[0] != '2' || ExpirationDateBuffer[1] != '0')
 							{
-								if (ConvertDateFormat2(MrzLineTwo, MrzLineTwo) != 0)
+								if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 								{
 									ResultFlags = (ResultFlags | 512);
 								}
 							}
 						}
 					}
-					MachineReadableLine= CleanText(MrzLineTwo);
-					if(!Regex.Match(MachineReadableLine,Localization.StringTable.Get(1198)).Success)
+					ExpirationDate= CleanText(ExpirationDateBuffer);
+					if(!Regex.Match(ExpirationDate,Localization.StringTable.Get(1198)).Success)
 					{
-						MachineReadableLine="";
+						ExpirationDate="";
 					}
-					if (RecordType.Equals(Localization.StringTable.Get(1182)) && OptionalData.Length == 0)
+					if (State.Equals(Localization.StringTable.Get(1182)) && LicenseNumber.Length == 0)
 					{
-						OptionalData = MachineReadableLine + FirstLine + SecondLine;
+						LicenseNumber = ExpirationDate + FirstLine + SecondLine;
 					}
 				
-				if (LineBuffer[0] != 0 && RecordType.Length != 0)
+				if (LineBuffer[0] != 0 && State.Length != 0)
 				{
 						int splitResult = 0;
 						Delimiter =DetectDelimiter(LineBuffer);
@@ -300,7 +300,7 @@ namespace RecordParsing
 							ResultFlags = (ResultFlags | 2);
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1218)))
+						if (State.Equals(Localization.StringTable.Get(1218)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if (splitResult == 1)
@@ -309,7 +309,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1166)))
+						if (State.Equals(Localization.StringTable.Get(1166)))
 						{
 						    if(Delimiter == ',')
 						    {
@@ -329,7 +329,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1226)))
+						if (State.Equals(Localization.StringTable.Get(1226)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if (splitResult == 1)
@@ -338,7 +338,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1234)))
+						if (State.Equals(Localization.StringTable.Get(1234)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -347,7 +347,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1242)))
+						if (State.Equals(Localization.StringTable.Get(1242)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -356,7 +356,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1250)))
+						if (State.Equals(Localization.StringTable.Get(1250)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -365,7 +365,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1190)))
+						if (State.Equals(Localization.StringTable.Get(1190)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -374,7 +374,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1258)))
+						if (State.Equals(Localization.StringTable.Get(1258)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -383,7 +383,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1266)))
+						if (State.Equals(Localization.StringTable.Get(1266)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -392,7 +392,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1274)))
+						if (State.Equals(Localization.StringTable.Get(1274)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -401,7 +401,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1282)))
+						if (State.Equals(Localization.StringTable.Get(1282)))
 						{
 							string lineText=CleanText(LineBuffer);
 							int delimiterPos=lineText.IndexOf(Delimiter);
@@ -421,7 +421,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1290)))
+						if (State.Equals(Localization.StringTable.Get(1290)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -430,7 +430,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1298)))
+						if (State.Equals(Localization.StringTable.Get(1298)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -439,7 +439,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1306)))
+						if (State.Equals(Localization.StringTable.Get(1306)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -448,7 +448,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1314)))
+						if (State.Equals(Localization.StringTable.Get(1314)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -457,7 +457,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1322)))
+						if (State.Equals(Localization.StringTable.Get(1322)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -466,7 +466,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1330)))
+						if (State.Equals(Localization.StringTable.Get(1330)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -475,7 +475,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1338)))
+						if (State.Equals(Localization.StringTable.Get(1338)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -484,7 +484,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1346)))
+						if (State.Equals(Localization.StringTable.Get(1346)))
 						{
 							string monthLineText=CleanText(LineBuffer);
 							int monthDelimiterPos=monthLineText.IndexOf(Delimiter);
@@ -508,7 +508,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1354)))
+						if (State.Equals(Localization.StringTable.Get(1354)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -517,7 +517,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1362)))
+						if (State.Equals(Localization.StringTable.Get(1362)))
 						{
 							splitResult = SplitFields(LineBuffer, 1, Delimiter);
 							if(splitResult==1)
@@ -526,7 +526,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1370)))
+						if (State.Equals(Localization.StringTable.Get(1370)))
 						{
 							splitResult = SplitFields(LineBuffer, 0, Delimiter);
 							if(splitResult==1)
@@ -535,7 +535,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1378)))
+						if (State.Equals(Localization.StringTable.Get(1378)))
 						{
 							string spacedLineText=CleanText(LineBuffer);
 							int spacedDelimiterPos=spacedLineText.IndexOf(Delimiter);
@@ -559,7 +559,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1174)))
+						if (State.Equals(Localization.StringTable.Get(1174)))
 						{
 							splitResult = SplitFields(LineBuffer, 2, Delimiter);
 							if(splitResult==1)
@@ -568,7 +568,7 @@ namespace RecordParsing
 							}
 						}
 						
-						if (RecordType.Equals(Localization.StringTable.Get(1386)))
+						if (State.Equals(Localization.StringTable.Get(1386)))
 						{
 							if(Delimiter == ' ')
 							{
@@ -584,7 +584,7 @@ namespace RecordParsing
 							}
 						}
 				}
-				if (LineBuffer[0] != 0 && RecordType.Length == 0)
+				if (LineBuffer[0] != 0 && State.Length == 0)
 				{
 						int splitResult = 0;
 						Delimiter =DetectDelimiter(LineBuffer);
@@ -602,18 +602,18 @@ namespace RecordParsing
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		static void ReplaceCommas()
 		{
-					RecordType=RecordType.Replace(',', ' ');
+					State=State.Replace(',', ' ');
 					DocumentNumber=DocumentNumber.Replace(',', ' ');
-					GivenNames=GivenNames.Replace(',', ' ');
-					PrimarySurname=PrimarySurname.Replace(',', ' ');
-					SecondarySurname=SecondarySurname.Replace(',', ' ');
-					OptionalData = OptionalData.Replace(',', ' ');
-					MachineReadableLine = MachineReadableLine.Replace(',', ' ');
+					Address=Address.Replace(',', ' ');
+					LastName=LastName.Replace(',', ' ');
+					MiddleName=MiddleName.Replace(',', ' ');
+					LicenseNumber = LicenseNumber.Replace(',', ' ');
+					ExpirationDate = ExpirationDate.Replace(',', ' ');
 					FirstLine = FirstLine.Replace(',', ' ');
 					SecondLine = SecondLine.Replace(',', ' ');
-					BirthDate = BirthDate.Replace(',', ' ');
-					Nationality=Nationality.Replace(',', ' ');
-					ExpiryDate=ExpiryDate.Replace(',', ' ');
+					ZipCode = ZipCode.Replace(',', ' ');
+					FirstName=FirstName.Replace(',', ' ');
+					NameSuffix=NameSuffix.Replace(',', ' ');
 					CountryCode = CountryCode.Replace(',', ' ');
 					CheckValue = CheckValue.Replace(',', ' ');
 					ReferenceCode = ReferenceCode.Replace(',', ' ');
@@ -622,7 +622,7 @@ namespace RecordParsing
 					OccupationCode = OccupationCode.Replace(',', ' ');
 					PersonalNumber = PersonalNumber.Replace(',', ' ');
 					ValidUntil = ValidUntil.Replace(',', ' ');
-					AddressLine = AddressLine.Replace(',', ' ');
+					City = City.Replace(',', ' ');
 					YearText = YearText.Replace(',', ' ');
 		}
 		
@@ -633,7 +633,7 @@ namespace RecordParsing
 			int i = 0;
 					int n, q, w;
 					char separator = (char)data[1];
-					string[] standardTypes = new string[] { Localization.StringTable.Get(1182), 
+					string[] standardStates = new string[] { Localization.StringTable.Get(1182), 
 					Localization.StringTable.Get(1226),
 					Localization.StringTable.Get(1394), 
 					Localization.StringTable.Get(1402), 
@@ -648,22 +648,22 @@ namespace RecordParsing
 					Localization.StringTable.Get(1466) };
 					bool isStandard= false;
 					
-					byte[] optionalBuf=new byte[25];
+					byte[] licenseBuf=new byte[25];
 					n=text.IndexOf(Localization.StringTable.Get(1474));
 					if(n != -1)
 					{
 						n+=3;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > optionalBuf.Length)
+						if(w > licenseBuf.Length)
 						{
-							w=optionalBuf.Length;
+							w=licenseBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,optionalBuf,0,w);
+							Array.Copy(data,n,licenseBuf,0,w);
 							
-							OptionalData=CleanText(optionalBuf);
+							LicenseNumber=CleanText(licenseBuf);
 						}
 					}
 					else
@@ -671,51 +671,8 @@ namespace RecordParsing
 						ResultFlags |= 1;
 					}
 					
-					byte[] namesBuf=new byte[80];
+					byte[] addressBuf=new byte[80];
 					n=text.IndexOf(separator+Localization.StringTable.Get(1484));
-					if(n != -1)
-					{
-						n+=4;
-						q=text.IndexOf(separator,n);
-						w=q-n;
-						if(w > namesBuf.Length)
-						{
-							w=namesBuf.Length;
-						}
-						if(q != -1 && w !=0)
-						{
-							Array.Copy(data,n,namesBuf,0,w);
-							
-							GivenNames=CleanText(namesBuf);
-						}
-					}
-					if(GivenNames.Length == 0 )
-					{
-						n=text.IndexOf(separator+Localization.StringTable.Get(1494));
-						if(n != -1)
-						{
-							n+=4;
-							q=text.IndexOf(separator,n);
-							w=q-n;
-							if(w > namesBuf.Length)
-							{
-								w=namesBuf.Length;
-							}
-							if(q != -1 && w !=0)
-							{
-								Array.Copy(data,n,namesBuf,0,w);
-								
-								GivenNames=CleanText(namesBuf);
-							}
-						}
-					}
-					if(GivenNames.Length == 0)
-					{
-						ResultFlags |= 4;
-					}
-					
-					byte[] addressBuf=new byte[40];
-					n=text.IndexOf(separator+Localization.StringTable.Get(1504));
 					if(n != -1)
 					{
 						n+=4;
@@ -729,7 +686,50 @@ namespace RecordParsing
 						{
 							Array.Copy(data,n,addressBuf,0,w);
 							
-							AddressLine=CleanText(addressBuf);
+							Address=CleanText(addressBuf);
+						}
+					}
+					if(Address.Length == 0 )
+					{
+						n=text.IndexOf(separator+Localization.StringTable.Get(1494));
+						if(n != -1)
+						{
+							n+=4;
+							q=text.IndexOf(separator,n);
+							w=q-n;
+							if(w > addressBuf.Length)
+							{
+								w=addressBuf.Length;
+							}
+							if(q != -1 && w !=0)
+							{
+								Array.Copy(data,n,addressBuf,0,w);
+								
+								Address=CleanText(addressBuf);
+							}
+						}
+					}
+					if(Address.Length == 0)
+					{
+						ResultFlags |= 4;
+					}
+					
+					byte[] cityBuf=new byte[40];
+					n=text.IndexOf(separator+Localization.StringTable.Get(1504));
+					if(n != -1)
+					{
+						n+=4;
+						q=text.IndexOf(separator,n);
+						w=q-n;
+						if(w > cityBuf.Length)
+						{
+							w=cityBuf.Length;
+						}
+						if(q != -1 && w !=0)
+						{
+							Array.Copy(data,n,cityBuf,0,w);
+							
+							City=CleanText(cityBuf);
 						}
 					}
 				
@@ -773,24 +773,24 @@ namespace RecordParsing
 					{
 						ResultFlags |= 8;
 					}
-					byte[] typeBuf=new byte[5];
+					byte[] stateBuf=new byte[5];
 					n=text.IndexOf(separator+Localization.StringTable.Get(1534));
 					if(n != -1)
 					{
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > typeBuf.Length)
+						if(w > stateBuf.Length)
 						{
-							w=typeBuf.Length;
+							w=stateBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,typeBuf,0,w);
-							RecordType = CleanText(typeBuf);
+							Array.Copy(data,n,stateBuf,0,w);
+							State = CleanText(stateBuf);
 						}
 					}
-					if(RecordType.Length == 0)
+					if(State.Length == 0)
 					{
 						n=text.IndexOf(separator+Localization.StringTable.Get(1544));
 						if(n != -1)
@@ -798,27 +798,27 @@ namespace RecordParsing
 							n+=4;
 							q=text.IndexOf(separator,n);
 							w=q-n;
-							if(w > typeBuf.Length)
+							if(w > stateBuf.Length)
 							{
-								w=typeBuf.Length;
+								w=stateBuf.Length;
 							}
 							if(q != -1 && w !=0)
 							{
-								Array.Copy(data,n,typeBuf,0,w);
-								RecordType = CleanText(typeBuf);
+								Array.Copy(data,n,stateBuf,0,w);
+								State = CleanText(stateBuf);
 							}
 						}
 					}
-					if(RecordType.Length == 0)
+					if(State.Length == 0)
 					{
 						ResultFlags |= 16;
 					}
-					if(RecordType.Length != 0)
+					if(State.Length != 0)
 					{
-						for(n =0; n<standardTypes.Length; n++)
+						for(n =0; n<standardStates.Length; n++)
 						{
-							string typeName = standardTypes[n];
-							if (typeName == RecordType)
+							string stateName = standardStates[n];
+							if (stateName == State)
 							{
 								isStandard = true;
 							}
@@ -832,25 +832,25 @@ namespace RecordParsing
 					{
 						DocumentClass = Localization.StringTable.Get(1564);
 					}
-					byte[] birthBuf=new byte[12];
+					byte[] zipBuf=new byte[12];
 					n=text.IndexOf(separator+Localization.StringTable.Get(1574));
 					if(n != -1)
 					{
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > birthBuf.Length)
+						if(w > zipBuf.Length)
 						{
-							w=birthBuf.Length;
+							w=zipBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,birthBuf,0,w);
+							Array.Copy(data,n,zipBuf,0,w);
 							
-							BirthDate=CleanText(birthBuf);
+							ZipCode=CleanText(zipBuf);
 						}
 					}
-					if(BirthDate.Length == 0)
+					if(ZipCode.Length == 0)
 					{
 						n=text.IndexOf(separator+Localization.StringTable.Get(1584));
 						if(n != -1)
@@ -858,19 +858,19 @@ namespace RecordParsing
 							n+=4;
 							q=text.IndexOf(separator,n);
 							w=q-n;
-							if(w > birthBuf.Length)
+							if(w > zipBuf.Length)
 							{
-								w=birthBuf.Length;
+								w=zipBuf.Length;
 							}
 							if(q != -1 && w !=0)
 							{
-								Array.Copy(data,n,birthBuf,0,w);
+								Array.Copy(data,n,zipBuf,0,w);
 								
-								BirthDate=CleanText(birthBuf);
+								ZipCode=CleanText(zipBuf);
 							}
 						}
 					}
-					if(BirthDate.Length == 0)
+					if(ZipCode.Length == 0)
 					{
 					ResultFlags |= 32;
 					}
@@ -1186,13 +1186,13 @@ namespace RecordParsing
 					n+=3;
 					q=text.IndexOf(separator,n);
 					w=q-n;
-					if(w > MrzLineTwo.Length)
+					if(w > ExpirationDateBuffer.Length)
 					{
-						w=MrzLineTwo.Length;
+						w=ExpirationDateBuffer.Length;
 					}
 					if(q != -1 && w !=0)
 					{
-						Array.Copy(data,n,MrzLineTwo,0,w);
+						Array.Copy(data,n,ExpirationDateBuffer,0,w);
 					}
 				}
 				else
@@ -1210,13 +1210,13 @@ namespace RecordParsing
 						q=text.IndexOf('\r',n);
 					}
 					w=q-n;
-					if(w > MrzLineOne.Length)
+					if(w > BirthDateBuffer.Length)
 					{
-						w=MrzLineOne.Length;
+						w=BirthDateBuffer.Length;
 					}
 					if(q != -1 && w !=0)
 					{
-						Array.Copy(data,n,MrzLineOne,0,w);
+						Array.Copy(data,n,BirthDateBuffer,0,w);
 					}
 				}
 				else
@@ -1224,11 +1224,11 @@ namespace RecordParsing
 					ResultFlags |= 1024;
 				}
 
-					byte[] secondaryBuf=new byte[20];
+					byte[] middleNameBuf=new byte[20];
 					byte[] nameLineBuf=new byte[80];
-					byte[] primaryBuf=new byte[20];
-					byte[] nationalityBuf=new byte[20];
-					byte[] expiryBuf=new byte[5];
+					byte[] lastNameBuf=new byte[20];
+					byte[] firstNameBuf=new byte[20];
+					byte[] suffixBuf=new byte[5];
 					
 					n = text.IndexOf(separator+Localization.StringTable.Get(1792));
 					if(n != -1)
@@ -1236,14 +1236,14 @@ namespace RecordParsing
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > primaryBuf.Length)
+						if(w > lastNameBuf.Length)
 						{
-							w=primaryBuf.Length;
+							w=lastNameBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,primaryBuf,0,w);
-							PrimarySurname=CleanText(primaryBuf);
+							Array.Copy(data,n,lastNameBuf,0,w);
+							LastName=CleanText(lastNameBuf);
 						}
 					}
 					
@@ -1253,14 +1253,14 @@ namespace RecordParsing
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > nationalityBuf.Length)
+						if(w > firstNameBuf.Length)
 						{
-							w=nationalityBuf.Length;
+							w=firstNameBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,nationalityBuf,0,w);
-							Nationality=CleanText(nationalityBuf);
+							Array.Copy(data,n,firstNameBuf,0,w);
+							FirstName=CleanText(firstNameBuf);
 						}
 					}
 					
@@ -1271,17 +1271,17 @@ namespace RecordParsing
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > expiryBuf.Length)
+						if(w > suffixBuf.Length)
 						{
-							w=expiryBuf.Length;
+							w=suffixBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,expiryBuf,0,w);
-							ExpiryDate=CleanText(expiryBuf);
+							Array.Copy(data,n,suffixBuf,0,w);
+							NameSuffix=CleanText(suffixBuf);
 						}
 					}
-					if(ExpiryDate.Length == 0)
+					if(NameSuffix.Length == 0)
 					{
 						n = text.IndexOf(Localization.StringTable.Get(1822));
 						if(n != -1)
@@ -1289,14 +1289,14 @@ namespace RecordParsing
 							n+=3;
 							q=text.IndexOf(separator,n);
 							w=q-n;
-							if(w > expiryBuf.Length)
+							if(w > suffixBuf.Length)
 							{
-								w=expiryBuf.Length;
+								w=suffixBuf.Length;
 							}
 							if(q != -1 && w !=0)
 							{
-								Array.Copy(data,n,expiryBuf,0,w);
-								ExpiryDate=CleanText(expiryBuf);
+								Array.Copy(data,n,suffixBuf,0,w);
+								NameSuffix=CleanText(suffixBuf);
 							}
 						}
 					}
@@ -1308,19 +1308,19 @@ namespace RecordParsing
 						n+=4;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > secondaryBuf.Length)
+						if(w > middleNameBuf.Length)
 						{
-							w=secondaryBuf.Length;
+							w=middleNameBuf.Length;
 						}
 						if(q != -1)
 						{
-							Array.Copy(data,n,secondaryBuf,0,w);
+							Array.Copy(data,n,middleNameBuf,0,w);
 							
-							SecondarySurname=CleanText(secondaryBuf);
+							MiddleName=CleanText(middleNameBuf);
 						}
 					}
 					
-					if(SecondarySurname.Length == 0)
+					if(MiddleName.Length == 0)
 					{
 						i=text.IndexOf(Localization.StringTable.Get(1832));
 						if(i!=-1)
@@ -1329,15 +1329,15 @@ namespace RecordParsing
 							n+=3;
 							q=text.IndexOf(separator,n);
 							w=q-n;
-							if(w > secondaryBuf.Length)
+							if(w > middleNameBuf.Length)
 							{
-								w=secondaryBuf.Length;
+								w=middleNameBuf.Length;
 							}
 							if(q != -1)
 							{
-								Array.Copy(data,n,secondaryBuf,0,w);
+								Array.Copy(data,n,middleNameBuf,0,w);
 								
-								SecondarySurname=CleanText(secondaryBuf);
+								MiddleName=CleanText(middleNameBuf);
 							}
 						}
 					}
@@ -1348,19 +1348,19 @@ namespace RecordParsing
 						n+=3;
 						q=text.IndexOf(separator,n);
 						w=q-n;
-						if(w > secondaryBuf.Length)
+						if(w > middleNameBuf.Length)
 						{
-							w=secondaryBuf.Length;
+							w=middleNameBuf.Length;
 						}
 						if(q != -1 && w !=0)
 						{
-							Array.Copy(data,n,secondaryBuf,0,w);
+							Array.Copy(data,n,middleNameBuf,0,w);
 							
-							SecondarySurname=CleanText(secondaryBuf);
+							MiddleName=CleanText(middleNameBuf);
 						}
 					}
 					
-					if(SecondarySurname.Length == 0)
+					if(MiddleName.Length == 0)
 					{
 						n =text.IndexOf(Localization.StringTable.Get(1832));
 						if(n != -1)
@@ -1368,14 +1368,14 @@ namespace RecordParsing
 							n+=3;
 							q=text.IndexOf(separator,n);
 							w=q-n;
-							if(w > secondaryBuf.Length)
+							if(w > middleNameBuf.Length)
 							{
-								w=secondaryBuf.Length;
+								w=middleNameBuf.Length;
 							}
 							if(q != -1 && w !=0)
 							{
-								Array.Copy(data,n,secondaryBuf,0,w);
-								SecondarySurname=CleanText(secondaryBuf);
+								Array.Copy(data,n,middleNameBuf,0,w);
+								MiddleName=CleanText(middleNameBuf);
 							}
 						}
 					}
@@ -1406,22 +1406,22 @@ namespace RecordParsing
           				  int partCount=nameParts.Length;
           				  if(partCount==1)
           				  {
-          					PrimarySurname=nameParts[0];
-              			    PrimarySurname=PrimarySurname.Trim();
+          					LastName=nameParts[0];
+              			    LastName=LastName.Trim();
           				  }
           				  if(partCount >= 2)
           				  {
-          				    PrimarySurname=nameParts[0];
-              			    PrimarySurname=PrimarySurname.Trim();
+          				    LastName=nameParts[0];
+              			    LastName=LastName.Trim();
               				if(!String.IsNullOrEmpty(nameParts[1]))
 							{
-							  Nationality=nameParts[1];
-							  Nationality=Nationality.Trim();
+							  FirstName=nameParts[1];
+							  FirstName=FirstName.Trim();
 							}
           				  }
 					}
 					
-				if (PrimarySurname.Length == 0 && SecondarySurname.Length == 0)
+				if (LastName.Length == 0 && MiddleName.Length == 0)
 				{
 				n = text.IndexOf(Localization.StringTable.Get(1872));
 				if(n != -1)
@@ -1446,13 +1446,13 @@ namespace RecordParsing
 				n = text.IndexOf(Localization.StringTable.Get(1882));
 				if(n != -1)
 				{
-					RecordType = Localization.StringTable.Get(1314);
+					State = Localization.StringTable.Get(1314);
 					ResultFlags &= ~0x10;
 				}
 				n = text.IndexOf(Localization.StringTable.Get(1908));
 				if(n != -1)
 				{
-					RecordType =Localization.StringTable.Get(1190);
+					State =Localization.StringTable.Get(1190);
 					ResultFlags &= ~0x10;
 				}
 			return ResultFlags;
@@ -1464,20 +1464,20 @@ namespace RecordParsing
 			ResultFlags = 0;
 			int i,n,q,w,pos3,pos4,pos5,pos6,pos7,pos8,pos9,pos10,pos11;
 			byte[] numberBuf=new byte[20];
-			byte[] namesBuf=new byte[35];
-			byte[] optionalBuf=new byte[15];
-			byte[] birthBuf=new byte[10];
+			byte[] addressBuf=new byte[35];
+			byte[] licenseBuf=new byte[15];
+			byte[] zipBuf=new byte[10];
 			byte[] countryBuf=new byte[20];
 			byte[] checkBuf=new byte[20];
 			byte[] referenceBuf=new byte[20];
 			byte[] genderBuf=new byte[15];
 			byte[] occupationBuf=new byte[5];
 			byte[] issueBuf=new byte[5];
-			byte[] primaryBuf=new byte[20];
-			byte[] secondaryBuf=new byte[35];
-			byte[] expiryBuf=new byte[15];
+			byte[] lastNameBuf=new byte[20];
+			byte[] middleNameBuf=new byte[35];
+			byte[] suffixBuf=new byte[15];
 			
-			RecordType= Localization.StringTable.Get(1934);
+			State= Localization.StringTable.Get(1934);
 			DocumentClass= Localization.StringTable.Get(1564);
 					
 			q=text.IndexOf(Localization.StringTable.Get(1700));
@@ -1518,7 +1518,7 @@ namespace RecordParsing
 			if(pos5 != -1)
 			{
 			pos6 = pos5;
-			Array.Copy(data,pos4+3,MrzLineTwo,0,Math.Max(0,Math.Min(pos6-(pos4+3),MrzLineTwo.Length)));
+			Array.Copy(data,pos4+3,ExpirationDateBuffer,0,Math.Max(0,Math.Min(pos6-(pos4+3),ExpirationDateBuffer.Length)));
 			
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1852),pos6+1);
@@ -1526,27 +1526,27 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos7 = q;
-			Array.Copy(data,pos6+3,secondaryBuf,0,Math.Max(0,Math.Min(pos7-(pos6+3),secondaryBuf.Length)));
+			Array.Copy(data,pos6+3,middleNameBuf,0,Math.Max(0,Math.Min(pos7-(pos6+3),middleNameBuf.Length)));
 			
-			SecondarySurname = CleanText(secondaryBuf);
+			MiddleName = CleanText(middleNameBuf);
 			}
 			pos8=text.IndexOf(Localization.StringTable.Get(1822),pos7+1);
 			pos9 = 0;
 			if(pos8 != -1)
 			{
 			pos9 = pos8;
-			Array.Copy(data,pos7+3,primaryBuf,0,Math.Max(0,Math.Min(pos9-(pos7+3),primaryBuf.Length)));
+			Array.Copy(data,pos7+3,lastNameBuf,0,Math.Max(0,Math.Min(pos9-(pos7+3),lastNameBuf.Length)));
 			
-			PrimarySurname = CleanText(primaryBuf);
+			LastName = CleanText(lastNameBuf);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1614),pos9+1);
 			pos10= 0;
 			if(q != -1)
 			{
 			pos10 = q;
-			Array.Copy(data,pos9+3,expiryBuf,0,Math.Max(0,Math.Min(pos10-(pos9+3),expiryBuf.Length)));
+			Array.Copy(data,pos9+3,suffixBuf,0,Math.Max(0,Math.Min(pos10-(pos9+3),suffixBuf.Length)));
 			
-			ExpiryDate = CleanText(expiryBuf);
+			NameSuffix = CleanText(suffixBuf);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1782),pos10+1);
 			pos11= 0;
@@ -1559,8 +1559,8 @@ namespace RecordParsing
 			if(n != -1)
 			{
 			pos8 = n;
-			Array.Copy(data,pos11+3,MrzLineOne,0,Math.Max(0,Math.Min(pos8-(pos11+3),MrzLineOne.Length)));
-			CleanText(MrzLineOne);
+			Array.Copy(data,pos11+3,BirthDateBuffer,0,Math.Max(0,Math.Min(pos8-(pos11+3),BirthDateBuffer.Length)));
+			CleanText(BirthDateBuffer);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(1594),pos8+1);
 			pos9=0;
@@ -1637,8 +1637,8 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos7 = q;
-			Array.Copy(data,pos6 + 3,namesBuf,0,Math.Max(0,Math.Min(pos7-(pos6 + 3),namesBuf.Length)));
-			GivenNames = CleanText(namesBuf);
+			Array.Copy(data,pos6 + 3,addressBuf,0,Math.Max(0,Math.Min(pos7-(pos6 + 3),addressBuf.Length)));
+			Address = CleanText(addressBuf);
 			}
 			n=text.IndexOf(Localization.StringTable.Get(1534),pos7+1);
 			pos8=0;
@@ -1659,16 +1659,16 @@ namespace RecordParsing
 			if(q != -1)
 			{
 			pos9 = q;
-			Array.Copy(data,i+3,birthBuf,0,Math.Max(0,Math.Min(pos9-(i+3),birthBuf.Length)));
-			BirthDate= CleanText(birthBuf);
+			Array.Copy(data,i+3,zipBuf,0,Math.Max(0,Math.Min(pos9-(i+3),zipBuf.Length)));
+			ZipCode= CleanText(zipBuf);
 			}
 			q=text.IndexOf(Localization.StringTable.Get(2174),pos9 + 1);
 			pos10 =0;
 			if(q != -1)
 			{
 			pos10 = q;
-			Array.Copy(data,pos9 + 3,optionalBuf,0,Math.Max(0,Math.Min(pos10 -(pos9 + 3),optionalBuf.Length)));
-			OptionalData = CleanText(optionalBuf);
+			Array.Copy(data,pos9 + 3,licenseBuf,0,Math.Max(0,Math.Min(pos10 -(pos9 + 3),licenseBuf.Length)));
+			LicenseNumber = CleanText(licenseBuf);
 			}
 				return ResultFlags;
 		}
@@ -1680,10 +1680,10 @@ namespace RecordParsing
 					int i = 0;
 					int start,end;
 					char lineEnd =(char)0x0D;
-					byte[] secondaryBuf=new byte[20];
-					byte[] primaryBuf=new byte[15];
+					byte[] middleNameBuf=new byte[20];
+					byte[] lastNameBuf=new byte[15];
 					
-					RecordType= Localization.StringTable.Get(1190);
+					State= Localization.StringTable.Get(1190);
 					DocumentClass= Localization.StringTable.Get(1564);
 					
 					i=text.IndexOf(Localization.StringTable.Get(2184));
@@ -1692,8 +1692,8 @@ namespace RecordParsing
 						start = text.IndexOf(Localization.StringTable.Get(2184));
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,secondaryBuf,0,Math.Max(0,Math.Min(end-start,secondaryBuf.Length)));
-						SecondarySurname=CleanText(secondaryBuf);
+						Array.Copy(data,start,middleNameBuf,0,Math.Max(0,Math.Min(end-start,middleNameBuf.Length)));
+						MiddleName=CleanText(middleNameBuf);
 					}
 					else
 					{
@@ -1706,8 +1706,8 @@ namespace RecordParsing
 						start = text.IndexOf(Localization.StringTable.Get(2200));
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,primaryBuf,0,Math.Max(0,Math.Min(end-start,primaryBuf.Length)));
-						PrimarySurname=CleanText(primaryBuf);
+						Array.Copy(data,start,lastNameBuf,0,Math.Max(0,Math.Min(end-start,lastNameBuf.Length)));
+						LastName=CleanText(lastNameBuf);
 					}
 					else
 					{
@@ -1791,23 +1791,23 @@ namespace RecordParsing
 					{
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,MrzLineTwo,0,Math.Max(0,Math.Min(end-start,MrzLineTwo.Length)));
-						if(MrzLineTwo[0]==' ')
+						Array.Copy(data,start,ExpirationDateBuffer,0,Math.Max(0,Math.Min(end-start,ExpirationDateBuffer.Length)));
+						if(ExpirationDateBuffer[0]==' ')
 						{
-							MrzLineTwo[0]=MrzLineTwo[1];
-							MrzLineTwo[1]=MrzLineTwo[2];
-							MrzLineTwo[2]=MrzLineTwo[3];
-							MrzLineTwo[3]=MrzLineTwo[4];
-							MrzLineTwo[4]=MrzLineTwo[5];
-							MrzLineTwo[5]=MrzLineTwo[6];
-							MrzLineTwo[6]=MrzLineTwo[7];
-							MrzLineTwo[7]=MrzLineTwo[8];
-							MrzLineTwo[8]=MrzLineTwo[9];
-							MrzLineTwo[9]=MrzLineTwo[10];
-							MrzLineTwo[10]=0x00;
-							MachineReadableLine =CleanText(MrzLineTwo);
+							ExpirationDateBuffer[0]=ExpirationDateBuffer[1];
+							ExpirationDateBuffer[1]=ExpirationDateBuffer[2];
+							ExpirationDateBuffer[2]=ExpirationDateBuffer[3];
+							ExpirationDateBuffer[3]=ExpirationDateBuffer[4];
+							ExpirationDateBuffer[4]=ExpirationDateBuffer[5];
+							ExpirationDateBuffer[5]=ExpirationDateBuffer[6];
+							ExpirationDateBuffer[6]=ExpirationDateBuffer[7];
+							ExpirationDateBuffer[7]=ExpirationDateBuffer[8];
+							ExpirationDateBuffer[8]=ExpirationDateBuffer[9];
+							ExpirationDateBuffer[9]=ExpirationDateBuffer[10];
+							ExpirationDateBuffer[10]=0x00;
+							ExpirationDate =CleanText(ExpirationDateBuffer);
 						}
-						ConvertDateFormat1(MrzLineTwo, MrzLineTwo);
+						ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer);
 					}
 					else
 					{
@@ -1819,55 +1819,55 @@ namespace RecordParsing
 					{
 						start+=4;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,MrzLineOne,0,Math.Max(0,Math.Min(end-start,MrzLineOne.Length)));
-						if(MrzLineOne[0]==' ')
+						Array.Copy(data,start,BirthDateBuffer,0,Math.Max(0,Math.Min(end-start,BirthDateBuffer.Length)));
+						if(BirthDateBuffer[0]==' ')
 						{
-							MrzLineOne[0]=MrzLineOne[1];
-							MrzLineOne[1]=MrzLineOne[2];
-							MrzLineOne[2]=MrzLineOne[3];
-							MrzLineOne[3]=MrzLineOne[4];
-							MrzLineOne[4]=MrzLineOne[5];
-							MrzLineOne[5]=MrzLineOne[6];
-							MrzLineOne[6]=MrzLineOne[7];
-							MrzLineOne[7]=MrzLineOne[8];
-							MrzLineOne[8]=MrzLineOne[9];
-							MrzLineOne[9]=MrzLineOne[10];
-							MrzLineOne[10]=NullByte;
+							BirthDateBuffer[0]=BirthDateBuffer[1];
+							BirthDateBuffer[1]=BirthDateBuffer[2];
+							BirthDateBuffer[2]=BirthDateBuffer[3];
+							BirthDateBuffer[3]=BirthDateBuffer[4];
+							BirthDateBuffer[4]=BirthDateBuffer[5];
+							BirthDateBuffer[5]=BirthDateBuffer[6];
+							BirthDateBuffer[6]=BirthDateBuffer[7];
+							BirthDateBuffer[7]=BirthDateBuffer[8];
+							BirthDateBuffer[8]=BirthDateBuffer[9];
+							BirthDateBuffer[9]=BirthDateBuffer[10];
+							BirthDateBuffer[10]=NullByte;
 						}
-						ConvertDateFormat1(MrzLineOne, MrzLineOne);
+						ConvertDateFormat1(BirthDateBuffer, BirthDateBuffer);
 					}
 					else
 					{
 					ResultFlags |= 1024;
 					}
 					
-					byte[] optionalBuf=new byte[25];
+					byte[] licenseBuf=new byte[25];
 					start=text.IndexOf(Localization.StringTable.Get(2278));
 					if(start != -1)
 					{
 						start+=6;
 						end=text.IndexOf(lineEnd,start);
-						Array.Copy(data,start,optionalBuf,0,Math.Max(0,Math.Min(end-start,optionalBuf.Length)));
-						if(optionalBuf[0]==' ')
+						Array.Copy(data,start,licenseBuf,0,Math.Max(0,Math.Min(end-start,licenseBuf.Length)));
+						if(licenseBuf[0]==' ')
 						{
-							optionalBuf[0]=optionalBuf[1];
-							optionalBuf[1]=optionalBuf[2];
-							optionalBuf[2]=optionalBuf[3];
-							optionalBuf[3]=optionalBuf[4];
-							optionalBuf[4]=optionalBuf[5];
-							optionalBuf[5]=optionalBuf[6];
-							optionalBuf[6]=optionalBuf[7];
-							optionalBuf[7]=optionalBuf[8];
-							optionalBuf[8]=optionalBuf[9];
-							optionalBuf[9]=optionalBuf[10];
-							ConvertDateFormat1(optionalBuf, optionalBuf);
+							licenseBuf[0]=licenseBuf[1];
+							licenseBuf[1]=licenseBuf[2];
+							licenseBuf[2]=licenseBuf[3];
+							licenseBuf[3]=licenseBuf[4];
+							licenseBuf[4]=licenseBuf[5];
+							licenseBuf[5]=licenseBuf[6];
+							licenseBuf[6]=licenseBuf[7];
+							licenseBuf[7]=licenseBuf[8];
+							licenseBuf[8]=licenseBuf[9];
+							licenseBuf[9]=licenseBuf[10];
+							ConvertDateFormat1(licenseBuf, licenseBuf);
 						}
-					optionalBuf[8]=MrzLineOne[4];
-					optionalBuf[9]=MrzLineOne[5];
-					optionalBuf[10]=MrzLineOne[6];
-					optionalBuf[11]=MrzLineOne[7];
-					optionalBuf[12]=NullByte;
-					OptionalData =CleanText(optionalBuf);
+					licenseBuf[8]=BirthDateBuffer[4];
+					licenseBuf[9]=BirthDateBuffer[5];
+					licenseBuf[10]=BirthDateBuffer[6];
+					licenseBuf[11]=BirthDateBuffer[7];
+					licenseBuf[12]=NullByte;
+					LicenseNumber =CleanText(licenseBuf);
 					}
 					else
 					{
@@ -1883,8 +1883,8 @@ namespace RecordParsing
 					int i;
 					int secondSpace;
 					byte[] fieldBuf=new byte[25];
-					RecordType= Localization.StringTable.Get(1370);
-					GivenNames= Localization.StringTable.Get(2294);
+					State= Localization.StringTable.Get(1370);
+					Address= Localization.StringTable.Get(2294);
 					
 					DocumentClass= Localization.StringTable.Get(1564);
 					
@@ -1909,7 +1909,7 @@ namespace RecordParsing
 						fieldBuf[(i - 0x25)]=data[i];
 					}	
 					fieldBuf[(i-0x25)]=0x00;
-					OptionalData =CleanText(fieldBuf);
+					LicenseNumber =CleanText(fieldBuf);
 					
 					fieldBuf[0]=data[0x3A];
 					fieldBuf[1]=data[0x3B];
@@ -1921,44 +1921,44 @@ namespace RecordParsing
 					fieldBuf[2]=0x00;
 					ValidUntil = CleanText(fieldBuf);
 					
-					MrzLineOne[0]=data[0x43];
-					MrzLineOne[1]=data[0x44];
-					MrzLineOne[2]=data[0x45];
-					MrzLineOne[3]=data[0x46];
+					BirthDateBuffer[0]=data[0x43];
+					BirthDateBuffer[1]=data[0x44];
+					BirthDateBuffer[2]=data[0x45];
+					BirthDateBuffer[3]=data[0x46];
 					i = MapMonthCode( data, fieldBuf, 0x47);
 					if(i==1)
 						{
 							ResultFlags |= 1024;
-							MrzLineOne[0]=NullByte;
+							BirthDateBuffer[0]=NullByte;
 						}
 						else
 						{
-						MrzLineOne[4]=fieldBuf[0];
-						MrzLineOne[5]=fieldBuf[1];
+						BirthDateBuffer[4]=fieldBuf[0];
+						BirthDateBuffer[5]=fieldBuf[1];
 						}
-					MrzLineOne[6]=data[0x4A];
-					MrzLineOne[7]=data[0x4B];
-					MrzLineOne[8]=0x00;
+					BirthDateBuffer[6]=data[0x4A];
+					BirthDateBuffer[7]=data[0x4B];
+					BirthDateBuffer[8]=0x00;
 					
-					MrzLineTwo[0]=data[0x72];
-					MrzLineTwo[1]=data[0x73];
-					MrzLineTwo[2]=data[0x74];
-					MrzLineTwo[3]=data[0x75];
+					ExpirationDateBuffer[0]=data[0x72];
+					ExpirationDateBuffer[1]=data[0x73];
+					ExpirationDateBuffer[2]=data[0x74];
+					ExpirationDateBuffer[3]=data[0x75];
 					i = MapMonthCode( data, fieldBuf, 0x76);
 					if(i==1)
 						{
 							ResultFlags |= 512;
-							MrzLineTwo[0]=NullByte;
+							ExpirationDateBuffer[0]=NullByte;
 						}
 						else
 						{
-						MrzLineTwo[4]=fieldBuf[0];
-						MrzLineTwo[5]=fieldBuf[1];
+						ExpirationDateBuffer[4]=fieldBuf[0];
+						ExpirationDateBuffer[5]=fieldBuf[1];
 						}
-					MrzLineTwo[6]=data[0x79];
-					MrzLineTwo[7]=data[0x7A];
-					MrzLineTwo[8]=0x00;
-					string lineTwoText=CleanText(MrzLineTwo);
+					ExpirationDateBuffer[6]=data[0x79];
+					ExpirationDateBuffer[7]=data[0x7A];
+					ExpirationDateBuffer[8]=0x00;
+					string lineTwoText=CleanText(ExpirationDateBuffer);
 					if (lineTwoText.StartsWith(Localization.StringTable.Get(1632))||lineTwoText.StartsWith(Localization.StringTable.Get(1624)))
 					{					
 					}
@@ -1967,7 +1967,7 @@ namespace RecordParsing
 					ResultFlags |= 512;
 					for(i=0;i<9;i++)
 					{
-					MrzLineTwo[i]=0x00;
+					ExpirationDateBuffer[i]=0x00;
 					}
 					}					
 					return ResultFlags;
@@ -1979,13 +1979,13 @@ namespace RecordParsing
 					ResultFlags = 0;
 					int i;
 					byte[] fieldBuf=new byte[25];
-					byte[] secondaryBuf=new byte[30];
-					byte[] optionalBuf=new byte[10];
+					byte[] middleNameBuf=new byte[30];
+					byte[] licenseBuf=new byte[10];
 					ulong dayCount,oaDate,serialValue;
 					byte[] placeBuf=new byte[6];
 					
-					RecordType=Localization.StringTable.Get(1370);
-					GivenNames=Localization.StringTable.Get(2340);
+					State=Localization.StringTable.Get(1370);
+					Address=Localization.StringTable.Get(2340);
 					DocumentClass=Localization.StringTable.Get(1564);
 					
 				for (i=0x0F;i<0x23;i++)
@@ -1993,17 +1993,17 @@ namespace RecordParsing
 					fieldBuf[(i-0x0F)]=data[i];
 				}
 				fieldBuf[(i-0x0F)]=0x00;
-				string primaryText=CleanText(fieldBuf);
+				string lastNameText=CleanText(fieldBuf);
 				for (i=0x23;i<0x3D;i++)
 				{
-					secondaryBuf[(i-0x23)]=data[i];
+					middleNameBuf[(i-0x23)]=data[i];
 				}
-				secondaryBuf[(i-0x23)]=0x00;
-				string secondaryText=CleanText(secondaryBuf);			
+				middleNameBuf[(i-0x23)]=0x00;
+				string middleNameText=CleanText(middleNameBuf);			
 				
-				if(Regex.Match(primaryText,Localization.StringTable.Get(2374)).Success)
+				if(Regex.Match(lastNameText,Localization.StringTable.Get(2374)).Success)
 					{
-						PrimarySurname=CleanText(fieldBuf);
+						LastName=CleanText(fieldBuf);
 					}
 					else
 					{
@@ -2011,9 +2011,9 @@ namespace RecordParsing
 						return ResultFlags;
 					}
 					
-				if(Regex.Match(secondaryText,Localization.StringTable.Get(2374)).Success)
+				if(Regex.Match(middleNameText,Localization.StringTable.Get(2374)).Success)
 					{
-						SecondarySurname=CleanText(secondaryBuf);
+						MiddleName=CleanText(middleNameBuf);
 					}
 					else
 					{
@@ -2023,10 +2023,10 @@ namespace RecordParsing
 					
 					for (i=0x08;i<0x0F;i++)
 					{
-						optionalBuf[(i-0x08)]=data[i];
+						licenseBuf[(i-0x08)]=data[i];
 					}
-					optionalBuf[(i-0x08)]=0x00;
-					OptionalData=CleanText(optionalBuf);
+					licenseBuf[(i-0x08)]=0x00;
+					LicenseNumber=CleanText(licenseBuf);
 					
 				for (i=0x01;i<0x07;i++)
 				{
@@ -2062,7 +2062,7 @@ namespace RecordParsing
 				}
 				
 				PlaceOfBirth=CleanText(placeBuf);
-				MrzLineOne[0]=NullByte;
+				BirthDateBuffer[0]=NullByte;
 				fieldBuf[(0)]=data[0x3D];
 				fieldBuf[(1)]=data[0x3E];
 				fieldBuf[(2)]=data[0x3F];
@@ -2086,9 +2086,9 @@ namespace RecordParsing
 				}
 				string dateText = year.ToString()+monthText+dayText;
 				fieldBuf =StringToBytes(dateText);
-				Array.Copy(fieldBuf,MrzLineOne, 8);
+				Array.Copy(fieldBuf,BirthDateBuffer, 8);
 				
-				MrzLineTwo[0]=NullByte;
+				ExpirationDateBuffer[0]=NullByte;
 				fieldBuf[(0)]=data[0x53];
 				fieldBuf[(1)]=data[0x54];
 				fieldBuf[(2)]=data[0x55];
@@ -2112,7 +2112,7 @@ namespace RecordParsing
 				}
 				string secondDateText = secondYear.ToString()+secondMonthText+secondDayText;
 				fieldBuf =StringToBytes(secondDateText);
-				Array.Copy(fieldBuf,MrzLineTwo, 8);					
+				Array.Copy(fieldBuf,ExpirationDateBuffer, 8);					
 					return ResultFlags;
 		}
 		
@@ -2121,13 +2121,13 @@ namespace RecordParsing
 		{
 		ResultFlags = 0;
 		int i=0;
-					int lineStart,namesStart,equalsPos;
+					int lineStart,addressStart,equalsPos;
 					int maxLineLength = 35;
 					byte[] blockBuf=new byte[45];
 					byte[] numberBuf=new byte[15];
-					byte[] namesBuf=new byte[35];
-					byte[] optionalBuf=new byte[15];
-					byte[] birthBuf=new byte[6];
+					byte[] addressBuf=new byte[35];
+					byte[] licenseBuf=new byte[15];
+					byte[] zipBuf=new byte[6];
 					byte[] countryBuf=new byte[2];
 					byte[] checkBuf=new byte[2];
 					byte[] genderBuf=new byte[2];
@@ -2142,7 +2142,7 @@ namespace RecordParsing
 				int pos =text.IndexOf(Localization.StringTable.Get(2430));
 					if(data[0] == 0x4F && data[1] == 0x48 && pos != -1)
 					{
-						RecordType= Localization.StringTable.Get(1090);
+						State= Localization.StringTable.Get(1090);
 						DocumentClass= Localization.StringTable.Get(1564);
 					}
 					else
@@ -2205,74 +2205,74 @@ namespace RecordParsing
 						LineBuffer[(i-lineStart)]=NullByte;
 					}
 					
-					namesStart = i;
-					for (i = namesStart;i<namesStart+34;i++)
+					addressStart = i;
+					for (i = addressStart;i<addressStart+34;i++)
 					{
 
 						if (data[i] != '^' && data[i] != '$' && data[i] != '?')
 						{
-							namesBuf[(i - namesStart)] = data[i];
+							addressBuf[(i - addressStart)] = data[i];
 						}
 						else
 						{
 							if (data[i] == '^' || data[i] == '?')
 							{
-								namesBuf[(i - namesStart)] = NullByte;	
+								addressBuf[(i - addressStart)] = NullByte;	
 								break;
 							}
 							else
 							{
 								if (data[i] == '$' && data[(i + 1)] != '^' && data[(i + 1)] != ' ' && data[(i)] != '?')
 								{
-									namesBuf[(i - namesStart)] = 32;
+									addressBuf[(i - addressStart)] = 32;
 								}
 								else
 								{
-									namesBuf[(i - namesStart)] = NullByte;
+									addressBuf[(i - addressStart)] = NullByte;
 									break;
 								}
 							}
 						}
 					}
 						
-						if(i==namesStart+34)
+						if(i==addressStart+34)
 						{
-						namesBuf[(i - namesStart)] =NullByte;
+						addressBuf[(i - addressStart)] =NullByte;
 						}
 						
-						GivenNames =CleanText(namesBuf);
+						Address =CleanText(addressBuf);
 						
 					pos =text.IndexOf(Localization.StringTable.Get(2430));
 					if (pos != -1)
 					{
 						pos+=6;
 						equalsPos = text.IndexOf('=');
-						Array.Copy(data,pos,optionalBuf,0,Math.Max(0,Math.Min(equalsPos-pos,optionalBuf.Length)));
-						fieldText = CleanText(optionalBuf);
+						Array.Copy(data,pos,licenseBuf,0,Math.Max(0,Math.Min(equalsPos-pos,licenseBuf.Length)));
+						fieldText = CleanText(licenseBuf);
 						fieldLength = fieldText.Length;
-						blockBuf[0]=optionalBuf[0];
-						blockBuf[1]=optionalBuf[1];
+						blockBuf[0]=licenseBuf[0];
+						blockBuf[1]=licenseBuf[1];
 						blockBuf[2]=NullByte;
 						string firstPair=CleanText(blockBuf);
 						int firstCode;
 						int.TryParse(firstPair, out firstCode);
 						firstCode+=0x40;
-						optionalBuf[0]=(byte)firstCode;
-						blockBuf[0]=optionalBuf[2];
-						blockBuf[1]=optionalBuf[3];
+						licenseBuf[0]=(byte)firstCode;
+						blockBuf[0]=licenseBuf[2];
+						blockBuf[1]=licenseBuf[3];
 						blockBuf[2]=NullByte;
 						string secondPair=CleanText(blockBuf);
 						int secondCode;
 						int.TryParse(secondPair, out secondCode);
 						secondCode+=0x40;
-						optionalBuf[1]=(byte)secondCode;
+						licenseBuf[1]=(byte)secondCode;
 						i=2;
 					i =2;
 					for (;i<fieldLength;i++)
 					{
-					optionalBuf[i]=(i+2) < optionalBuf.Length ? optionalBuf[(i+2)] : NullByte;
+					licenseBuf[i]=(i+2) < licenseBuf.Length ? licenseBuf[(i+2)] : NullByte;
 					}
-					OptionalData=CleanText(optionalBuf);
+					LicenseNumber=CleanText(licenseBuf);
 					}
 					else
 					{
@@ -2285,33 +2285,33 @@ namespace RecordParsing
 					if (pos != -1)
 					{					
 					Array.Copy(data,pos,blockBuf,0,13);
-					MrzLineTwo[0]=0x32;
-					MrzLineTwo[1]=0x30;
-					MrzLineTwo[2]=blockBuf[1];
-					MrzLineTwo[3]=blockBuf[2];
-					MrzLineTwo[4]=blockBuf[9];
-					MrzLineTwo[5]=blockBuf[10];
-					MrzLineTwo[6]=blockBuf[11];
-					MrzLineTwo[7]=blockBuf[12];
-					MrzLineTwo[8]=0x00;
-					MrzLineOne[0]= blockBuf[5];
-					MrzLineOne[1]= blockBuf[6];
-					MrzLineOne[2]= blockBuf[7];
-					MrzLineOne[3]= blockBuf[8];
-					MrzLineOne[4]= blockBuf[9];
-					MrzLineOne[5]= blockBuf[10];
-					MrzLineOne[6]= blockBuf[11];
-					MrzLineOne[7]= blockBuf[12];
-					MrzLineOne[8]= 0x00;
+					ExpirationDateBuffer[0]=0x32;
+					ExpirationDateBuffer[1]=0x30;
+					ExpirationDateBuffer[2]=blockBuf[1];
+					ExpirationDateBuffer[3]=blockBuf[2];
+					ExpirationDateBuffer[4]=blockBuf[9];
+					ExpirationDateBuffer[5]=blockBuf[10];
+					ExpirationDateBuffer[6]=blockBuf[11];
+					ExpirationDateBuffer[7]=blockBuf[12];
+					ExpirationDateBuffer[8]=0x00;
+					BirthDateBuffer[0]= blockBuf[5];
+					BirthDateBuffer[1]= blockBuf[6];
+					BirthDateBuffer[2]= blockBuf[7];
+					BirthDateBuffer[3]= blockBuf[8];
+					BirthDateBuffer[4]= blockBuf[9];
+					BirthDateBuffer[5]= blockBuf[10];
+					BirthDateBuffer[6]= blockBuf[11];
+					BirthDateBuffer[7]= blockBuf[12];
+					BirthDateBuffer[8]= 0x00;
 					pos+=13;
 					Array.Copy(data,pos,blockBuf,0,42);
-					birthBuf[0]= blockBuf[2];
-					birthBuf[1]= blockBuf[3];
-					birthBuf[2]= blockBuf[4];
-					birthBuf[3]= blockBuf[5];
-					birthBuf[4]= blockBuf[6];
-					birthBuf[5]= 0x00;	
-					BirthDate=CleanText(birthBuf);	
+					zipBuf[0]= blockBuf[2];
+					zipBuf[1]= blockBuf[3];
+					zipBuf[2]= blockBuf[4];
+					zipBuf[3]= blockBuf[5];
+					zipBuf[4]= blockBuf[6];
+					zipBuf[5]= 0x00;	
+					ZipCode=CleanText(zipBuf);	
 					countryBuf[0]=blockBuf[13];
 					countryBuf[1]=0x00;
 					CountryCode =CleanText(countryBuf);
@@ -2373,13 +2373,13 @@ namespace RecordParsing
 		static int ParseTypeG(byte[] data, string text)
 		{
 		ResultFlags = 0;int i=0;
-					int n,namesStart;
+					int lineStart,addressStart;
 					int maxLineLength = 35;
 					byte[] blockBuf=new byte[45];
 					byte[] numberBuf=new byte[15];
-					byte[] namesBuf=new byte[35];
-					byte[] optionalBuf=new byte[15];
-					byte[] birthBuf=new byte[7];
+					byte[] addressBuf=new byte[35];
+					byte[] licenseBuf=new byte[15];
+					byte[] zipBuf=new byte[7];
 					byte[] countryBuf=new byte[2];
 					byte[] checkBuf=new byte[2];
 					byte[] genderBuf=new byte[2];
@@ -2395,7 +2395,7 @@ namespace RecordParsing
 					
 					if(data[1]== 0x42 && data[2] == 0x43 && pos != -1)
 					{
-						RecordType=Localization.StringTable.Get(1226);
+						State=Localization.StringTable.Get(1226);
 						DocumentClass=Localization.StringTable.Get(1554);
 					}
 					else
@@ -2434,15 +2434,15 @@ namespace RecordParsing
 					}
 					
 					
-					n=pos;
+					lineStart=pos;
 					maxLineLength = 35;
-					if (data[n]=='^')
-					n++;
-					for (i = n;i<n + maxLineLength;i++ )
+					if (data[lineStart]=='^')
+					lineStart++;
+					for (i = lineStart;i<lineStart + maxLineLength;i++ )
 					{
 						if(data[i] != '^' && data[i] != ',')
 						{
-							LineBuffer[(i - n)] = data[i];
+							LineBuffer[(i - lineStart)] = data[i];
 						}
 						if(data[i]=='^')
 						{
@@ -2450,55 +2450,55 @@ namespace RecordParsing
 						}
 						if (data[i] == '$'&& data[(i + 1)] != '^' && data[(i + 1)] != ' ' && data[(i)] != '?')
 									{
-										LineBuffer[(i - n)] = 32;
+										LineBuffer[(i - lineStart)] = 32;
 									}
 						if (data[i] ==',')
 						{
-							n++;
+							lineStart++;
 						}
 					}
 						
-						if(i < n+35)
+						if(i < lineStart+35)
 						{
 							i++;
 						}
 						else
 						{
-						LineBuffer[(i-n)]=NullByte;
+						LineBuffer[(i-lineStart)]=NullByte;
 						}
 					
-					namesStart=i;
-					for (i = namesStart;i<namesStart+34;i++)
+					addressStart=i;
+					for (i = addressStart;i<addressStart+34;i++)
 					{
 
 						if (data[i] != '^' && data[i] != '$' && data[i] != '?')
 						{
-							namesBuf[(i - namesStart)] = data[i];
+							addressBuf[(i - addressStart)] = data[i];
 						}
 						else
 						{
 							if (data[i] == '$' || data[i] == '?')
 							{
-								namesBuf[(i - namesStart)] = NullByte;	
+								addressBuf[(i - addressStart)] = NullByte;	
 								break;
 							}
 						}
 					}
 						
-						if(i==namesStart+34)
+						if(i==addressStart+34)
 						{
-						namesBuf[(i - namesStart)] =NullByte;
+						addressBuf[(i - addressStart)] =NullByte;
 						}
 						
-						GivenNames =CleanText(namesBuf);
+						Address =CleanText(addressBuf);
 						
 					pos =text.IndexOf(Localization.StringTable.Get(2452));
 					if (pos != -1)
 					{
 						pos+=6;
 						int equalsPos = text.IndexOf('=');
-						Array.Copy(data,pos,optionalBuf,0,Math.Max(0,Math.Min(equalsPos-pos,optionalBuf.Length)));
-						OptionalData =CleanText(optionalBuf);
+						Array.Copy(data,pos,licenseBuf,0,Math.Max(0,Math.Min(equalsPos-pos,licenseBuf.Length)));
+						LicenseNumber =CleanText(licenseBuf);
 					}
 					else
 					{
@@ -2510,35 +2510,35 @@ namespace RecordParsing
 					if (pos != -1)
 					{
 					Array.Copy(data,pos,blockBuf,0,13);
-					MrzLineTwo[0]=0x32;
-					MrzLineTwo[1]=0x30;
-					MrzLineTwo[2]=blockBuf[1];
-					MrzLineTwo[3]=blockBuf[2];
-					MrzLineTwo[4]=blockBuf[9];
-					MrzLineTwo[5]=blockBuf[10];
-					MrzLineTwo[6]=blockBuf[11];
-					MrzLineTwo[7]=blockBuf[12];
-					MrzLineTwo[8]=0x00;
-					MrzLineOne[0]= blockBuf[5];
-					MrzLineOne[1]= blockBuf[6];
-					MrzLineOne[2]= blockBuf[7];
-					MrzLineOne[3]= blockBuf[8];
-					MrzLineOne[4]= blockBuf[9];
-					MrzLineOne[5]= blockBuf[10];
-					MrzLineOne[6]= blockBuf[11];
-					MrzLineOne[7]= blockBuf[12];
-					MrzLineOne[8]= 0x00;
+					ExpirationDateBuffer[0]=0x32;
+					ExpirationDateBuffer[1]=0x30;
+					ExpirationDateBuffer[2]=blockBuf[1];
+					ExpirationDateBuffer[3]=blockBuf[2];
+					ExpirationDateBuffer[4]=blockBuf[9];
+					ExpirationDateBuffer[5]=blockBuf[10];
+					ExpirationDateBuffer[6]=blockBuf[11];
+					ExpirationDateBuffer[7]=blockBuf[12];
+					ExpirationDateBuffer[8]=0x00;
+					BirthDateBuffer[0]= blockBuf[5];
+					BirthDateBuffer[1]= blockBuf[6];
+					BirthDateBuffer[2]= blockBuf[7];
+					BirthDateBuffer[3]= blockBuf[8];
+					BirthDateBuffer[4]= blockBuf[9];
+					BirthDateBuffer[5]= blockBuf[10];
+					BirthDateBuffer[6]= blockBuf[11];
+					BirthDateBuffer[7]= blockBuf[12];
+					BirthDateBuffer[8]= 0x00;
 					
 					pos+=17;
 					Array.Copy(data,pos,blockBuf,0,42);
-					birthBuf[0]= blockBuf[2];
-					birthBuf[1]= blockBuf[3];
-					birthBuf[2]= blockBuf[4];
-					birthBuf[3]= blockBuf[5];
-					birthBuf[4]= blockBuf[6];
-					birthBuf[5]= blockBuf[7];
-					birthBuf[6]= 0x00;	
-					BirthDate=CleanText(birthBuf);	
+					zipBuf[0]= blockBuf[2];
+					zipBuf[1]= blockBuf[3];
+					zipBuf[2]= blockBuf[4];
+					zipBuf[3]= blockBuf[5];
+					zipBuf[4]= blockBuf[6];
+					zipBuf[5]= blockBuf[7];
+					zipBuf[6]= 0x00;	
+					ZipCode=CleanText(zipBuf);	
 					countryBuf[0]=blockBuf[13];
 					countryBuf[1]=0x00;
 					CountryCode =CleanText(countryBuf);
@@ -2601,14 +2601,14 @@ namespace RecordParsing
 		{
 					ResultFlags = 0;
 					byte[] dateBuf=new byte[40];
-					byte[] optionalBuf=new byte[15];
+					byte[] licenseBuf=new byte[15];
 					
-					RecordType=Localization.StringTable.Get(1338);
+					State=Localization.StringTable.Get(1338);
 					DocumentClass=Localization.StringTable.Get(1554);
 					int start = 0x14;
 					int dateStart;
-					Array.Copy(data,start,optionalBuf,0,10);
-					string checkText=CleanText(optionalBuf);
+					Array.Copy(data,start,licenseBuf,0,10);
+					string checkText=CleanText(licenseBuf);
 					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
 					{
 						IsInvalid = false;
@@ -2619,21 +2619,21 @@ namespace RecordParsing
 					return ResultFlags;
 					}
 					
-					OptionalData=CleanText(optionalBuf);
+					LicenseNumber=CleanText(licenseBuf);
 					start = 0x1E;
 					dateStart = 0x3A;
 					Array.Copy(data,start,LineBuffer,0,28);
 					Array.Copy(data,dateStart,dateBuf,0,30);
-					MrzLineOne[0]=dateBuf[0];
-					MrzLineOne[1]=dateBuf[1];
-					MrzLineOne[2]=dateBuf[2];
-					MrzLineOne[3]=dateBuf[3];
-					MrzLineOne[4]=dateBuf[4];
-					MrzLineOne[5]=dateBuf[5];
-					MrzLineOne[6]=dateBuf[6];
-					MrzLineOne[7]=dateBuf[7];
-					MrzLineOne[8]=0x00;
-					checkText=CleanText(MrzLineOne);
+					BirthDateBuffer[0]=dateBuf[0];
+					BirthDateBuffer[1]=dateBuf[1];
+					BirthDateBuffer[2]=dateBuf[2];
+					BirthDateBuffer[3]=dateBuf[3];
+					BirthDateBuffer[4]=dateBuf[4];
+					BirthDateBuffer[5]=dateBuf[5];
+					BirthDateBuffer[6]=dateBuf[6];
+					BirthDateBuffer[7]=dateBuf[7];
+					BirthDateBuffer[8]=0x00;
+					checkText=CleanText(BirthDateBuffer);
 					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
 					{
 						IsInvalid = false;
@@ -2644,16 +2644,16 @@ namespace RecordParsing
 					return ResultFlags;
 					}
 					
-					MrzLineTwo[0]=dateBuf[17];
-					MrzLineTwo[1]=dateBuf[18];
-					MrzLineTwo[2]=dateBuf[19];
-					MrzLineTwo[3]=dateBuf[20];
-					MrzLineTwo[4]=dateBuf[21];
-					MrzLineTwo[5]=dateBuf[22];
-					MrzLineTwo[6]=dateBuf[23];
-					MrzLineTwo[7]=dateBuf[24];
-					MrzLineTwo[8]=0x00;
-					checkText=CleanText(MrzLineTwo);
+					ExpirationDateBuffer[0]=dateBuf[17];
+					ExpirationDateBuffer[1]=dateBuf[18];
+					ExpirationDateBuffer[2]=dateBuf[19];
+					ExpirationDateBuffer[3]=dateBuf[20];
+					ExpirationDateBuffer[4]=dateBuf[21];
+					ExpirationDateBuffer[5]=dateBuf[22];
+					ExpirationDateBuffer[6]=dateBuf[23];
+					ExpirationDateBuffer[7]=dateBuf[24];
+					ExpirationDateBuffer[8]=0x00;
+					checkText=CleanText(ExpirationDateBuffer);
 					if(Regex.Match(checkText,Localization.StringTable.Get(1198)).Success)
 					{
 						IsInvalid = false;
@@ -2765,10 +2765,10 @@ namespace RecordParsing
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static int SplitFields(byte[] data, int layout, char delimiter)
 		{
-					byte[] primaryBuf=new byte[20];
-					byte[] nationalityBuf=new byte[20];
-					byte[] secondaryBuf=new byte[20];
-					byte[] expiryBuf=new byte[10];
+					byte[] lastNameBuf=new byte[20];
+					byte[] firstNameBuf=new byte[20];
+					byte[] middleNameBuf=new byte[20];
+					byte[] suffixBuf=new byte[10];
 					byte[,] fields=new byte[4, 35];
 					int fieldIndex,pos,fieldStart;
 					int failure = 1;
@@ -2813,29 +2813,29 @@ namespace RecordParsing
 					{
 						if (fields[(0), (0)] == NullByte)
 						{
-							secondaryBuf[0] = NullByte;
+							middleNameBuf[0] = NullByte;
 							return failure;
 						}
 						fieldIndex = 0;
-						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 						{
-							secondaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+							middleNameBuf[fieldIndex] = fields[(0), (fieldIndex)];
 						}
 						if (fields[(2), (0)] == NullByte)
 						{
 							if (fields[(1), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 								{
-									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									lastNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
-								nationalityBuf[0] = NullByte;
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								firstNameBuf[0] = NullByte;
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -2845,20 +2845,20 @@ namespace RecordParsing
 							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 								{
-									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									lastNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
 								fieldIndex = 0;
-								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 								{
-									nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+									firstNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 								}
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -2866,24 +2866,24 @@ namespace RecordParsing
 						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
 						{
 							fieldIndex = 0;
-							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							for (; fieldIndex< suffixBuf.Length; fieldIndex++)
 							{
-								expiryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								suffixBuf[fieldIndex] = fields[(1), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+							for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 							{
-								primaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								lastNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 							{
-								nationalityBuf[fieldIndex] = fields[(3), (fieldIndex)];
+								firstNameBuf[fieldIndex] = fields[(3), (fieldIndex)];
 							}
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						return failure;
@@ -2892,29 +2892,29 @@ namespace RecordParsing
 					{
 						if (fields[(0), (0)] == NullByte)
 						{
-							primaryBuf[0] = NullByte;
+							lastNameBuf[0] = NullByte;
 							return failure;
 						}
 						fieldIndex = 0;
-						for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+						for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 						{
-							primaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+							lastNameBuf[fieldIndex] = fields[(0), (fieldIndex)];
 						}
 						if (fields[(2), (0)] == NullByte)
 						{
 							if (fields[(1), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 								{
-									secondaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									middleNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
-								nationalityBuf[0] = NullByte;
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								firstNameBuf[0] = NullByte;
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -2924,20 +2924,20 @@ namespace RecordParsing
 							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 								{
-									nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									firstNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
 								fieldIndex = 0;
-								for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 								{
-									secondaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+									middleNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 								}
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -2945,24 +2945,24 @@ namespace RecordParsing
 						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
 						{
 							fieldIndex = 0;
-							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 							{
-								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								firstNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+							for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 							{
-								secondaryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								middleNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							for (; fieldIndex< suffixBuf.Length; fieldIndex++)
 							{
-								expiryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+								suffixBuf[fieldIndex] = fields[(3), (fieldIndex)];
 							}
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						return failure;
@@ -2971,29 +2971,29 @@ namespace RecordParsing
 					{
 						if (fields[(0), (0)] == NullByte)
 						{
-							secondaryBuf[0] = NullByte;
+							middleNameBuf[0] = NullByte;
 							return failure;
 						}
 						fieldIndex = 0;
-						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 						{
-							secondaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+							middleNameBuf[fieldIndex] = fields[(0), (fieldIndex)];
 						}
 						if (fields[(2), (0)] == NullByte)
 						{
 							if (fields[(1), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 								{
-									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									lastNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
-								nationalityBuf[0] = NullByte;
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								firstNameBuf[0] = NullByte;
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -3003,20 +3003,20 @@ namespace RecordParsing
 							if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
 							{
 								fieldIndex = 0;
-								for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+								for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 								{
-									primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+									lastNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 								}
 								fieldIndex = 0;
-								for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+								for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 								{
-									nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+									firstNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 								}
-								expiryBuf[0] = NullByte;
-								PrimarySurname =CleanText(primaryBuf);
-								Nationality =CleanText(nationalityBuf);
-								SecondarySurname =CleanText(secondaryBuf);
-								ExpiryDate =CleanText(expiryBuf);
+								suffixBuf[0] = NullByte;
+								LastName =CleanText(lastNameBuf);
+								FirstName =CleanText(firstNameBuf);
+								MiddleName =CleanText(middleNameBuf);
+								NameSuffix =CleanText(suffixBuf);
 								return success;
 							}
 							return failure;
@@ -3024,24 +3024,24 @@ namespace RecordParsing
 						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte && fields[(3), (0)] != NullByte)
 						{
 							fieldIndex = 0;
-							for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+							for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 							{
-								primaryBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								lastNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 							{
-								nationalityBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								firstNameBuf[fieldIndex] = fields[(2), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							for (; fieldIndex< suffixBuf.Length; fieldIndex++)
 							{
-								expiryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+								suffixBuf[fieldIndex] = fields[(3), (fieldIndex)];
 							}
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						return failure;
@@ -3050,86 +3050,86 @@ namespace RecordParsing
 					{
 						if (fields[(0), (0)] == NullByte)
 						{
-							primaryBuf[0] = NullByte;
+							lastNameBuf[0] = NullByte;
 							return failure;
 						}
 						fieldIndex = 0;
-						for (; fieldIndex< primaryBuf.Length; fieldIndex++)
+						for (; fieldIndex< lastNameBuf.Length; fieldIndex++)
 						{
-							primaryBuf[fieldIndex] = fields[(0), (fieldIndex)];
+							lastNameBuf[fieldIndex] = fields[(0), (fieldIndex)];
 						}
 						if (fields[(3), (0)] == NullByte)
 						{
-							secondaryBuf[0] = NullByte;
+							middleNameBuf[0] = NullByte;
 							return failure;
 						}
 						fieldIndex = 0;
-						for (; fieldIndex< secondaryBuf.Length; fieldIndex++)
+						for (; fieldIndex< middleNameBuf.Length; fieldIndex++)
 						{
-							secondaryBuf[fieldIndex] = fields[(3), (fieldIndex)];
+							middleNameBuf[fieldIndex] = fields[(3), (fieldIndex)];
 						}
 						if (fields[(1), (0)] == NullByte && fields[(2), (0)] == NullByte)
 						{
-							expiryBuf[0] = NullByte;
-							nationalityBuf[0] = NullByte;
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							suffixBuf[0] = NullByte;
+							firstNameBuf[0] = NullByte;
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						if (fields[(1), (0)] != NullByte && fields[(2), (0)] == NullByte)
 						{
 							fieldIndex = 0;
-							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 							{
-								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								firstNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 							}
-							expiryBuf[0] = NullByte;
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							suffixBuf[0] = NullByte;
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						if (fields[(1), (0)] != NullByte && fields[(2), (0)] != NullByte)
 						{
 							fieldIndex = 0;
-							for (; fieldIndex< nationalityBuf.Length; fieldIndex++)
+							for (; fieldIndex< firstNameBuf.Length; fieldIndex++)
 							{
-								nationalityBuf[fieldIndex] = fields[(1), (fieldIndex)];
+								firstNameBuf[fieldIndex] = fields[(1), (fieldIndex)];
 							}
 							fieldIndex = 0;
-							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							for (; fieldIndex< suffixBuf.Length; fieldIndex++)
 							{
-								expiryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								suffixBuf[fieldIndex] = fields[(2), (fieldIndex)];
 							}
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						if (fields[(1), (0)] == NullByte && fields[(2), (0)] != NullByte)
 						{
-							nationalityBuf[0] = NullByte;
+							firstNameBuf[0] = NullByte;
 							fieldIndex = 0;
-							for (; fieldIndex< expiryBuf.Length; fieldIndex++)
+							for (; fieldIndex< suffixBuf.Length; fieldIndex++)
 							{
-								expiryBuf[fieldIndex] = fields[(2), (fieldIndex)];
+								suffixBuf[fieldIndex] = fields[(2), (fieldIndex)];
 							}
-							PrimarySurname =CleanText(primaryBuf);
-							Nationality =CleanText(nationalityBuf);
-							SecondarySurname =CleanText(secondaryBuf);
-							ExpiryDate =CleanText(expiryBuf);
+							LastName =CleanText(lastNameBuf);
+							FirstName =CleanText(firstNameBuf);
+							MiddleName =CleanText(middleNameBuf);
+							NameSuffix =CleanText(suffixBuf);
 							return success;
 						}
 						return failure;
 					}
-					PrimarySurname =CleanText(primaryBuf);
-					Nationality =CleanText(nationalityBuf);
-					SecondarySurname =CleanText(secondaryBuf);
-					ExpiryDate =CleanText(expiryBuf);
+					LastName =CleanText(lastNameBuf);
+					FirstName =CleanText(firstNameBuf);
+					MiddleName =CleanText(middleNameBuf);
+					NameSuffix =CleanText(suffixBuf);
 					return success;
 		}
 		
