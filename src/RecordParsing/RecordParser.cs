@@ -171,14 +171,14 @@ namespace RecordParsing
 						
 						if(State.Equals(Localization.StringTable.Get(1158)) && BirthDateBuffer[2] == '-')
 						{
-							if (CheckYearPrefixA(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefixDashed(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
 						else if (State.Equals(Localization.StringTable.Get(1166)) && BirthDateBuffer[2] == '-')
 						{
-							if (CheckYearPrefixA(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefixDashed(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
@@ -187,31 +187,31 @@ namespace RecordParsing
 						{
 							if(BirthDateBuffer[0] == '1' && BirthDateBuffer[1] == '9')
 							{
-								if (CheckYearPrefix19(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+								if (CheckYearPrefixYearFirst(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 								{
 									ResultFlags = (ResultFlags | 1024);
 								}
 							}
-							else if (CheckYearPrefixB(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+							else if (CheckYearPrefixYearLast(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
 						else if(State.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
 						{
-							if (ValidateDateBlock(BirthDateBuffer, CheckBufferOne, CheckBufferTwo, 3, 0, 7) != 0)
+							if (SplitMonthNameDate(BirthDateBuffer, CheckBufferOne, CheckBufferTwo, 3, 0, 7) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
 						else if (BirthDateBuffer[0] == '1' && BirthDateBuffer[1] == '9')
 						{
-							if (CheckYearPrefix19(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+							if (CheckYearPrefixYearFirst(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 							{
 								ResultFlags = (ResultFlags | 1024);
 							}
 						}
-						else if (CheckYearPrefixB(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
+						else if (CheckYearPrefixYearLast(BirthDateBuffer, CheckBufferOne, CheckBufferTwo) != 0)
 						{
 							ResultFlags = (ResultFlags | 1024);
 						}
@@ -227,14 +227,14 @@ namespace RecordParsing
 						
 						if(State.Equals(Localization.StringTable.Get(1158)) && ExpirationDateBuffer[2] == '-')
 						{
-							if (ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
+							if (ConvertDashedDate(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
 						}
 						else if (State.Equals(Localization.StringTable.Get(1166)) && ExpirationDateBuffer[2] == '-')
 						{
-							if (ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
+							if (ConvertDashedDate(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
@@ -243,7 +243,7 @@ namespace RecordParsing
 						{
 							if(BirthDateBuffer[0] != '1' || BirthDateBuffer[1] != '9')
 							{
-								if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
+								if (ConvertYearLastDate(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 								{
 									ResultFlags = (ResultFlags | 512);
 								}
@@ -255,7 +255,7 @@ namespace RecordParsing
 							{
 								if(ExpirationDateBuffer[0] != '2' || ExpirationDateBuffer[1] != '0')
 								{
-									if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
+									if (ConvertYearLastDate(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 									{
 										ResultFlags = (ResultFlags | 512);
 									}
@@ -264,7 +264,7 @@ namespace RecordParsing
 						}
 						else if(State.Equals(Localization.StringTable.Get(1182)) && fieldLength != 8)
 						{
-							if (ValidateDateBlock2(ExpirationDateBuffer, ExpirationDateBuffer, 3, 0, 7) != 0)
+							if (ConvertMonthNameDate(ExpirationDateBuffer, ExpirationDateBuffer, 3, 0, 7) != 0)
 							{
 								ResultFlags = (ResultFlags | 512);
 							}
@@ -273,7 +273,7 @@ namespace RecordParsing
 						{
 							if (ExpirationDateBuffer[0] != '2' || ExpirationDateBuffer[1] != '0')
 							{
-								if (ConvertDateFormat2(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
+								if (ConvertYearLastDate(ExpirationDateBuffer, ExpirationDateBuffer) != 0)
 								{
 									ResultFlags = (ResultFlags | 512);
 								}
@@ -292,7 +292,7 @@ namespace RecordParsing
 				
 				if (LineBuffer[0] != 0 && State.Length != 0)
 				{
-						int splitResult = 0;
+						int splitResult;
 						Delimiter =DetectDelimiter(LineBuffer);
 						splitResult = SplitFields(LineBuffer, 0, Delimiter);
 						if (splitResult == 1)
@@ -586,7 +586,7 @@ namespace RecordParsing
 				}
 				if (LineBuffer[0] != 0 && State.Length == 0)
 				{
-						int splitResult = 0;
+						int splitResult;
 						Delimiter =DetectDelimiter(LineBuffer);
 						splitResult = SplitFields(LineBuffer, 1, Delimiter);
 						if (splitResult == 1)
@@ -1807,7 +1807,7 @@ namespace RecordParsing
 							ExpirationDateBuffer[10]=0x00;
 							ExpirationDate =CleanText(ExpirationDateBuffer);
 						}
-						ConvertDateFormat1(ExpirationDateBuffer, ExpirationDateBuffer);
+						ConvertDashedDate(ExpirationDateBuffer, ExpirationDateBuffer);
 					}
 					else
 					{
@@ -1834,7 +1834,7 @@ namespace RecordParsing
 							BirthDateBuffer[9]=BirthDateBuffer[10];
 							BirthDateBuffer[10]=NullByte;
 						}
-						ConvertDateFormat1(BirthDateBuffer, BirthDateBuffer);
+						ConvertDashedDate(BirthDateBuffer, BirthDateBuffer);
 					}
 					else
 					{
@@ -1860,7 +1860,7 @@ namespace RecordParsing
 							licenseBuf[7]=licenseBuf[8];
 							licenseBuf[8]=licenseBuf[9];
 							licenseBuf[9]=licenseBuf[10];
-							ConvertDateFormat1(licenseBuf, licenseBuf);
+							ConvertDashedDate(licenseBuf, licenseBuf);
 						}
 					licenseBuf[8]=BirthDateBuffer[4];
 					licenseBuf[9]=BirthDateBuffer[5];
@@ -2181,7 +2181,6 @@ namespace RecordParsing
 					}
 					
 					lineStart=pos;
-					maxLineLength = 35;
 					if (data[lineStart]=='^')
 						lineStart++;
 					for (i = lineStart;i<lineStart + maxLineLength;i++ )
@@ -2196,7 +2195,7 @@ namespace RecordParsing
 							break;
 						}
 					}
-					if (i < lineStart + 35)
+					if (i < lineStart + maxLineLength)
 					{
 						i++;
 					}
@@ -2267,7 +2266,6 @@ namespace RecordParsing
 						secondCode+=0x40;
 						licenseBuf[1]=(byte)secondCode;
 						i=2;
-					i =2;
 					for (;i<fieldLength;i++)
 					{
 					licenseBuf[i]=(i+2) < licenseBuf.Length ? licenseBuf[(i+2)] : NullByte;
@@ -2435,7 +2433,6 @@ namespace RecordParsing
 					
 					
 					lineStart=pos;
-					maxLineLength = 35;
 					if (data[lineStart]=='^')
 					lineStart++;
 					for (i = lineStart;i<lineStart + maxLineLength;i++ )
@@ -2458,7 +2455,7 @@ namespace RecordParsing
 						}
 					}
 						
-						if(i < lineStart+35)
+						if(i < lineStart+maxLineLength)
 						{
 							i++;
 						}
@@ -2700,7 +2697,6 @@ namespace RecordParsing
 			bool hasComma=false;
 			bool hasAt=false;
 			int i=0;
-			i=0;
 					for (i = 0;i<35;i++ )
 					{
 						if (LineBuffer[i] == '$')
@@ -2713,7 +2709,6 @@ namespace RecordParsing
 							break;
 						}
 					}
-					i=0;
 					for (i = 0;i<35;i++ )
 					{
 						if (LineBuffer[i] == ',')
@@ -2726,7 +2721,6 @@ namespace RecordParsing
 							break;
 						}
 					}
-					i=0;
 
 					for (i = 0;i<35;i++ )
 					{
@@ -3134,7 +3128,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int CheckYearPrefix19(byte[] source, byte[] yearBuf, byte[] restBuf)
+		public static int CheckYearPrefixYearFirst(byte[] source, byte[] yearBuf, byte[] restBuf)
 		{
 					int i;
 					for (i = 0; i < 4; i++)
@@ -3156,7 +3150,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int CheckYearPrefixA(byte[] source, byte[] yearBuf, byte[] restBuf)
+		public static int CheckYearPrefixDashed(byte[] source, byte[] yearBuf, byte[] restBuf)
 		{
 					yearBuf[0] = source[6];
 					yearBuf[1] = source[7];
@@ -3176,7 +3170,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int CheckYearPrefixB(byte[] source, byte[] yearBuf, byte[] restBuf)
+		public static int CheckYearPrefixYearLast(byte[] source, byte[] yearBuf, byte[] restBuf)
 		{
 					yearBuf[0] = source[4];
 					yearBuf[1] = source[5];
@@ -3196,7 +3190,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int ConvertDateFormat1(byte[] source, byte[] target)
+		public static int ConvertDashedDate(byte[] source, byte[] target)
 		{
 					int i = 0;
 					byte[] copy = new byte[15];
@@ -3221,7 +3215,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int ConvertDateFormat2(byte[] source, byte[] target)
+		public static int ConvertYearLastDate(byte[] source, byte[] target)
 		{
 					int i = 0;
 					byte[] copy = new byte[15];
@@ -3365,10 +3359,9 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int ValidateDateBlock(byte[] source, byte[] yearBuf, byte[] monthDayBuf, int monthPos, int dayPos, int yearPos)
+		public static int SplitMonthNameDate(byte[] source, byte[] yearBuf, byte[] monthDayBuf, int monthPos, int dayPos, int yearPos)
 		{
 					int result=0;
-					yearBuf[0] = NullByte;
 					monthDayBuf[0] = NullByte;
 					yearBuf[0] = source[yearPos];
 					yearBuf[1] = source[(yearPos + 1)];
@@ -3397,7 +3390,7 @@ namespace RecordParsing
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-		public static int ValidateDateBlock2(byte[] source, byte[] target, int monthPos, int dayPos, int yearPos)
+		public static int ConvertMonthNameDate(byte[] source, byte[] target, int monthPos, int dayPos, int yearPos)
 		{
 					int result = 0;
 					byte[] copy = new byte[15];
@@ -3405,8 +3398,7 @@ namespace RecordParsing
 					int i = 0;
 					if (source[yearPos] != '2' && source[yearPos] != '1')
 					{
-						result = 1;
-						return result;
+						return 1;
 					}
 					for (i = 0; i < 11; i++)
 					{
@@ -3415,8 +3407,7 @@ namespace RecordParsing
 					i = MapMonthCode(source, monthBuf, monthPos);
 					if (i == 1)
 					{
-						result = 1;
-						return result;
+						return 1;
 					}
 					target[4] = monthBuf[0];
 					target[5] = monthBuf[1];
@@ -3452,12 +3443,11 @@ namespace RecordParsing
 					byte[] encoded = new byte[Math.Max(200, (data.Length + 3) / 4 * 4)];
 					byte[] decoded = new byte[encoded.Length + 100];
 					byte[] result = new byte[2000];
-					string text="";
+					string text;
 					int index = 0;
 					int code = 0;
 					text=new ASCIIEncoding().GetString(data, 0, data.Length);
-					int encodedStart;
-					encodedStart = text.IndexOf(Localization.StringTable.Get(1030));
+					int encodedStart = text.IndexOf(Localization.StringTable.Get(1030));
 					int encodedLength = data.Length - encodedStart;
 					Array.Copy(data, encodedStart, encoded, 0, encodedLength);
 					Array.Copy(data, 0, result, 0, encodedStart);
@@ -3504,11 +3494,9 @@ namespace RecordParsing
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		public static byte[] DecryptDes(byte[] data)
 		{
-					byte[] iv=new byte[8]{0,0,0,0,0,0,0,0};
-					byte[] emptyBlock=new byte[8];
+					byte[] iv=new byte[8];
 					int n;
 					byte[] desKey=Encoding.ASCII.GetBytes(System.Configuration.ConfigurationManager.AppSettings["DesKey"] ?? "");
-					iv=emptyBlock;
 					n = data.Length / 8 * 8;
 					byte[] blocks = new byte[n];
 					Array.Copy(data, blocks, n);
@@ -3555,8 +3543,7 @@ namespace RecordParsing
 				}
 				result = string.Concat(result, (char) InputBuffer[i]);
 			}
-			result = result.Trim();//Обрезать пробелы
-			return result;
+			return result.Trim();//Обрезать пробелы
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -3577,8 +3564,7 @@ namespace RecordParsing
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		static byte[] StringToBytes(string text)
 		{
-		System.Text.ASCIIEncoding encoding =new System.Text.ASCIIEncoding();
-					return encoding.GetBytes(text);
+					return new System.Text.ASCIIEncoding().GetBytes(text);
 		}
 		
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -3593,8 +3579,7 @@ namespace RecordParsing
 						}
 						result = string.Concat(result, (char) buffer[i]);
 					}
-					result = result.Trim();
-					return result;
+					return result.Trim();
 		}
 	}
 
