@@ -32,7 +32,7 @@ namespace BuffMgr
                 StrBuffASCII = StrLatestData;
             }
 
-            GetTimeStamp();
+            SetTimeStamp();
         }
 
 
@@ -69,7 +69,7 @@ namespace BuffMgr
                     PrevLng = buffer.Length;
                     count++;
                 }
-                GetTimeStamp();
+                SetTimeStamp();
             }
             catch
             {
@@ -81,7 +81,7 @@ namespace BuffMgr
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-         public static void GetTimeStamp()
+         public static void SetTimeStamp()
         {
             // TickCount wraps after about 24.9 days of uptime. The subtraction in int still gives
             // the right gap, as long as the gap is short.

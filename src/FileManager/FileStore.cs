@@ -11,8 +11,8 @@ namespace FileManager
     public class FileStore
     {
         static string strFileLocation = @"/Log/Data/";
-        static string strFileHotListName = @"ErrLog.txt";
-        static string strFileHotListH2HAgeName = @"ErrLog_H2HAge.txt";
+        static string strFileErrLogName = @"ErrLog.txt";
+        static string strFileErrLogH2HAgeName = @"ErrLog_H2HAge.txt";
 
         #region Fill Hot List
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -23,13 +23,13 @@ namespace FileManager
                 Directory.CreateDirectory(strFileLocation);
             }
             // The folder ends with a separator, so the file is "/Log/Data/ErrLog.txt" inside it.
-            if (!File.Exists(strFileLocation + strFileHotListName))
+            if (!File.Exists(strFileLocation + strFileErrLogName))
             {
-                File.Create(strFileLocation + strFileHotListName).Close();
+                File.Create(strFileLocation + strFileErrLogName).Close();
             }
-            if (File.Exists(strFileLocation + strFileHotListName))
+            if (File.Exists(strFileLocation + strFileErrLogName))
             {
-                StreamWriter sw = File.AppendText(strFileLocation + strFileHotListName);
+                StreamWriter sw = File.AppendText(strFileLocation + strFileErrLogName);
                 sw.AutoFlush = true;
                 sw.WriteLine(StrSwipeData);
                 // Past 1,000,000 bytes the error log is deleted rather than trimmed, and the line
@@ -37,12 +37,12 @@ namespace FileManager
                 if (sw.BaseStream.Length > 1000000)
                 {
                     sw.Close();
-                    File.Delete(strFileLocation + strFileHotListName);
-                    if (!File.Exists(strFileLocation + strFileHotListH2HAgeName))
+                    File.Delete(strFileLocation + strFileErrLogName);
+                    if (!File.Exists(strFileLocation + strFileErrLogH2HAgeName))
                     {
-                        File.Create(strFileLocation + strFileHotListH2HAgeName).Close();
+                        File.Create(strFileLocation + strFileErrLogH2HAgeName).Close();
                     }
-                    StreamWriter swh = File.AppendText(strFileLocation + strFileHotListH2HAgeName);
+                    StreamWriter swh = File.AppendText(strFileLocation + strFileErrLogH2HAgeName);
                     swh.AutoFlush = true;
                     swh.WriteLine(StrSwipeData);
                     // The second log is capped at 5000 bytes and is also deleted whole, so it only
@@ -50,7 +50,7 @@ namespace FileManager
                     if (swh.BaseStream.Length > 5000)
                     {
                         swh.Close();
-                        File.Delete(strFileLocation + strFileHotListH2HAgeName);
+                        File.Delete(strFileLocation + strFileErrLogH2HAgeName);
                     }
                     // Close on an already closed writer does nothing, so the second call after the
                     // delete is harmless.
@@ -70,7 +70,7 @@ namespace FileManager
         public static void WriteErrLogFile(string ErrMessage)
         {
             char CSVComma = ',';
-            String StrErrLogSaveInfo = "";
+            String StrErrLogSaveInfo;
 
             // Two commas leave an empty column between the message and the date and time fields.
             StrErrLogSaveInfo = Localization.StringTable.Qt8DPbgXKS(39372) + ErrMessage + CSVComma + CSVComma;

@@ -43,7 +43,6 @@ namespace FileManager
             string _retStr ;
             try
             {
-                _retStr = "";
                 _retStr = File.ReadAllText(pathway);
                 _ret = Int32.Parse(_retStr);
                 return (_ret);

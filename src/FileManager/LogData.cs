@@ -15,7 +15,7 @@ namespace FileManager
         /// </summary>
         static string FileLocationStr = @"/Log/Data/"; // file location string
 
-        static string HelpString = "MMDD,Date,Time,Type,FromDevice,ScannerType,AppV,Input,Threshold,Result,Decison,TotalTime,ScanningTime,ImageWidth,ImageHeight";
+        static string HeaderString = "MMDD,Date,Time,Type,FromDevice,ScannerType,AppV,Input,Threshold,Result,Decison,TotalTime,ScanningTime,ImageWidth,ImageHeight";
         #endregion
 
         #region Fill ID Photo
@@ -47,10 +47,10 @@ namespace FileManager
                {
                    File.Create(FileLocationStr + FileNameStr).Close();
 
-                   // generates help string
+                   // generates header string
                    StreamWriter swh = File.AppendText(FileLocationStr + FileNameStr);
                    swh.AutoFlush = true;
-                   swh.WriteLine(HelpString);
+                   swh.WriteLine(HeaderString);
                    swh.Close();
                }
            }

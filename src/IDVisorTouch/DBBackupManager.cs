@@ -39,24 +39,23 @@ namespace IDVisorTouch
       [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
       public static bool CheckDailyBackup(string backupPathName)
         {
-            string strBackupPathWithDate = backupPathName;
             // Month and day are zero padded, so no two days give the same name.
             string fileName = DateTime.Now.ToString("yyyyMMdd");           
            
-            string strBackupFilePath = "SDF_"+fileName+"_*.sdf";
+            string strBackupFilePattern = "SDF_"+fileName+"_*.sdf";
 
             try
             {
-                if (!Directory.Exists(strBackupPathWithDate))
+                if (!Directory.Exists(backupPathName))
                 {
-                    Directory.CreateDirectory(strBackupPathWithDate);
+                    Directory.CreateDirectory(backupPathName);
                 }
-                if (Directory.Exists(strBackupPathWithDate))
+                if (Directory.Exists(backupPathName))
                 {
                     // True if any file in the folder matches today's "SDF_<date>_*.sdf" pattern.
                     // The folder is created first, so a missing folder gives false rather than an
                     // error.
-                    string[] backupArgs = Directory.GetFiles(strBackupPathWithDate, strBackupFilePath);
+                    string[] backupArgs = Directory.GetFiles(backupPathName, strBackupFilePattern);
                     if (backupArgs.Length >= 1)
                     {
                         return true;
@@ -81,26 +80,24 @@ namespace IDVisorTouch
       public static bool MakeDBBackup(bool bManualBackup, string backupPathName, string connectionString, string databaseFilePath)
         {
             int ScanningCount = DBSize.GetScansCount(connectionString);
-            string strBackupPathWithDate = backupPathName;
             string fileName = DateTime.Now.ToString("yyyyMMdd");
             string fileTime = DateTime.Now.ToString("HHmmss");
             // The name is SDF_<date>_<time>_<db version>_<scan count>.sdf, with the date and time
             // zero padded.
             string strFileName = "SDF_" + fileName+"_"+fileTime + "_" + DatabaseVersion.GetDBVersion(connectionString) + "_" + ScanningCount.ToString() + ".sdf"; 
 
-            string strBackupFilePath = "SDF_" + fileName + "_*.sdf";
+            string strBackupFilePattern = "SDF_" + fileName + "_*.sdf";
             SqlCeEngine engine = null;
             try
             {
-                if (!Directory.Exists(strBackupPathWithDate))
+                if (!Directory.Exists(backupPathName))
                 {
-                    Directory.CreateDirectory(strBackupPathWithDate);
+                    Directory.CreateDirectory(backupPathName);
                 }
-                strBackupFilePath = "SDF_" + fileName + "_*.sdf";
-                string[] backupArgs = Directory.GetFiles(strBackupPathWithDate, strBackupFilePath);
+                string[] backupArgs = Directory.GetFiles(backupPathName, strBackupFilePattern);
                 // A manual backup skips this early return, so it always goes on to prune, verify
                 // and copy.
-                if (Directory.Exists(strBackupPathWithDate) && backupArgs.Length >= 1 && !bManualBackup  )
+                if (Directory.Exists(backupPathName) && backupArgs.Length >= 1 && !bManualBackup  )
                 {
                     return true;
                 }
@@ -108,7 +105,7 @@ namespace IDVisorTouch
                 {
                   
                     List<FileInfo> list = new List<FileInfo>();
-                    DirectoryInfo dir = new DirectoryInfo(strBackupPathWithDate);
+                    DirectoryInfo dir = new DirectoryInfo(backupPathName);
                     foreach (FileInfo fi in dir.GetFiles())
                     {
                         // Compares calendar dates only, so a file created 61 days ago is deleted
@@ -134,9 +131,9 @@ namespace IDVisorTouch
                     FileInfo fileInfo = new FileInfo(databaseFilePath);
                     // copy is called with overwrite false, and the name includes seconds, so only
                     // a second call within the same second is skipped.
-                    if (File.Exists(strBackupPathWithDate + "\\" + strFileName) == false)
+                    if (File.Exists(backupPathName + "\\" + strFileName) == false)
                     {
-                        File.Copy(databaseFilePath, strBackupPathWithDate + "\\" + strFileName, false);                          
+                        File.Copy(databaseFilePath, backupPathName + "\\" + strFileName, false);                          
                         FileManager.FileStore.WriteErrLogFile("Database is good! and Copied to BackupFolder");
                     }
                 }
@@ -164,8 +161,7 @@ namespace IDVisorTouch
 
             try
             {
-                string dirPath = backupPathName;
-                DirectoryInfo dir = new DirectoryInfo(dirPath);
+                DirectoryInfo dir = new DirectoryInfo(backupPathName);
 
                 FileSystemInfo[] f = dir.GetFileSystemInfos();
                 List<FileSystemInfo> fo = new List<FileSystemInfo>();
@@ -188,8 +184,7 @@ namespace IDVisorTouch
                 {
                     if (fo[i].LastWriteTime >= start && fo[i].LastWriteTime <= end)
                     {
-                        FileRec frec = new FileRec(fo[i].LastWriteTime, fo[i].Name);
-                        fList.Add(frec);
+                        fList.Add(new FileRec(fo[i].LastWriteTime, fo[i].Name));
                     }
                 }
                 files = fList;
@@ -209,11 +204,9 @@ namespace IDVisorTouch
       /// </summary>
       public static bool RestoreBackup(string databaseFilePath, string filename, string backupPathName, string connectionString)
         {
-            string dbFilePath = databaseFilePath;
-            string backupPath = backupPathName;
             try
             {
-                if (File.Exists(backupPath + "\\" + filename) == true)
+                if (File.Exists(backupPathName + "\\" + filename) == true)
                 {
                     
                         // The version is the fourth '_'-separated part of the name that
@@ -221,7 +214,7 @@ namespace IDVisorTouch
                         // a restore failure.
                         if ((filename.Split('_')[3] == DatabaseVersion.GetDBVersion(connectionString)))
                         {
-                            File.Copy(backupPath + "\\" + filename, dbFilePath, true);;                       
+                            File.Copy(backupPathName + "\\" + filename, databaseFilePath, true);                       
                             return true;
                         }
                         else
@@ -274,17 +267,17 @@ namespace IDVisorTouch
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public static long FileSize(string strDir, string strFile)
         {	
-            long uiDirFileLenth=0;
+            long fileLength=0;
             DirectoryInfo di = new DirectoryInfo(strDir);
             FileInfo[] fi = di.GetFiles();
             foreach(FileInfo fnext in fi)
             {
                 if (fnext.Name == strFile)
                 {
-                    uiDirFileLenth = fnext.Length;
+                    fileLength = fnext.Length;
                 }
             }
-            return uiDirFileLenth;
+            return fileLength;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]

@@ -137,11 +137,10 @@ namespace IDVisorTouch
                 objConnection = new SqlCeConnection(connectionString);
                 objConnection.Open();
                 //箱号及时间搜索
-                string IndexScanBy = "CUSTBY";
                 SqlCeCommand objCommandCustBy = objConnection.CreateCommand();
                 objCommandCustBy.CommandText = "Scans";
                 objCommandCustBy.CommandType = CommandType.TableDirect;
-                objCommandCustBy.IndexName = IndexScanBy;
+                objCommandCustBy.IndexName = "CUSTBY";
                 SqlCeResultSet resultSetCountCustScans = objCommandCustBy.ExecuteResultSet(ResultSetOptions.Scrollable | ResultSetOptions.Updatable);
                 // The row count is read once, before any deletes. It bounds the loop, so every
                 // Scans row is visited at most once even as rows disappear.
@@ -179,7 +178,7 @@ namespace IDVisorTouch
                                     // FirstEqual finds the first remaining status row for this
                                     // station. When none is left, the pass does nothing, so a
                                     // count larger than the real number of rows is harmless.
-                                    if (resultSet.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))//STATION---数据库状态库主键搜索
+                                    if (resultSet.Seek(DbSeekOptions.FirstEqual, strStation))//STATION---数据库状态库主键搜索
                                     {
                                         resultSet.Read();
                                         resultSet.Delete();
@@ -188,7 +187,7 @@ namespace IDVisorTouch
                                 }
                                 catch (System.InvalidOperationException ex)
                                 {
-                                    FileManager.FileStore.WriteErrLogFile("Delete ScansStatus exception at station: " + strStation.ToString() + ex.Message);
+                                    FileManager.FileStore.WriteErrLogFile("Delete ScansStatus exception at station: " + strStation + ex.Message);
                                 }
                             }
                         }
@@ -205,7 +204,7 @@ namespace IDVisorTouch
                                 {
                                     try
                                     {
-                                        if (resultSet.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))
+                                        if (resultSet.Seek(DbSeekOptions.FirstEqual, strStation))
                                         {
                                             resultSet.Read();
                                             resultSet.Delete();
@@ -214,7 +213,7 @@ namespace IDVisorTouch
                                     }
                                     catch (System.InvalidOperationException ex)
                                     {
-                                        FileManager.FileStore.WriteErrLogFile("Delete ScansStatus exception at station: " + strStation.ToString() + ex.Message);
+                                        FileManager.FileStore.WriteErrLogFile("Delete ScansStatus exception at station: " + strStation + ex.Message);
                                     }
                                 }
                             }
@@ -304,7 +303,7 @@ namespace IDVisorTouch
                     resultSet.ReadPrevious();
                     iCount++;
                     OnDbProgStep();
-                    if (resultSetCountCustScans.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))  // 使用箱号索引进行搜索
+                    if (resultSetCountCustScans.Seek(DbSeekOptions.FirstEqual, strStation))  // 使用箱号索引进行搜索
                     {
                         resultSetCountCustScans.Read();
                         // A count of 0 or 1 means this was the last status row for the station. A
@@ -328,8 +327,7 @@ namespace IDVisorTouch
                         else
                             if (resultSetCountCustScans.GetInt32(29) > 0)
                             {
-                                int temp = (resultSetCountCustScans.GetInt32(29) - 1);
-                                resultSetCountCustScans.SetInt32(29, temp);
+                                resultSetCountCustScans.SetInt32(29, resultSetCountCustScans.GetInt32(29) - 1);
                                 resultSetCountCustScans.Update();
                             }
                     }
@@ -408,7 +406,7 @@ namespace IDVisorTouch
                     resultSet.ReadPrevious();
                     OnDbProgStep();
 
-                    if (resultSetCustBy.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))  // 使用箱号索引进行搜索
+                    if (resultSetCustBy.Seek(DbSeekOptions.FirstEqual, strStation))  // 使用箱号索引进行搜索
                     {
                         resultSetCustBy.Read();
                         if ((resultSetCustBy.GetInt32(29) == 1) || (resultSetCustBy.GetInt32(29) == 0))
@@ -426,8 +424,7 @@ namespace IDVisorTouch
                         else
                             if (resultSetCustBy.GetInt32(29) > 0)
                             {
-                                int temp = (resultSetCustBy.GetInt32(29) - 1);
-                                resultSetCustBy.SetInt32(29, temp);
+                                resultSetCustBy.SetInt32(29, resultSetCustBy.GetInt32(29) - 1);
                                 resultSetCustBy.Update();
                             }
                     }
@@ -467,9 +464,7 @@ namespace IDVisorTouch
             DateTime dtStart = new DateTime(2000, 1, 1);
             DateTime dtEnd = DateTime.Now.AddHours(-24);
 
-            int recordDelect = DeleteByDate(dtStart, dtEnd, connectionString);
-
-            return recordDelect;
+            return DeleteByDate(dtStart, dtEnd, connectionString);
         }
 
         /// <summary>
@@ -482,9 +477,7 @@ namespace IDVisorTouch
             // 168 hours = 7 days × 24.
             DateTime dtEnd = DateTime.Now.AddHours(-168);
 
-            int recordDelect = DeleteByDate(dtStart, dtEnd, connectionString);
-
-            return recordDelect;
+            return DeleteByDate(dtStart, dtEnd, connectionString);
         }
 
         /// <summary>
@@ -497,9 +490,7 @@ namespace IDVisorTouch
             // 720 hours = 30 days × 24, a fixed span rather than a calendar month.
             DateTime dtEnd = DateTime.Now.AddHours(-720);
 
-            int recordDelect = DeleteByDate(dtStart, dtEnd, connectionString);
-
-            return recordDelect;
+            return DeleteByDate(dtStart, dtEnd, connectionString);
         }
 
         /// <summary>
@@ -534,14 +525,13 @@ namespace IDVisorTouch
                 resultSet.ReadLast();
                 strStation = resultSet.GetString(0);
                 resultSet.Delete();
-                if (resultSetCustBy.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))
+                if (resultSetCustBy.Seek(DbSeekOptions.FirstEqual, strStation))
                 {
                     resultSetCustBy.Read();
                     // The count is only lowered while it is above zero, so it never goes negative.
                     if (resultSetCustBy.GetInt32(29) > 0)
                     {
-                        int temp = (resultSetCustBy.GetInt32(29) - 1);
-                        resultSetCustBy.SetInt32(29, temp);
+                        resultSetCustBy.SetInt32(29, resultSetCustBy.GetInt32(29) - 1);
                         resultSetCustBy.Update();
                     }
                 }
@@ -593,13 +583,12 @@ namespace IDVisorTouch
                     resultSetScanStatus.Delete();
                     resultSetScanStatus.ReadPrevious();
 
-                    if (resultSetCustBySCAN.Seek(DbSeekOptions.FirstEqual, strStation.ToString()))
+                    if (resultSetCustBySCAN.Seek(DbSeekOptions.FirstEqual, strStation))
                     {
                         resultSetCustBySCAN.Read();
                         if (resultSetCustBySCAN.GetInt32(29) > 0)
                         {
-                            int temp = (resultSetCustBySCAN.GetInt32(29) - 1);
-                            resultSetCustBySCAN.SetInt32(29, temp);
+                            resultSetCustBySCAN.SetInt32(29, resultSetCustBySCAN.GetInt32(29) - 1);
                             resultSetCustBySCAN.Update();
                         }
                     }

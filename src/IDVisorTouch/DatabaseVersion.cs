@@ -11,7 +11,7 @@ namespace IDVisorTouch
     public static class DatabaseVersion
     {
         static string DatabaseVersionStr;
-        static string DatabaseVersionCMT;
+        static string DatabaseVersionError;
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static string ReadDbVersionValue()
@@ -28,13 +28,13 @@ namespace IDVisorTouch
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static string ReadLastError()
         {
-            return DatabaseVersionCMT;
+            return DatabaseVersionError;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         internal static void WriteLastError(string value)
         {
-            DatabaseVersionCMT = value;
+            DatabaseVersionError = value;
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
@@ -69,7 +69,7 @@ namespace IDVisorTouch
             {
                 // The error text is kept for ReadLastError instead of being shown, so this version
                 // is usable without a window.
-                DatabaseVersionCMT = Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message;
+                DatabaseVersionError = Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message;
                 FileManager.FileStore.WriteErrLogFile(caughtExc.Message);
                 // Any failure returns this marker instead of throwing, so callers must compare
                 // against it to detect errors.
@@ -77,7 +77,7 @@ namespace IDVisorTouch
             }
             catch (Exception caughtExc)
             {
-                DatabaseVersionCMT = Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message;
+                DatabaseVersionError = Localization.StringTable.Qt8DPbgXKS(40906) + caughtExc.Message;
                 FileManager.FileStore.WriteErrLogFile(caughtExc.Message);
                 DatabaseVersionStr = "VERSION ERROR ";
             }

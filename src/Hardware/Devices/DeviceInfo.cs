@@ -49,7 +49,7 @@ namespace Hardware.Devices
             string caption;
             object value;
 
-            using (System.Management.ManagementObjectSearcher disposableSearcher = searcher)
+            using (searcher)
             {
                 // Caption holds only the current item's value. It is never read after the loop.
                 caption = null;
