@@ -32,8 +32,8 @@ namespace ObnoBex
             string scannerNr, double scanPassbackTime, string EXP, string passbackEnable, string swipeStatus, 
             int ageYear)
         {
-            ScanRec[] recari1 = null;
-            ScanRec[] recari2 = null;
+            ScanRec[] earlierScans = null;
+            ScanRec[] sameDayScans = null;
             // The customer key is the licence number followed by the state. A card scan writes the
             // same concatenation into the first scan and customer parameter, so lookups by this id
             // find rows written by those inserts.
@@ -149,36 +149,36 @@ namespace ObnoBex
                                         // loop then reads exactly that many rows, using column 23
                                         // as the scan time and columns 11 and 10 for the display
                                         // text.
-                                        int count = ((System.ComponentModel.IListSource)rsResults).GetList().Count;
-                                        recari2 = new ScanRec[count];
-                                        int num3 = 0;
+                                        int count = rsResults.GetList().Count;
+                                        sameDayScans = new ScanRec[count];
+                                        int sameDayCount = 0;
                                         for (int i = 0; i < count; i++)
                                         {
                                             rsResults.Read();
                                             DateTime date = rsResults.GetDateTime(23);
                                             // Only scans dated the same calendar day as this save
                                             // are kept, numbered 1, 2, 3 and so on in result-set
-                                            // order. recari2 is sized for all rows, so it may be
+                                            // order. sameDayScans is sized for all rows, so it may be
                                             // only partly filled.
                                             if (date.Date == this.lastSaveTime.Date)
                                             {
-                                                recari2[num3] = new ScanRec(num3 + 1, date.ToLongTimeString(), date.ToShortDateString(), rsResults.GetString(11), rsResults.GetString(10));
-                                                num3++;
+                                                sameDayScans[sameDayCount] = new ScanRec(sameDayCount + 1, date.ToLongTimeString(), date.ToShortDateString(), rsResults.GetString(11), rsResults.GetString(10));
+                                                sameDayCount++;
                                             }
                                         }
                                         // At most the first ten same-day matches are returned. If
                                         // none match, a zero-length array is returned rather than
                                         // null.
-                                        if (num3 > 10)
+                                        if (sameDayCount > 10)
                                         {
-                                            num3 = 10;
+                                            sameDayCount = 10;
                                         }
-                                        recari1 = new ScanRec[num3];
-                                        for (int j = 0; j < num3; j++)
+                                        earlierScans = new ScanRec[sameDayCount];
+                                        for (int j = 0; j < sameDayCount; j++)
                                         {
-                                            if (recari2[j] != null)
+                                            if (sameDayScans[j] != null)
                                             {
-                                                recari1[j] = recari2[j];
+                                                earlierScans[j] = sameDayScans[j];
                                             }
                                         }
                                     }
@@ -216,7 +216,7 @@ namespace ObnoBex
                     this.idLookup.CloseResultSet();
                 }
             }
-            return recari1;
+            return earlierScans;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace ObnoBex
             {
                 // The connection string is the stored base string with the value from PinHandler
                 // appended.
-                conn = new SqlCeConnection(string.Concat(GlobalAppSettings.strDbConn, PinHandler.GetBpVal()));
+                conn = new SqlCeConnection(GlobalAppSettings.strDbConn + PinHandler.GetBpVal());
                 conn.Open();
 
                 SqlCeCommand cmd = conn.CreateCommand();
@@ -48,7 +48,7 @@ namespace ObnoBex
                 // reading.
                 SqlCeResultSet rsTrnf_Db_Version = cmd.ExecuteResultSet(ResultSetOptions.Scrollable);
 
-                int iRowCount = ((IListSource)rsTrnf_Db_Version).GetList().Count;
+                int iRowCount = rsTrnf_Db_Version.GetList().Count;
 
                 // Exactly one row is expected; zero or several rows both return the fallback text
                 // instead of choosing one.
