@@ -245,9 +245,8 @@ namespace ObnoBex.Tests
             TagDialog dialog = ShowTagDialog("BA", "fight");
             try
             {
-                // The button named pbUpdateTag is the dialog's Clear button.
                 Assert.Equal(new[] { "Do you really want to remove tag: Banned" },
-                    Dialogs.Answer(answer, Ui.Find<Button>(dialog, "pbUpdateTag").PerformClick));
+                    Dialogs.Answer(answer, Ui.Find<Button>(dialog, "pbClearTag").PerformClick));
                 Assert.Equal(expected, Col("TagCode"));
                 Assert.Equal(expected == "" ? "" : "fight", Col("TagNote"));
             }

@@ -81,13 +81,13 @@ namespace ObnoBex
 			{
 				tagPicked.strTagCode = currentTag;
 				tagPicked.strTagNote = currentNote;
-				pbUpdateTag.Enabled = true;
+				pbClearTag.Enabled = true;
 			}
 			else
 			{
 				tagPicked.strTagCode = "";
 				tagPicked.strTagNote = "";
-				pbUpdateTag.Enabled = false;
+				pbClearTag.Enabled = false;
 			}
 		}
 		protected override void OnPaint(PaintEventArgs e)
@@ -108,7 +108,7 @@ namespace ObnoBex
 				myCursorCmd.CommandText = "SELECT foretag, foreafChange,expirationdate FROM tblNewBadAgeCustomer ";
 				lookupResultSet = myCursorCmd.ExecuteResultSet(ResultSetOptions.Scrollable);
 				bindingSource1.DataSource = lookupResultSet.ResultSetView;
-				PopulateImageCombo();
+				PopulateTagSelects();
 				bindingSource1.MoveFirst();
 				if (tagPicked.strTagCode.Length > 0)
 				{
@@ -248,8 +248,7 @@ namespace ObnoBex
 					{
 						retrieveTagInfo(tagPicked.strTagCode);
 						// see if they really want to clear the tag
-						DialogResult answer = DialogResult.None;
-						answer = MessageBox.Show(
+						DialogResult answer = MessageBox.Show(
 							"Do you really want to remove tag: " + this.strTagMessage,
 							"Customer Tag Info", MessageBoxButtons.OKCancel, MessageBoxIcon.Exclamation,
 							MessageBoxDefaultButton.Button1);
@@ -415,7 +414,7 @@ namespace ObnoBex
 			}
 		}
 
-		private void PopulateImageCombo()
+		private void PopulateTagSelects()
 		{
 			int count = bindingSource1.Count;
 			this.tagSelects = new TagDialog.TagRec[count];
@@ -449,9 +448,8 @@ namespace ObnoBex
 			}
 			dataGrid1.TableStyles.Clear();
 
-			DataGridTableStyle Emp_GridCtl1stStyle = new DataGridTableStyle();
-			Emp_GridCtl1stStyle = GridTableStylesForGroup();
-			this.dataGrid1.TableStyles.Add(Emp_GridCtl1stStyle);	
+			DataGridTableStyle tagTableStyle = GridTableStylesForGroup();
+			this.dataGrid1.TableStyles.Add(tagTableStyle);	
 			this.dataGrid1.DataSource= this.tagSelects;	
 			if (dataGrid1.Controls[0] != null)
 			{
@@ -477,24 +475,24 @@ namespace ObnoBex
 			DataGridTextBoxColumn TextCol;
 			// Create a new DataGridTableStyle and set the MappingName
 			// to the type name of the tag array bound to the grid
-			DataGridTableStyle Emp_GridCtl1stStyle = new DataGridTableStyle();
+			DataGridTableStyle tagTableStyle = new DataGridTableStyle();
 			// The mapping name must equal the bound array's type name ("TagRec[]"), or the grid
 			// ignores this style and shows default columns.
-			Emp_GridCtl1stStyle.MappingName = tagSelects.GetType().Name;
+			tagTableStyle.MappingName = tagSelects.GetType().Name;
 
 			TextCol = new DataGridTextBoxColumn();
 			TextCol.MappingName="Code";
 			TextCol.HeaderText="Code";
 			TextCol.Width = 20;
-			Emp_GridCtl1stStyle.GridColumnStyles.Add(TextCol);
+			tagTableStyle.GridColumnStyles.Add(TextCol);
 
 			TextCol = new DataGridTextBoxColumn();
 			TextCol.MappingName="Message";
 			TextCol.HeaderText="Tag Message";
 			TextCol.Width = 95;
-			Emp_GridCtl1stStyle.GridColumnStyles.Add(TextCol);
+			tagTableStyle.GridColumnStyles.Add(TextCol);
 
-			return Emp_GridCtl1stStyle;
+			return tagTableStyle;
 		}
 
 
@@ -527,12 +525,12 @@ namespace ObnoBex
 				dataGrid1.Show();
 			}	
 		}
-		private void tbSelect_GotFocus(object sender, EventArgs e)
+		private void pbOk_Click(object sender, EventArgs e)
 		{
 			// The OK button runs the same update path as the OK menu item.
 			this.Invoke(new EventHandler(pbUpdateTag_Click));
 		}
-		private void tbLookup_GotFocus(object sender, EventArgs e)
+		private void tbNumber_GotFocus(object sender, EventArgs e)
 		{
 			tbSelect_Click();
 		}
@@ -611,7 +609,7 @@ namespace ObnoBex
 			this.menuItemCancel = new System.Windows.Forms.MenuItem();
 			this.bindingSource1 = new System.Windows.Forms.BindingSource(this.components);
 			this.tbLookup = new System.Windows.Forms.TextBox();
-			this.pbUpdateTag = new System.Windows.Forms.Button();
+			this.pbClearTag = new System.Windows.Forms.Button();
 			this.dataGrid1 = new System.Windows.Forms.DataGrid();
 			this.pbOk = new System.Windows.Forms.Button();
 			this.tbNumber = new System.Windows.Forms.TextBox();
@@ -657,14 +655,14 @@ namespace ObnoBex
 			this.tbLookup.GotFocus += new System.EventHandler(this.TextBox1_GotFocus);
 			this.tbLookup.LostFocus += new System.EventHandler(this.TextBox1_LostFocus);
 			// 
-			// pbUpdateTag
+			// pbClearTag
 			// 
-			this.pbUpdateTag.Location = new System.Drawing.Point(236, 9);
-			this.pbUpdateTag.Name = "pbUpdateTag";
-			this.pbUpdateTag.Size = new System.Drawing.Size(69, 32);
-			this.pbUpdateTag.TabIndex = 6;
-			this.pbUpdateTag.Text = "Clear";
-			this.pbUpdateTag.Click += new System.EventHandler(this.pbClearTag_Click);
+			this.pbClearTag.Location = new System.Drawing.Point(236, 9);
+			this.pbClearTag.Name = "pbClearTag";
+			this.pbClearTag.Size = new System.Drawing.Size(69, 32);
+			this.pbClearTag.TabIndex = 6;
+			this.pbClearTag.Text = "Clear";
+			this.pbClearTag.Click += new System.EventHandler(this.pbClearTag_Click);
 			// 
 			// dataGrid1
 			// 
@@ -690,7 +688,7 @@ namespace ObnoBex
 			this.pbOk.Size = new System.Drawing.Size(79, 25);
 			this.pbOk.TabIndex = 5;
 			this.pbOk.Text = "OK";
-			this.pbOk.Click += new System.EventHandler(this.tbSelect_GotFocus);
+			this.pbOk.Click += new System.EventHandler(this.pbOk_Click);
 			// 
 			// tbNumber
 			// 
@@ -699,7 +697,7 @@ namespace ObnoBex
 			this.tbNumber.Name = "tbNumber";
 			this.tbNumber.Size = new System.Drawing.Size(162, 25);
 			this.tbNumber.TabIndex = 1;
-			this.tbNumber.GotFocus += new System.EventHandler(this.tbLookup_GotFocus);
+			this.tbNumber.GotFocus += new System.EventHandler(this.tbNumber_GotFocus);
 			// 
 			// panel1
 			// 
@@ -783,7 +781,7 @@ namespace ObnoBex
 			this.Controls.Add(this.tbNumber);
 			this.Controls.Add(this.pbOk);
 			this.Controls.Add(this.dataGrid1);
-			this.Controls.Add(this.pbUpdateTag);
+			this.Controls.Add(this.pbClearTag);
 			this.Controls.Add(this.tbLookup);
 			this.Menu = this.mainMenu1;
 			this.Name = "TagDialog";
@@ -805,7 +803,7 @@ namespace ObnoBex
 		private System.Windows.Forms.MainMenu mainMenu1;
 		private System.Windows.Forms.BindingSource bindingSource1;
 		private System.Windows.Forms.TextBox tbLookup;
-		private System.Windows.Forms.Button pbUpdateTag;
+		private System.Windows.Forms.Button pbClearTag;
 		private System.Windows.Forms.DataGrid dataGrid1;
 		private System.Windows.Forms.Button pbOk;
 		private System.Windows.Forms.TextBox tbNumber;

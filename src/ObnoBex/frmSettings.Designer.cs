@@ -26,7 +26,7 @@ namespace ObnoBex
             this.cmdOpenClose = new System.Windows.Forms.Button();
             this.txtComDump = new System.Windows.Forms.TextBox();
             this.cmboFrmTime = new System.Windows.Forms.ComboBox();
-            this.cboAlcoholAge = new System.Windows.Forms.ComboBox();
+            this.cboProgTime = new System.Windows.Forms.ComboBox();
             this.lblProgTime = new System.Windows.Forms.Label();
             this.lblProgNote = new System.Windows.Forms.Label();
             this.checkTag = new System.Windows.Forms.CheckBox();
@@ -149,14 +149,14 @@ namespace ObnoBex
             this.cmboFrmTime.TabIndex = 24;
             this.cmboFrmTime.SelectedIndexChanged += new System.EventHandler(this.cmboFrmTime_SelectedIndexChanged);
             // 
-            // cboAlcoholAge
+            // cboProgTime
             // 
-            this.cboAlcoholAge.FormattingEnabled = true;
-            this.cboAlcoholAge.Location = new System.Drawing.Point(182, 376);
-            this.cboAlcoholAge.Name = "cboAlcoholAge";
-            this.cboAlcoholAge.Size = new System.Drawing.Size(68, 21);
-            this.cboAlcoholAge.TabIndex = 26;
-            this.cboAlcoholAge.SelectedIndexChanged += new System.EventHandler(this.cboAlcoholAge_SelectedIndexChanged);
+            this.cboProgTime.FormattingEnabled = true;
+            this.cboProgTime.Location = new System.Drawing.Point(182, 376);
+            this.cboProgTime.Name = "cboProgTime";
+            this.cboProgTime.Size = new System.Drawing.Size(68, 21);
+            this.cboProgTime.TabIndex = 26;
+            this.cboProgTime.SelectedIndexChanged += new System.EventHandler(this.cboProgTime_SelectedIndexChanged);
             // 
             // lblProgTime
             // 
@@ -322,7 +322,7 @@ namespace ObnoBex
             this.Controls.Add(this.checkTag);
             this.Controls.Add(this.lblProgNote);
             this.Controls.Add(this.lblProgTime);
-            this.Controls.Add(this.cboAlcoholAge);
+            this.Controls.Add(this.cboProgTime);
             this.Controls.Add(this.cmboFrmTime);
             this.Controls.Add(this.chkMSG);
             this.Controls.Add(this.chkTray);
@@ -354,7 +354,7 @@ namespace ObnoBex
         private System.Windows.Forms.Button cmdOpenClose;
         private System.Windows.Forms.TextBox txtComDump;
         private System.Windows.Forms.ComboBox cmboFrmTime;
-        private System.Windows.Forms.ComboBox cboAlcoholAge;
+        private System.Windows.Forms.ComboBox cboProgTime;
         private System.Windows.Forms.Label lblProgTime;
         private System.Windows.Forms.Label lblProgNote;
         private System.Windows.Forms.CheckBox checkTag;

@@ -29,9 +29,9 @@ namespace ObnoBex
 
             for (int i = 0; i < 13; i++ )
             {
-                cboAlcoholAge.Items.Add(i.ToString());
+                cboProgTime.Items.Add(i.ToString());
             }
-            cboAlcoholAge.SelectedIndex = 0;
+            cboProgTime.SelectedIndex = 0;
             frmMain.PBTime = 0;
             
             // reads the settings from XML file
@@ -91,10 +91,8 @@ namespace ObnoBex
 
             // FrmTime is kept in milliseconds but shown in seconds, so a saved 30000 appears as
             // "30". A value that is not a multiple of 1000 is truncated, so 25500 shows as "25".
-            int Seconds;
-            Seconds = frmMain.FrmTime / 1000;
-            cmboFrmTime.Text = Seconds.ToString();
-            cboAlcoholAge.Text = frmMain.PBTime.ToString();
+            cmboFrmTime.Text = (frmMain.FrmTime / 1000).ToString();
+            cboProgTime.Text = frmMain.PBTime.ToString();
 
             // The timeout only matters when minimizing to the tray, so its box is disabled unless
             // the tray option is on.
@@ -335,9 +333,9 @@ namespace ObnoBex
         /// <summary>
         /// The index is the delay itself, from 0 to 12; anything unselected gives 0.
         /// </summary>
-        private void cboAlcoholAge_SelectedIndexChanged(object sender, EventArgs e)
+        private void cboProgTime_SelectedIndexChanged(object sender, EventArgs e)
         {
-            switch (cboAlcoholAge.SelectedIndex)
+            switch (cboProgTime.SelectedIndex)
             {
                 case 0:
                     frmMain.PBTime = 0;
@@ -423,7 +421,7 @@ namespace ObnoBex
 
             for (int i = 0; i < s.Length; i += 2)
 
-                buffer[i / 2] = (byte)Convert.ToByte(s.Substring(i, 2), 16);
+                buffer[i / 2] = Convert.ToByte(s.Substring(i, 2), 16);
 
             return buffer;
 

@@ -76,7 +76,7 @@ namespace ObnoBex
         }
 
         // select the correct alert code...
-        if (selectedIndex > 0 || selectedIndex == 0)
+        if (selectedIndex >= 0)
         {
           AlertCodesCbObj.SelectedIndex = selectedIndex;
         }
