@@ -301,16 +301,16 @@ namespace ObnoBex
 
             if (exp == null)
                 return returnResult;
+            string yr;
             string mm;
-            string dd;
             
             if (exp.Length==4)
             {
                 idEXPMonth=0;
-                 mm=exp.Substring(0,2);
-                dd=exp.Substring(2,2);
-                idEXPYear=Convert.ToInt16(mm);
-                idEXPMonth=Convert.ToInt16(dd);
+                 yr=exp.Substring(0,2);
+                mm=exp.Substring(2,2);
+                idEXPYear=Convert.ToInt16(yr);
+                idEXPMonth=Convert.ToInt16(mm);
                 if (idEXPMonth != 0) returnResult = true;
             }
             return returnResult;
@@ -525,10 +525,9 @@ namespace ObnoBex
             IDExpired = false;
             ageBracket = 0;
             SwipeStatus = "";
-            bool rlt = false;
             if (Age_Year == 0)
             {
-                return rlt;
+                return false;
             }
             SetAgeBracket();
 

@@ -356,7 +356,7 @@ namespace ObnoBex
             bool isNetworkAvailable = NetworkInterface.GetIsNetworkAvailable();
             if (!isNetworkAvailable)
             {
-                int num1 = (int) MessageBox.Show("Please check Internet connection.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show("Please check Internet connection.", "Error", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
             else if (isNetworkAvailable)
             {

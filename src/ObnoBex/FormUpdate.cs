@@ -41,7 +41,7 @@ namespace ObnoBex {
     }
 
     public int EnterSubscribedUserID() {
-      int nnUID = 0;
+      int nUserID = 0;
       string sUserID = "";
 
       if (frmMain.UserID == 0) {
@@ -51,9 +51,9 @@ namespace ObnoBex {
         sUserID = frmMain.UserID.ToString();
       }
 
-      if (int.TryParse(sUserID, out nnUID)) {
-        autoUpdate.Setting.UserID = nnUID;
-        autoUpdate.UserID = nnUID;
+      if (int.TryParse(sUserID, out nUserID)) {
+        autoUpdate.Setting.UserID = nUserID;
+        autoUpdate.UserID = nUserID;
         return 0;
       } else {
         System.Windows.Forms.MessageBox.Show("使用者代碼不合格式:" + sUserID, "錯誤", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);

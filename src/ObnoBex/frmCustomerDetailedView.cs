@@ -47,7 +47,7 @@ namespace ObnoBex
         /// <summary>
         /// Search reads the search key from this displayed text, not from the DataRow.
         /// </summary>
-        public string _DLNum
+        public string DLNum
         {
             get { return this.txtDLNum.Text; }
         }
@@ -58,7 +58,7 @@ namespace ObnoBex
             {
                 // The window opens non-modally, so this form stays usable and several searches can
                 // be open at once.
-                new Search { MyDLnum = _DLNum }.Show();
+                new Search { MyDLnum = DLNum }.Show();
             }
             catch(Exception ex)
             {
