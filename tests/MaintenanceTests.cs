@@ -49,15 +49,21 @@ namespace ObnoBex.Tests
         public void VerifyButtonReportsGoodDatabaseAndEnablesButtons()
         {
             Assert.True(DBSize.Verify(false, TestDb.ConnectionString));
-            frmDBMaintenance form = OpenForm();
-            Button verify = Ui.Find<Button>(form, "btnVerifyData");
-            var texts = Dialogs.Answer(DialogResult.OK, delegate
+            // The form is not shown, so this thread draws nothing while the worker thread draws
+            // its message box: Mono's drawing is not safe from two threads at once. Its window is
+            // made for the worker's BeginInvoke.
+            using (frmDBMaintenance form = new frmDBMaintenance(TestDb.ConnectionString, backupDir, TestDb.FilePath))
             {
-                verify.PerformClick();
-                Assert.False(verify.Enabled);
-                PumpUntil(() => verify.Enabled);
-            });
-            Assert.Equal(new[] { "Database verified and ok!" }, texts);
+                _ = form.Handle;
+                Button verify = Ui.Find<Button>(form, "btnVerifyData");
+                var texts = Dialogs.Answer(DialogResult.OK, delegate
+                {
+                    Ui.Call(verify, "OnClick", EventArgs.Empty);
+                    Assert.False(verify.Enabled);
+                    PumpUntil(() => verify.Enabled);
+                });
+                Assert.Equal(new[] { "Database verified and ok!" }, texts);
+            }
         }
 
         [Fact]

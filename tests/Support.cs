@@ -75,16 +75,19 @@ namespace ObnoBex.Tests
         public static List<string> Answer(DialogResult answer, Action action)
         {
             List<string> texts = new List<string>();
+            List<Form> answered = new List<Form>();
             Timer timer = new Timer { Interval = 50 };
             timer.Tick += delegate
             {
                 foreach (Form form in new List<Form>(EnumerateForms()))
                 {
-                    if (form.GetType().Name.Contains("MessageBox") && form.Visible)
+                    if (form.GetType().Name.Contains("MessageBox") && form.Visible && !answered.Contains(form))
                     {
                         FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                         texts.Add(text == null ? form.Text : (string)text.GetValue(form));
-                        form.DialogResult = answer;
+                        answered.Add(form);
+                        // A box that a worker thread opened is closed on that thread.
+                        form.BeginInvoke(new MethodInvoker(delegate { form.DialogResult = answer; }));
                     }
                 }
             };
